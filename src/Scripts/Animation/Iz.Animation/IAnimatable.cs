@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Telvano.TapHero
+{
+    public class IAnimatable {
+
+    }
+}
