@@ -5,7 +5,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using System;
 
 
-using Telvano.Sanctuary;
 
 namespace Telvano.TapHero
 {

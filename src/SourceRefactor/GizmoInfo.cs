@@ -1,4 +1,3 @@
-using BreakInfinity;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 

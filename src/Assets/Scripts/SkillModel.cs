@@ -292,7 +292,7 @@ namespace Telvano.TapHero
                 
                 if (skill.ActiveTimer <= 0.0 && skill.CoolDownTimer > 0.0)
                 {
-                    float minuteCountDown = skill.CoolDownTimer / 60f;
+                    float minuteCountDown = (float)(skill.CoolDownTimer / 60f);
                     float logMinuteCountDown = Mathf.Log(minuteCountDown);
 
                     if (logMinuteCountDown > 0f)

@@ -1,5 +1,3 @@
-using AccountPlayfab;
-using Facebook.Unity;
 using FullSerializer;
 using PlayFab;
 using PlayFab.ClientModels;
@@ -8,14 +6,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using UnityEngine;
-using Telvano.Configuration;
 using Telvano.Debugging;
-using Telvano.Pooling;
 using Telvano.TapHero;
 using Debugger = Telvano.Debugging.Debugger;
 using PlayfabTelvano;
 using static PlayfabTelvano.PlayfabDataModelBase;
-using RenmeNex.Banwords;
 using TapHeroPlayfabDataModel;
 
 namespace RenmeNex
@@ -163,7 +158,7 @@ namespace RenmeNex
                     {
                         LastTimeWithConnection = Time.realtimeSinceStartup;
                         RetryPanelShown = true;
-                        UI.ConnectionRetryModalPanel connectionLostPrefab = ModalPanelModel.Instance.CreateConnectionRetryPanel();
+                        ConnectionRetryModalPanel connectionLostPrefab = ModalPanelModel.Instance.CreateConnectionRetryPanel();
                     }
                     OnDisconnected?.Invoke();
                     break;
@@ -297,7 +292,7 @@ namespace RenmeNex
             },
             error =>
             {
-                ErrorProcess(error.Error, UpdateExtraData);
+                ErrorProcess(error.Error, () => UpdateExtraData(onSuccess));
                 Debugger.Log(PLAYFAB_TAG, "UpdateExtraData FAILED: " + error.ErrorMessage);
             });
         }
@@ -317,7 +312,7 @@ namespace RenmeNex
             },
             error =>
             {
-                ErrorProcess(error.Error, UpdateExtraData);
+                ErrorProcess(error.Error, AutoBan);
                 Debugger.Log(PLAYFAB_TAG, "AutoBan FAILED: " + error.ErrorMessage);
             });
         }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using FullSerializer;
 using UnityEngine;
-using Facebook.Unity;
 using UnityEngine.SceneManagement;
 using RenmeNex;
 

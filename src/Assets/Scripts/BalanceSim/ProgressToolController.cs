@@ -357,7 +357,7 @@ namespace Telvano.TapHero
                 totalDamage *= Singleton<PlayerModel>.Instance.PlayerInfo.CriticalDamageMultiplier * critPower;
             }
 
-            Singleton<StageModel>.Instance.DamageCurrentEnemy(totalDamage);
+            Singleton<StageModel>.Instance.DamageCurrentEnemy(totalDamage, true);
         }
 
         void DisplayAllBosesHP()

@@ -1,4 +1,3 @@
-using Telvano.Debugger;
 using UnityEngine;
 
 namespace Telvano.TapHero

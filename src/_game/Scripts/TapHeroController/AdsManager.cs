@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using GoogleMobileAds.Api;
 using UnityEngine.Serialization;
+using PlayfabTelvano;
 
 namespace Telvano.Ads
 {

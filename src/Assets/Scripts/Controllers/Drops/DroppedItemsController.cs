@@ -1,4 +1,3 @@
-using Telvano.TapHero.PowerUps;
 using System.Collections;
 using UnityEngine;
 

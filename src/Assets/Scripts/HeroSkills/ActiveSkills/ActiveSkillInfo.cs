@@ -228,27 +228,27 @@ namespace Telvano.TapHero
         public int GetIconID()
         {
             //on InGameSYSRewardsModal
-            if (SkillID == ActiveSkillId.TapDamage)
+            if (SkillID == ActiveSkillID.TapDamage)
             {
                 return 0;
             }
-            if (SkillID == ActiveSkillId.FaithBlessing)
+            if (SkillID == ActiveSkillID.FaithBlessing)
             {
                 return 1;
             }
-            if (SkillID == ActiveSkillId.RageCrown)
+            if (SkillID == ActiveSkillID.RageCrown)
             {
                 return 2;
             }
-            if (SkillID == ActiveSkillId.GoldenClick)
+            if (SkillID == ActiveSkillID.GoldenClick)
             {
                 return 3;
             }
-            if (SkillID == ActiveSkillId.TitansLegacy)
+            if (SkillID == ActiveSkillID.TitansLegacy)
             {
                 return 4;
             }
-            if (SkillID == ActiveSkillId.DeadlyStrike)
+            if (SkillID == ActiveSkillID.DeadlyStrike)
             {
                 return 5;
             }

@@ -208,7 +208,7 @@ namespace Telvano.TapHero
 			if (AchievementsChanged != null) AchievementsChanged();
 		}
 
-		public static void AddAchieveMetric(Metrics metric, double value)
+		public static void AddAchieveMetric(Metrics metric, double value = 1)
 		{
 			int index = (int)metric;
 			Counts[index] += value;

@@ -1,5 +1,3 @@
-using Telvano.Utility;
-using Telvano.Pooling;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

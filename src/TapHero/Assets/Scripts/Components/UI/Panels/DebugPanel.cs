@@ -64,7 +64,7 @@ namespace Telvano.TapHero
 
 		public void DropFragments()
 		{
-			Singleton<DroppedItemsController>.Instance.ShowFragment(Vector3.up * 2);
+			Singleton<DroppedItemsController>.Instance.ShowFragment(Vector3.up * 2, false);
 			SoundModel.Instance.Play(SoundEnum.Button);
 		}
 

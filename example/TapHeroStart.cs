@@ -1,0 +1,323 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Example
+{
+    /// <summary>
+    /// Plays Unity's part: builds the SplashLoader and Main scenes, runs the frame loop and answers the player's commands
+    /// (tap, press, wait, show, quit). Program.Main feeds it standard input; tests call Boot and Execute directly.
+    /// </summary>
+    public partial class TapHeroStart
+    {
+        #region Settings
+        private const string SPLASH_LOADER = "SplashLoader";
+        private const string MAIN = "Main";
+        private const float BOOT_LIMIT_SECONDS = 60f;
+        private const int FRAMES_PER_TAP = 3;
+
+        // Names the game finds with GameObject.Find that are not the name of one of its types.
+        private static readonly string[] s_namedObjects = { "HitTextAreaDrops", "GoldArea", "DiamondText", "FragmentText" };
+
+        // The SplashLoader side: found by name there, or kept across scenes by the game itself.
+        private static readonly string[] s_splashTypes = { "Loader", "PlayfabManager", "SoundSystem" };
+
+        private static readonly string[] s_mainSuffixes = { "Model", "Controller", "Manager", "Panel", "System", "Pooling", "Cache", "Instances" };
+        #endregion
+
+        #region State
+        private readonly Assembly m_game;
+        private readonly Dictionary<string, Type> m_types = new Dictionary<string, Type>();
+
+        public bool Finished { get; private set; }
+        #endregion
+
+        public TapHeroStart()
+        {
+            m_game = Assembly.Load("TapHero");
+            foreach (Assembly a in new[] { m_game, typeof(UnityEngine.Object).Assembly })
+                foreach (Type t in a.GetTypes())
+                    if (typeof(Component).IsAssignableFrom(t) && !m_types.ContainsKey(t.Name))
+                        m_types[t.Name] = t;
+        }
+
+        #region Boot
+        /// <summary>Passes the settings on, registers the scenes, loads SplashLoader and runs frames until Main has taken over.</summary>
+        public string Boot()
+        {
+            string playfab = Environment.GetEnvironmentVariable("TAPHERO_PLAYFAB");
+            if (!string.IsNullOrEmpty(playfab))
+                PlayFab.PlayFabSettings.StandInDataPath = playfab;
+            string titleData = Environment.GetEnvironmentVariable("TAPHERO_TITLEDATA");
+            if (!string.IsNullOrEmpty(titleData))
+                PlayFab.PlayFabSettings.StandInTitleDataPath = titleData;
+
+            SceneManager.RegisterScene(SPLASH_LOADER, BuildSplashLoader);
+            SceneManager.RegisterScene(MAIN, BuildMain);
+            SceneManager.LoadScene(SPLASH_LOADER);
+
+            while (Time.unscaledTime < BOOT_LIMIT_SECONDS && !Application.QuitRequested)
+            {
+                PlayerLoop.RunFrame();
+                if (SceneManager.GetSceneByName(MAIN).isLoaded && !SceneManager.GetSceneByName(SPLASH_LOADER).isLoaded)
+                    return "booted: Main loaded after " + Time.frameCount + " frames (" + Time.unscaledTime.ToString("F1", CultureInfo.InvariantCulture) + " s)";
+            }
+            return "booted: " + Time.frameCount + " frames run; scenes loaded: " + LoadedScenes();
+        }
+
+        private static string LoadedScenes()
+        {
+            List<string> names = new List<string>();
+            foreach (string n in new[] { SPLASH_LOADER, MAIN })
+                if (SceneManager.GetSceneByName(n).isLoaded)
+                    names.Add(n);
+            return names.Count == 0 ? "none" : string.Join(", ", names);
+        }
+
+        private void BuildSplashLoader()
+        {
+            foreach (string name in s_splashTypes)
+            {
+                Type t = GameType(name);
+                if (t == null)
+                    continue;
+                if (name == "SoundSystem" && UnityEngine.Object.FindObjectOfType(t) != null)
+                    continue; // already kept across scenes (DontDestroyOnLoad) from an earlier load
+                new GameObject(name).AddComponent(t);
+            }
+        }
+
+        private void BuildMain()
+        {
+            GameObject cameraObject = new GameObject("Main Camera");
+            cameraObject.tag = "MainCamera";
+            cameraObject.transform.position = new Vector3(0f, 0f, -10f);
+            cameraObject.AddComponent<Camera>();
+
+            foreach (string name in s_namedObjects)
+                new GameObject(name);
+
+            foreach (Type t in MainTypes())
+            {
+                GameObject go = new GameObject(t.Name);
+                Component c = go.AddComponent(t);
+                if (t.Name == "TapButton")
+                    SetUpTapArea(c);
+            }
+
+            WirePrefabs();
+        }
+
+        private IEnumerable<Type> MainTypes()
+        {
+            return m_game.GetTypes()
+                .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters)
+                .Where(t => !s_splashTypes.Contains(t.Name) && !IsPrefabType(t))
+                .Where(t => IsSingleton(t) || s_mainSuffixes.Any(s => t.Name.EndsWith(s, StringComparison.Ordinal)))
+                .OrderBy(t => t.FullName, StringComparer.Ordinal);
+        }
+
+        private static bool IsSingleton(Type t)
+        {
+            for (Type b = t.BaseType; b != null; b = b.BaseType)
+                if (b.IsGenericType && b.GetGenericTypeDefinition().Name == "Singleton`1")
+                    return true;
+            return false;
+        }
+
+        // The tap area: a BoxCollider on TapButton's object (its own Collider, and the one touches must hit).
+        private static void SetUpTapArea(Component tapButton)
+        {
+            tapButton.transform.position = new Vector3(0f, 1f, 0f);
+            BoxCollider box = tapButton.gameObject.AddComponent<BoxCollider>();
+            box.size = new Vector3(5f, 5f, 1f);
+            FieldInfo f = tapButton.GetType().GetField("TouchCollider");
+            if (f != null)
+                f.SetValue(tapButton, box);
+        }
+
+        /// <summary>
+        /// Prefab wiring: the GameObject fields the game instantiates (coins, hit texts, list items, modals...) are set here
+        /// with prefabs made by PlayerLoop.CreatePrefab. Called at the end of the Main scene's build.
+        /// </summary>
+        private void WirePrefabs()
+        {
+            WireModals();
+            WireMenus();
+            WireStage();
+        }
+        #endregion
+
+        #region Commands
+        /// <summary>Runs one command line and returns the answer to print.</summary>
+        public string Execute(string line)
+        {
+            string[] parts = (line ?? "").Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0)
+                return "";
+            try
+            {
+                switch (parts[0].ToLowerInvariant())
+                {
+                    case "tap":
+                        return Tap(parts.Length > 1 ? int.Parse(parts[1], CultureInfo.InvariantCulture) : 1);
+                    case "press":
+                        return Press(parts);
+                    case "wait":
+                        if (parts.Length < 2)
+                            return "error: wait SECONDS";
+                        float seconds = float.Parse(parts[1], CultureInfo.InvariantCulture);
+                        PlayerLoop.Run(seconds);
+                        return "ok: waited " + seconds.ToString(CultureInfo.InvariantCulture) + " s (time " + Time.time.ToString("F1", CultureInfo.InvariantCulture) + ")";
+                    case "show":
+                        return Show(parts.Length > 1 ? parts[1] : null);
+                    case "quit":
+                        Finished = true;
+                        return "bye";
+                    default:
+                        return "error: unknown command '" + parts[0] + "' (tap [N], press TYPE[#N] METHOD [ARG...], wait SECONDS, show [TYPE], quit)";
+                }
+            }
+            catch (FormatException ex)
+            {
+                return "error: " + ex.Message;
+            }
+        }
+
+        private string Tap(int count)
+        {
+            Type tapType = GameType("TapButton");
+            Component tapButton = tapType == null ? null : UnityEngine.Object.FindObjectOfType(tapType) as Component;
+            if (tapButton == null)
+                return "error: no active TapButton";
+            BoxCollider box = tapType.GetField("TouchCollider")?.GetValue(tapButton) as BoxCollider ?? tapButton.GetComponent<BoxCollider>();
+            Camera camera = Camera.main;
+            if (box == null || camera == null)
+                return "error: no tap area collider or main camera";
+
+            Vector3 screen = camera.WorldToScreenPoint(box.bounds.center);
+            for (int i = 0; i < count; i++)
+            {
+                Input.SimulateTap(new Vector2(screen.x, screen.y));
+                for (int f = 0; f < FRAMES_PER_TAP; f++)
+                    PlayerLoop.RunFrame();
+            }
+            return "ok: tapped " + count + " times at screen (" + screen.x.ToString("F0", CultureInfo.InvariantCulture) + ", " + screen.y.ToString("F0", CultureInfo.InvariantCulture) + ")";
+        }
+
+        private string Press(string[] parts)
+        {
+            if (parts.Length < 3)
+                return "error: press TYPE[#N] METHOD [ARG...]";
+            string typeName = parts[1];
+            int index = 1;
+            int hash = typeName.IndexOf('#');
+            if (hash >= 0)
+            {
+                index = int.Parse(typeName.Substring(hash + 1), CultureInfo.InvariantCulture);
+                typeName = typeName.Substring(0, hash);
+            }
+            Type type = GameType(typeName);
+            if (type == null)
+                return "error: unknown type '" + typeName + "'";
+            Component[] found = UnityEngine.Object.FindObjectsOfType<Component>().Where(type.IsInstanceOfType).ToArray();
+            if (index < 1 || index > found.Length)
+                return "error: " + found.Length + " active " + typeName + " found, #" + index + " asked";
+            Component target = found[index - 1];
+
+            string[] args = parts.Skip(3).ToArray();
+            MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .Where(m => m.Name == parts[2])
+                .FirstOrDefault(m => args.Length <= m.GetParameters().Length && args.Length >= m.GetParameters().Count(p => !p.IsOptional));
+            if (method == null)
+                return "error: " + typeName + " has no public method " + parts[2] + " taking " + args.Length + " argument(s)";
+
+            ParameterInfo[] ps = method.GetParameters();
+            object[] values = new object[ps.Length];
+            for (int i = 0; i < ps.Length; i++)
+                values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
+
+            object result;
+            try
+            {
+                result = method.Invoke(target, values);
+            }
+            catch (TargetInvocationException ex)
+            {
+                Debug.LogException(ex.InnerException ?? ex);
+                return "error: " + typeName + "." + parts[2] + " threw " + (ex.InnerException ?? ex).GetType().Name + ": " + (ex.InnerException ?? ex).Message;
+            }
+            PlayerLoop.RunFrame();
+            return method.ReturnType == typeof(void) ? "ok" : "ok: " + (result ?? "null");
+        }
+
+        private static object Convert(string arg, Type type)
+        {
+            if (type == typeof(string))
+                return arg;
+            if (type == typeof(bool))
+                return bool.Parse(arg);
+            if (type.IsEnum)
+                return Enum.Parse(type, arg, true);
+            if (type == typeof(int) || type == typeof(float) || type == typeof(double) || type == typeof(long))
+                return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+            throw new FormatException("can't pass '" + arg + "' as " + type.Name);
+        }
+
+        private string Show(string typeName)
+        {
+            IEnumerable<GameObject> roots;
+            if (typeName != null)
+            {
+                Type type = GameType(typeName);
+                if (type == null)
+                    return "error: unknown type '" + typeName + "'";
+                roots = UnityEngine.Object.FindObjectsOfType<Component>().Where(type.IsInstanceOfType).Select(c => c.gameObject).Distinct();
+            }
+            else
+            {
+                roots = new[] { SPLASH_LOADER, MAIN }
+                    .Select(SceneManager.GetSceneByName)
+                    .Where(s => s.isLoaded)
+                    .SelectMany(s => s.GetRootGameObjects())
+                    .Where(g => g.activeInHierarchy);
+            }
+
+            StringBuilder sb = new StringBuilder();
+            HashSet<Component> seen = new HashSet<Component>();
+            foreach (GameObject root in roots)
+            {
+                foreach (Component c in root.GetComponentsInChildren<Component>())
+                {
+                    PropertyInfo p = c.GetType().GetProperty("text", typeof(string));
+                    if (p == null || !seen.Add(c))
+                        continue;
+                    string text = p.GetValue(c) as string;
+                    if (string.IsNullOrEmpty(text))
+                        continue;
+                    sb.Append(PathOf(c.transform)).Append(": ").AppendLine(text.Replace("\n", "\\n"));
+                }
+            }
+            return sb.Length == 0 ? "(no text shown)" : sb.ToString().TrimEnd();
+        }
+
+        private static string PathOf(Transform t)
+        {
+            string path = t.gameObject.name;
+            for (Transform p = t.parent; p != null; p = p.parent)
+                path = p.gameObject.name + "/" + path;
+            return path;
+        }
+        #endregion
+
+        private Type GameType(string name)
+        {
+            return m_types.TryGetValue(name, out Type t) ? t : null;
+        }
+    }
+}

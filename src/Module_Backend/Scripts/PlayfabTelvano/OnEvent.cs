@@ -1,0 +1,4 @@
+namespace PlayfabTelvano
+{
+    public delegate void OnEvent();
+}

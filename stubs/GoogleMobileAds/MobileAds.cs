@@ -1,0 +1,46 @@
+// Stand-in for Google Mobile Ads (GoogleMobileAds.Api): the SDK start, the ad sizes and positions, and the event arguments.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+	public static class MobileAds
+	{
+		public static string AppId { get; private set; }
+
+		public static void Initialize(string appId)
+		{
+			AppId = appId;
+			UnityEngine.Debug.Log("[Ads] Mobile Ads initialized for app " + appId);
+		}
+	}
+
+	public class AdSize
+	{
+		public static readonly AdSize Banner = new AdSize(320, 50);
+
+		public int Width { get; }
+		public int Height { get; }
+
+		public AdSize(int width, int height)
+		{
+			Width = width;
+			Height = height;
+		}
+	}
+
+	public enum AdPosition
+	{
+		Top,
+	}
+
+	public class AdFailedToLoadEventArgs : EventArgs
+	{
+		public string Message { get; set; }
+	}
+
+	public class Reward : EventArgs
+	{
+		public string Type { get; set; }
+		public double Amount { get; set; }
+	}
+}

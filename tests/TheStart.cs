@@ -1,0 +1,69 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+
+namespace TapHero.Tests
+{
+    /// <summary>
+    /// Runs the start (example/) as the README does, in a folder of its own for PlayerPrefs and the PlayFab stand-in's
+    /// files, feeds it commands and gives back what it printed.
+    /// </summary>
+    public sealed class TheStart : IDisposable
+    {
+        public string Folder { get; } = Path.Combine(Path.GetTempPath(), "taphero-test-" + Guid.NewGuid().ToString("N"));
+        public string Errors { get; private set; } = "";
+
+        public TheStart()
+        {
+            Directory.CreateDirectory(Folder);
+        }
+
+        public string PlayfabFile { get { return Path.Combine(Folder, "playfab.json"); } }
+
+        /// <summary>One start of the game: boots, runs the commands, quits.</summary>
+        public string Run(params string[] commands)
+        {
+            string dll = typeof(Example.TapHeroStart).Assembly.Location;
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+                WorkingDirectory = Folder,
+            };
+            info.Environment["TAPHERO_PREFS"] = Path.Combine(Folder, "prefs.json");
+            info.Environment["TAPHERO_PLAYFAB"] = PlayfabFile;
+            info.Environment["TAPHERO_TITLEDATA"] = Path.Combine(Root(), "src", "Resources", "TitleData.json");
+
+            using (Process p = Process.Start(info))
+            {
+                StringBuilder err = new StringBuilder();
+                p.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (err) err.AppendLine(e.Data); };
+                p.BeginErrorReadLine();
+                foreach (string c in commands)
+                    p.StandardInput.WriteLine(c);
+                p.StandardInput.WriteLine("quit");
+                p.StandardInput.Close();
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                lock (err) Errors = err.ToString();
+                return output;
+            }
+        }
+
+        private static string Root()
+        {
+            for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+                if (File.Exists(Path.Combine(d.FullName, "TapHero.csproj")))
+                    return d.FullName;
+            throw new InvalidOperationException("TapHero.csproj not found above " + AppContext.BaseDirectory);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(Folder, true); } catch (IOException) { }
+        }
+    }
+}
