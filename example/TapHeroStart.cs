@@ -33,6 +33,7 @@ namespace Example
         #region State
         private readonly Assembly m_game;
         private readonly Dictionary<string, Type> m_types = new Dictionary<string, Type>();
+        private readonly List<Component> m_built = new List<Component>();
 
         public bool Finished { get; private set; }
         #endregion
@@ -106,6 +107,7 @@ namespace Example
             {
                 GameObject go = new GameObject(t.Name);
                 Component c = go.AddComponent(t);
+                m_built.Add(c);
                 if (t.Name == "TapButton")
                     SetUpTapArea(c);
             }
@@ -141,6 +143,70 @@ namespace Example
                 f.SetValue(tapButton, box);
         }
 
+        #region Scene content
+        // What a blank can't stand for: the scene's own objects, set on their fields before the scene's references are
+        // filled. Each returns what it made so the wiring can go on from it.
+
+        /// <summary>The scene object of that game type (made by BuildMain).</summary>
+        private Component SceneObject(string typeName)
+        {
+            Type t = GameType(typeName);
+            return t == null ? null : m_built.FirstOrDefault(t.IsInstanceOfType);
+        }
+
+        /// <summary>Sets a field (or property) of the owner by name.</summary>
+        private static void Set(object owner, string field, object value)
+        {
+            Type t = owner.GetType();
+            FieldInfo f = null;
+            for (Type b = t; b != null && f == null; b = b.BaseType)
+                f = b.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null)
+            {
+                f.SetValue(owner, value);
+                return;
+            }
+            PropertyInfo p = t.GetProperty(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (p == null)
+                throw new MissingMemberException(t.Name, field);
+            p.SetValue(owner, value);
+        }
+
+        /// <summary>A child object of the owner holding the named components, set on the owner's field of that name.</summary>
+        private GameObject Child(Component owner, string field, params string[] components)
+        {
+            GameObject go = new GameObject(field);
+            go.transform.SetParent(owner.transform, false);
+            foreach (string c in components)
+                go.AddComponent(GameType(c));
+            FieldInfo f = null;
+            for (Type b = owner.GetType(); b != null && f == null; b = b.BaseType)
+                f = b.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f == null)
+                throw new MissingMemberException(owner.GetType().Name, field);
+            f.SetValue(owner, f.FieldType == typeof(GameObject) ? (object)go : typeof(Transform).IsAssignableFrom(f.FieldType) ? go.transform : go.GetComponent(f.FieldType));
+            return go;
+        }
+
+        /// <summary>A prefab (kept out of the scenes) with the named components, set on the owner's field of that name.</summary>
+        private GameObject Prefab(Component owner, string field, params string[] components)
+        {
+            GameObject go = PlayerLoop.CreatePrefab(field);
+            foreach (string c in components)
+                go.AddComponent(GameType(c));
+            if (owner != null)
+            {
+                FieldInfo f = null;
+                for (Type b = owner.GetType(); b != null && f == null; b = b.BaseType)
+                    f = b.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f == null)
+                    throw new MissingMemberException(owner.GetType().Name, field);
+                f.SetValue(owner, f.FieldType == typeof(GameObject) ? (object)go : go.GetComponent(f.FieldType));
+            }
+            return go;
+        }
+        #endregion
+
         /// <summary>
         /// Prefab wiring: the GameObject fields the game instantiates (coins, hit texts, list items, modals...) are set here
         /// with prefabs made by PlayerLoop.CreatePrefab. Called at the end of the Main scene's build.
@@ -149,6 +215,7 @@ namespace Example
         {
             WireModals();
             WireMenus();
+            WirePanels();
             WireStage();
         }
         #endregion

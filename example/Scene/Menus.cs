@@ -7,6 +7,9 @@ namespace Example
     {
         private void WireMenus()
         {
+            Component menu = SceneObject("MenuController");
+            foreach (string button in new[] { "MainPlayerButton", "MainAlliesButton", "MainShopButton" })
+                Child(menu, button, "Button", "ActivableButtons");
         }
     }
 }

@@ -332,8 +332,22 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!IsSerialized(f) || !typeof(Object).IsAssignableFrom(f.FieldType))
+                    if (!IsSerialized(f))
                         continue;
+                    if (!typeof(Object).IsAssignableFrom(f.FieldType))
+                    {
+                        // As Unity's serializer leaves them: strings empty, lists and arrays empty, not null.
+                        if (f.GetValue(owner) == null)
+                        {
+                            if (f.FieldType == typeof(string))
+                                f.SetValue(owner, "");
+                            else if (f.FieldType.IsArray)
+                                f.SetValue(owner, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                            else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                                f.SetValue(owner, Activator.CreateInstance(f.FieldType));
+                        }
+                        continue;
+                    }
                     if (!ReferenceEquals(f.GetValue(owner), null))
                         continue;
                     Object value = MakeReference(owner, f);

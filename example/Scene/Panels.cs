@@ -1,0 +1,35 @@
+using System;
+using UnityEngine;
+
+namespace Example
+{
+    public partial class TapHeroStart
+    {
+        // The list items the menus' panels instantiate: owner type, prefab field, the item's component.
+        private static readonly string[,] s_listItems =
+        {
+            { "PlayerPanel", "PlayerScrollListItemPrefab", "PlayerListItem" },
+            { "PlayerPanel", "RebirthListItemPrefab", "RebirthListItem" },
+            { "PlayerPanel", "StatsListItemPrefab", "StatsItem" },
+            { "SkillsPanel", "ActiveSkillListItemPrefab", "ActiveSkillListItem" },
+            { "AlliesPanel", "HeroListItemPrefab", "HeroListItem" },
+            { "AllyWeaponsPanel", "AllyWeaponListItemPrefab", "AllyWeaponListItem" },
+            { "AchievementsPanel", "AchievementItemPrefab", "AchievementItem" },
+            { "GizmosPanel", "AmuletListItemPrefab", "GizmoListItem" },
+            { "GizmosPanel", "AmuletBuyButtonPrefab", "BuyAmuletItem" },
+            { "PerksPanel", "PerkListItemPrefab", "PerkListItem" },
+            { "PerksPanel", "RefreshSkillListItemPrefab", "RefreshSkillListItem" },
+            { "ShopPanel", "ShopButtonPrefab", "ShopButton" },
+        };
+
+        private void WirePanels()
+        {
+            for (int i = 0; i < s_listItems.GetLength(0); i++)
+            {
+                Component owner = SceneObject(s_listItems[i, 0]);
+                if (owner != null)
+                    Prefab(owner, s_listItems[i, 1], s_listItems[i, 2]);
+            }
+        }
+    }
+}
