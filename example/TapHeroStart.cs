@@ -172,6 +172,27 @@ namespace Example
             p.SetValue(owner, value);
         }
 
+        private static object GetField(object owner, string field)
+        {
+            for (Type b = owner.GetType(); b != null; b = b.BaseType)
+            {
+                FieldInfo f = b.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null)
+                    return f.GetValue(owner);
+            }
+            throw new MissingMemberException(owner.GetType().Name, field);
+        }
+
+        /// <summary>A child object of the parent holding the named components.</summary>
+        private GameObject ChildOf(GameObject parent, string name, params string[] components)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            foreach (string c in components)
+                go.AddComponent(GameType(c));
+            return go;
+        }
+
         /// <summary>A child object of the owner holding the named components, set on the owner's field of that name.</summary>
         private GameObject Child(Component owner, string field, params string[] components)
         {
@@ -213,6 +234,7 @@ namespace Example
         /// </summary>
         private void WirePrefabs()
         {
+            WireArt();
             WireModals();
             WireMenus();
             WirePanels();

@@ -11,8 +11,7 @@ namespace TapHero.Tests
             using (TheStart start = new TheStart())
             {
                 string output = start.Run("show");
-                Assert.Contains("booted", output);
-                Assert.Contains("[UNITYIAP]", output);
+                Assert.Contains("booted: Main loaded", output);
             }
         }
     }

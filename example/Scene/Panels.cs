@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace Example
@@ -22,6 +23,8 @@ namespace Example
             { "ShopPanel", "ShopButtonPrefab", "ShopButton" },
         };
 
+        private const int ACHIEVEMENT_STARS = 5;
+
         private void WirePanels()
         {
             for (int i = 0; i < s_listItems.GetLength(0); i++)
@@ -30,6 +33,14 @@ namespace Example
                 if (owner != null)
                     Prefab(owner, s_listItems[i, 1], s_listItems[i, 2]);
             }
+
+            // An ally's row shows the icons of its passive skills.
+            GameObject heroRow = (GameObject)GetField(SceneObject("AlliesPanel"), "HeroListItemPrefab");
+            Set(heroRow.GetComponent(GameType("HeroListItem")), "Skills", Enumerable.Range(0, SKILL_ICONS_PER_HERO).Select(i => ChildOf(heroRow, "Skill" + i, "Image")).ToArray());
+
+            // An achievement's row: its five stars.
+            GameObject achievementRow = (GameObject)GetField(SceneObject("AchievementsPanel"), "AchievementItemPrefab");
+            Set(achievementRow.GetComponent(GameType("AchievementItem")), "Stars", Enumerable.Range(0, ACHIEVEMENT_STARS).Select(i => ChildOf(achievementRow, "Star" + i)).ToArray());
         }
     }
 }

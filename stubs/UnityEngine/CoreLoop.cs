@@ -400,6 +400,7 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(name);
             go.transform.SetParent(owner.transform, false);
+            go.m_isPlaceholder = true;
             return go;
         }
         #endregion
@@ -796,6 +797,7 @@ namespace UnityEngine
             go.tag = src.tag;
             go.layer = src.layer;
             go.m_activeSelf = src.m_activeSelf;
+            go.m_isPlaceholder = src.m_isPlaceholder;
             map[src] = go;
             map[src.transform] = t;
             pairs.Add(new KeyValuePair<Component, Component>(src.transform, t));

@@ -150,6 +150,10 @@ namespace UnityEngine
         internal readonly List<Component> m_components = new List<Component>();
         internal bool m_activeSelf = true;
         internal bool m_isAsset;
+
+        // A blank made for an empty reference stands for scene content whose engine components aren't known here:
+        // asked for one (an Animator, an Image...), it grows it.
+        internal bool m_isPlaceholder;
         internal SceneData m_scene;
         private Transform m_transform;
 
@@ -234,7 +238,7 @@ namespace UnityEngine
             foreach (Component c in m_components)
                 if (!c.m_destroyed && c is T t)
                     return t;
-            return default(T);
+            return (T)(object)GrowPlaceholderComponent(typeof(T));
         }
 
         public Component GetComponent(Type type)
@@ -242,7 +246,14 @@ namespace UnityEngine
             foreach (Component c in m_components)
                 if (!c.m_destroyed && type.IsInstanceOfType(c))
                     return c;
-            return null;
+            return GrowPlaceholderComponent(type);
+        }
+
+        private Component GrowPlaceholderComponent(Type type)
+        {
+            if (!m_isPlaceholder || m_destroyed || type.IsAbstract || !typeof(Component).IsAssignableFrom(type) || type.Assembly != typeof(GameObject).Assembly)
+                return null;
+            return AddComponent(type);
         }
 
         public T[] GetComponents<T>()
