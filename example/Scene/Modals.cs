@@ -5,10 +5,48 @@ namespace Example
 {
     public partial class TapHeroStart
     {
-        // Types the game instantiates from prefabs rather than finds in the scene.
+        // ModalPanelModel's prefab fields and the ModalPanel each Create... method takes from it.
+        private static readonly string[,] s_modalPrefabs =
+        {
+            { "ActiveSkillPrefab", "ActiveSkillModalPanel" },
+            { "AgreementModalPanelPrefab", "AgreementModalPanel" },
+            { "AmuletModalPanelPrefab", "GizmosModalPanel" },
+            { "CalificationModalPanelPrefab", "CalificationModalPanel" },
+            { "ChangeNameModalPanelPrefab", "ChangeNameModalPanel" },
+            { "ConfirmPurchasePanelPrefab", "ConfirmPurchaseModalPanel" },
+            { "ConnectionLostModalPanelPrefab", "ConnectionLostModalPanel" },
+            { "ConnectionRetryModelPanelPrefab", "ConnectionRetryModalPanel" },
+            { "EquipmentConfirmationPrefab", "AlertModalPanel" },
+            { "FailedModalPanelPrefab", "FailedModalPanel" },
+            { "FragmentExplanationModalPanelPrefab", "FragmentExplanationModalPanel" },
+            { "FundingPanelPrefab", "FundingModalPanel" },
+            { "GizmoPresentationModalPanelPrefab", "GizmoPresentationModalPanel" },
+            { "GraduationModalPanelPrefab", "GraduationModalPanel" },
+            { "HeroPassivesPrefab", "HeroPassivesModalPanel" },
+            { "LossFightBossPanelPrefab", "LossFightBossPanel" },
+            { "MaintenanceModalPanelPrefab", "MaintenanceModalPanel" },
+            { "OfflineGoldVideoRewardModalPanelprefab", "OfflineGoldVideoRewardModalPanel" },
+            { "PlayerModalPanelPrefab", "PlayerModalPanel" },
+            { "RankingModalPanelPrefab", "RankingModalPanel" },
+            { "StatsModalPanelPrefab", "StatsModalPanel" },
+            { "SuccessIAPModalPanelPrefab", "SuccessIAPModalPanel" },
+            { "SupportModalPanelPrefab", "SupportModalPanel" },
+            { "WatchVideoModalPanelPrefab", "WatchVideoModalPanel" },
+        };
+
+        // What the modals instantiate: modal type, prefab field, the item's components.
+        private static readonly string[,] s_modalItems =
+        {
+            { "CalificationModalPanel", "StarPrefab", "CalificationStar", "Image" },
+            { "HeroPassivesModalPanel", "PassiveItemPrefab", "HeroPassiveItem", null },
+            { "RankingModalPanel", "RankingItemPrefab", "RankingItem", null },
+            { "SuccessIAPModalPanel", "IAPDiamondsItemPrefab", "IAPItemUI", null },
+        };
+
+        // Types the game instantiates from prefabs rather than finds in the scene: ModalPanel and its subclasses.
         private static bool IsPrefabType(Type t)
         {
-            for (Type b = t.BaseType; b != null; b = b.BaseType)
+            for (Type b = t; b != null; b = b.BaseType)
                 if (b.Name == "ModalPanel")
                     return true;
             return false;
@@ -16,6 +54,35 @@ namespace Example
 
         private void WireModals()
         {
+            Component model = SceneObject("ModalPanelModel");
+            for (int i = 0; i < s_modalPrefabs.GetLength(0); i++)
+                Prefab(model, s_modalPrefabs[i, 0], s_modalPrefabs[i, 1]);
+
+            for (int i = 0; i < s_modalItems.GetLength(0); i++)
+            {
+                GameObject modal = (GameObject)GetField(model, ModalPrefabField(s_modalItems[i, 0]));
+                Component panel = modal.GetComponent(GameType(s_modalItems[i, 0]));
+                GameObject item = Prefab(panel, s_modalItems[i, 1], s_modalItems[i, 2]);
+                if (s_modalItems[i, 3] != null)
+                    item.AddComponent(GameType(s_modalItems[i, 3]));
+            }
+
+            // A stats row shows its "Description" and its "Value".
+            Component stats = ((GameObject)GetField(model, "StatsModalPanelPrefab")).GetComponent(GameType("StatsModalPanel"));
+            foreach (string field in new[] { "StatItemCategory", "StatItemValue" })
+            {
+                GameObject row = Prefab(stats, field);
+                ChildOf(row, "Description", "MeshText");
+                ChildOf(row, "Value", "MeshText");
+            }
+        }
+
+        private static string ModalPrefabField(string modalType)
+        {
+            for (int i = 0; i < s_modalPrefabs.GetLength(0); i++)
+                if (s_modalPrefabs[i, 1] == modalType)
+                    return s_modalPrefabs[i, 0];
+            throw new ArgumentException(modalType);
         }
     }
 }
