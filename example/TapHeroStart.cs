@@ -254,7 +254,7 @@ namespace Example
                 switch (parts[0].ToLowerInvariant())
                 {
                     case "tap":
-                        return Tap(parts.Length > 1 ? int.Parse(parts[1], CultureInfo.InvariantCulture) : 1);
+                        return Tap(parts.Length > 1 ? int.Parse(parts[1], CultureInfo.InvariantCulture) : 1, parts.Length > 2 ? parts[2] : null);
                     case "press":
                         return Press(parts);
                     case "wait":
@@ -269,7 +269,7 @@ namespace Example
                         Finished = true;
                         return "bye";
                     default:
-                        return "error: unknown command '" + parts[0] + "' (tap [N], press TYPE[#N] METHOD [ARG...], wait SECONDS, show [TYPE], quit)";
+                        return "error: unknown command '" + parts[0] + "' (tap [N [TYPE]], press TYPE[#N] METHOD [ARG...], wait SECONDS, show [TYPE], quit)";
                 }
             }
             catch (FormatException ex)
@@ -278,13 +278,15 @@ namespace Example
             }
         }
 
-        private string Tap(int count)
+        // Touches the tap area, or with a type named, the first active box collider on or under that component's object
+        // (something else the player touches: a flying reward...).
+        private string Tap(int count, string typeName)
         {
-            Type tapType = GameType("TapButton");
+            Type tapType = GameType(typeName ?? "TapButton");
             Component tapButton = tapType == null ? null : UnityEngine.Object.FindObjectOfType(tapType) as Component;
             if (tapButton == null)
-                return "error: no active TapButton";
-            BoxCollider box = tapType.GetField("TouchCollider")?.GetValue(tapButton) as BoxCollider ?? tapButton.GetComponent<BoxCollider>();
+                return "error: no active " + (typeName ?? "TapButton");
+            BoxCollider box = typeName != null ? tapButton.GetComponentInChildren<BoxCollider>() : tapType.GetField("TouchCollider")?.GetValue(tapButton) as BoxCollider ?? tapButton.GetComponent<BoxCollider>();
             Camera camera = Camera.main;
             if (box == null || camera == null)
                 return "error: no tap area collider or main camera";

@@ -75,6 +75,27 @@ namespace Example
                 ChildOf(row, "Description", "MeshText");
                 ChildOf(row, "Value", "MeshText");
             }
+
+            WireRewards();
+
+            // The modals' buttons play sounds picked from SoundModel's clip lists (the sound's wiring may set them first).
+            Component sounds = SceneObject("SoundModel");
+            foreach (string list in new[] { "Buttons", "Coins", "Hits", "MonsterDeaths", "BossDeaths", "ZappingHits" })
+                if (!(GetField(sounds, list) is AudioClip[] clips && clips.Length > 0))
+                    Set(sounds, list, new[] { new AudioClip { name = list + "0" } });
+        }
+
+        // The reward that pops up on the stage (gold bonus): its logic, and the tap area the player touches to claim it.
+        private void WireRewards()
+        {
+            GameObject reward = Prefab(SceneObject("RewardController"), "RewardPrefab", "RewardLogic");
+            GameObject tapArea = ChildOf(reward, "TapArea", "BoxCollider", "RewardTapArea");
+            Component area = tapArea.GetComponent(GameType("RewardTapArea"));
+            Set(area, "TouchCollider", tapArea.GetComponent<BoxCollider>());
+            Set(area, "rewardLogic", reward.GetComponent(GameType("RewardLogic")));
+
+            // The flying reward: what the player taps is its box collider.
+            Prefab(SceneObject("FlyingRewardController"), "FlyingRewardPrefab", "BoxCollider");
         }
 
         private static string ModalPrefabField(string modalType)
