@@ -317,6 +317,8 @@ namespace Example
             if (type == null)
                 return "error: unknown type '" + typeName + "'";
             Component[] found = UnityEngine.Object.FindObjectsOfType<Component>().Where(type.IsInstanceOfType).ToArray();
+            if (index < 0)
+                index += found.Length + 1; // #-1: the newest (the field of the modal just opened...)
             if (index < 1 || index > found.Length)
                 return "error: " + found.Length + " active " + typeName + " found, #" + index + " asked";
             Component target = found[index - 1];

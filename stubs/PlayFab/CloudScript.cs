@@ -40,10 +40,17 @@ namespace PlayFab.Internal
             return new Dictionary<string, int> { { MaxStageStatistic, account.Statistics[MaxStageStatistic] } };
         }
 
-        /// <summary>Stores the leaderboard's extra data (the highest hero level reached) as the player's ExtraData tag.</summary>
+        /// <summary>
+        /// Stores the leaderboard's extra data as the player's ExtraData tag: MaxHLvl, the furthest ally hired (HeroN with
+        /// a level; 0 when none), whose avatar the rankings show.
+        /// </summary>
         private static object UpdateExtraData(StandInAccount account)
         {
-            int level = (int?)SavedGame(account).SelectToken("PlayerModel.PlayerLevel") ?? 0;
+            int level = 0;
+            if (SavedGame(account).SelectToken("HeroModel.HeroLevels") is JObject heroLevels)
+                foreach (JProperty hero in heroLevels.Properties())
+                    if (hero.Name.StartsWith("Hero") && int.TryParse(hero.Name.Substring(4), out int n) && (int)hero.Value > 0)
+                        level = Math.Max(level, n);
             int index = account.Tags.FindIndex(t => t.StartsWith(ExtraDataTag));
             if (index >= 0)
             {

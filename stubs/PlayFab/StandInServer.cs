@@ -115,7 +115,7 @@ namespace PlayFab.Internal
             var rivals = new List<StandInAccount>();
             string[] names = { "Valkyra", "Borin", "Tapmaster", "Nyx", "Gideon" };
             int[] stages = { 45, 30, 18, 9, 4 };
-            int[] levels = { 160, 110, 70, 35, 12 };
+            int[] levels = { 24, 17, 11, 6, 2 }; // their furthest ally hired
             for (int i = 0; i < names.Length; i++)
             {
                 var rival = new StandInAccount { PlayFabId = NewPlayFabId(), DisplayName = names[i] };
