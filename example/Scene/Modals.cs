@@ -78,6 +78,11 @@ namespace Example
 
             WireRewards();
 
+            // The update-game panel belongs to the loader's screen, hidden until the version check asks for it.
+            Component update = SceneObject("UpdateGameModalPanel");
+            update.gameObject.SetActive(false);
+            Set(UnityEngine.Object.FindObjectOfType(GameType("Loader")), "UpdateGamePanel", update.gameObject);
+
             // The modals' buttons play sounds picked from SoundModel's clip lists (the sound's wiring may set them first).
             Component sounds = SceneObject("SoundModel");
             foreach (string list in new[] { "Buttons", "Coins", "Hits", "MonsterDeaths", "BossDeaths", "ZappingHits" })

@@ -22,6 +22,16 @@ namespace PlayFab.Internal
             s_answers.Enqueue(answer);
         }
 
+        /// <summary>
+        /// Whether the server can be reached (PlayFabSettings.StandInOffline), on the object a test can reach:
+        /// `press PlayFabHttp set_Offline true` cuts the connection, `false` brings it back.
+        /// </summary>
+        public bool Offline
+        {
+            get { return PlayFabSettings.StandInOffline; }
+            set { PlayFabSettings.StandInOffline = value; }
+        }
+
         private void Update()
         {
             // Only the answers queued before this frame: callbacks that call PlayFab again get their answer next frame.
