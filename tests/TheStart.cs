@@ -21,6 +21,9 @@ namespace TapHero.Tests
 
         public string PlayfabFile { get { return Path.Combine(Folder, "playfab.json"); } }
 
+        /// <summary>The title data file the PlayFab stand-in serves (the game's own unless a test points at a modified copy).</summary>
+        public string TitleDataFile { get; set; } = Path.Combine(Root(), "src", "Resources", "TitleData.json");
+
         /// <summary>One start of the game: boots, runs the commands, quits.</summary>
         public string Run(params string[] commands)
         {
@@ -35,7 +38,7 @@ namespace TapHero.Tests
             };
             info.Environment["TAPHERO_PREFS"] = Path.Combine(Folder, "prefs.json");
             info.Environment["TAPHERO_PLAYFAB"] = PlayfabFile;
-            info.Environment["TAPHERO_TITLEDATA"] = Path.Combine(Root(), "src", "Resources", "TitleData.json");
+            info.Environment["TAPHERO_TITLEDATA"] = TitleDataFile;
 
             using (Process p = Process.Start(info))
             {
@@ -53,7 +56,7 @@ namespace TapHero.Tests
             }
         }
 
-        private static string Root()
+        public static string Root()
         {
             for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
                 if (File.Exists(Path.Combine(d.FullName, "TapHero.csproj")))

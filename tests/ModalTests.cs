@@ -1,0 +1,290 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace TapHero.Tests
+{
+    public class ModalTests
+    {
+        #region Helpers
+        // The answer of a `press ... get_X` line: what follows "ok: ".
+        private static string Answer(string output, int index)
+        {
+            return output.Split('\n').Where(l => l.StartsWith("ok: ", StringComparison.Ordinal) && !l.StartsWith("ok: waited", StringComparison.Ordinal) && !l.StartsWith("ok: tapped", StringComparison.Ordinal))
+                .Select(l => l.Substring(4).Trim()).ElementAt(index);
+        }
+
+        // The value shown beside a stats row's description in the stats modal.
+        private static string StatValue(string output, string description)
+        {
+            string[] lines = output.Split('\n').Select(l => l.Trim()).ToArray();
+            int i = Array.FindIndex(lines, l => l.EndsWith("/Description: " + description, StringComparison.Ordinal));
+            Assert.True(i >= 0, "no stats row " + description);
+            return lines[i + 1].Substring(lines[i + 1].IndexOf("/Value: ", StringComparison.Ordinal) + "/Value: ".Length);
+        }
+
+        // The player's account in the PlayFab stand-in's file (the rivals it ranks against have no device id).
+        private static JObject PlayerAccount(JObject server)
+        {
+            return (JObject)server["Accounts"].First(a => a["CustomId"].Type != JTokenType.Null);
+        }
+
+        // A string the game keeps in PlayerPrefs (the start's prefs file).
+        private static string Pref(TheStart start, string key)
+        {
+            return (string)JObject.Parse(File.ReadAllText(Path.Combine(start.Folder, "prefs.json")))["Strings"][key];
+        }
+
+        // The player's saved game in the PlayFab stand-in's file, edited and written back.
+        private static void EditSave(TheStart start, Action<JObject> edit)
+        {
+            JObject server = JObject.Parse(File.ReadAllText(start.PlayfabFile));
+            JValue value = (JValue)PlayerAccount(server)["Data"]["ComplexDataModel"]["Value"];
+            JObject save = JObject.Parse((string)value.Value);
+            edit(save);
+            value.Value = save.ToString(Newtonsoft.Json.Formatting.None);
+            File.WriteAllText(start.PlayfabFile, server.ToString());
+        }
+
+        // Last played that long ago, with the first ally hired or not.
+        private static void AwayFor(TheStart start, double seconds, int firstAllyLevel)
+        {
+            EditSave(start, save =>
+            {
+                save["PlayerModel"]["LastActiveTimeNormal"] = DateTime.UtcNow.AddSeconds(-seconds).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+                save["HeroModel"]["HeroLevels"]["Hero1"] = firstAllyLevel;
+            });
+        }
+
+        // A copy of the title data (with its catalog) with one key changed.
+        private static string TitleDataWith(TheStart start, string key, string value)
+        {
+            string resources = Path.Combine(TheStart.Root(), "src", "Resources");
+            string folder = Path.Combine(start.Folder, "titledata");
+            Directory.CreateDirectory(folder);
+            File.Copy(Path.Combine(resources, "Catalog.json"), Path.Combine(folder, "Catalog.json"));
+            JObject titleData = JObject.Parse(File.ReadAllText(Path.Combine(resources, "TitleData.json")));
+            titleData[key] = value;
+            string file = Path.Combine(folder, "TitleData.json");
+            File.WriteAllText(file, titleData.ToString());
+            return file;
+        }
+        #endregion
+
+        // Job 14: a flying reward tapped offers its reward for a video; the ad stand-in plays it and the reward is given.
+        [Fact]
+        public void FlyingRewardWatchedPaysTheReward()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press FlyingRewardController ForceSpawn RewardFingerOfGod",
+                    "wait 1",
+                    "tap 1 FlyingRewardController",
+                    "show WatchVideoModalPanel",
+                    "press WatchVideoModalPanel YesButtonPressed",
+                    "wait 2",
+                    "show WatchVideoModalPanel",
+                    "press ModalPanelModel CreateStatsModalPanel",
+                    "show StatsModalPanel");
+
+                Assert.Contains("RewardName: Finger of God", output);
+                Assert.Contains("rewarded video shown to its end", output);
+                Assert.DoesNotContain("WatchVideoModalPanelPrefab(Clone)/Title", output.Substring(output.IndexOf("rewarded video shown", StringComparison.Ordinal)));
+                Assert.Equal("1", StatValue(output, "Rewards"));
+            }
+        }
+
+        // Job 15: gold the allies earned while the player was away is offered on return, doubled for a video.
+        [Fact]
+        public void OfflineGoldIsOfferedOnReturn()
+        {
+            using (TheStart start = new TheStart())
+            {
+                start.Run("press GameController SaveGame");
+                AwayFor(start, 2 * 3600, 1);
+                string output = start.Run(
+                    "show OfflineGoldVideoRewardModalPanel",
+                    "press PlayerModel get_UncollectedGold",
+                    "press OfflineGoldVideoRewardModalPanel ClosePressed",
+                    "show OfflineGoldVideoRewardModalPanel",
+                    "press PlayerModel get_UncollectedGold");
+
+                Assert.Contains("OfflineTime: You were away for 02:00", output);
+                double gold = double.Parse(Answer(output, 0), CultureInfo.InvariantCulture);
+                Assert.True(gold > 0);
+                Assert.Equal("0", Answer(output, 1));
+                Assert.Single(output.Split('\n'), l => l.Contains("/GoldToEarn: "));
+            }
+        }
+
+        // Offline gold: nothing under a minute away or without allies; otherwise it grows with the time away.
+        [Fact]
+        public void OfflineGoldNeedsAlliesAndAMinuteAndGrowsWithTime()
+        {
+            using (TheStart start = new TheStart())
+            {
+                start.Run("press GameController SaveGame");
+                double[] offered = new[] { (30.0, 1), (7200.0, 0), (7200.0, 1), (14400.0, 1) }.Select(away =>
+                {
+                    AwayFor(start, away.Item1, away.Item2);
+                    return double.Parse(Answer(start.Run("press PlayerModel get_UncollectedGold"), 0), CultureInfo.InvariantCulture);
+                }).ToArray();
+
+                Assert.Equal(0, offered[0]);
+                Assert.Equal(0, offered[1]);
+                Assert.True(offered[2] > 0);
+                Assert.InRange(offered[3] / offered[2], 1.9, 2.1);
+            }
+        }
+
+        // Job 16: the rankings list the best players with the player's own row, and the players around the player.
+        [Fact]
+        public void RankingShowsGlobalAndAroundThePlayer()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press ModalPanelModel CreateRankingModalPanel",
+                    "wait 2",
+                    "show RankingModalPanel",
+                    "press RankingModalPanel ShowNearPlayers",
+                    "show RankingModalPanel");
+
+                int nearAt = output.LastIndexOf("\nok\n", StringComparison.Ordinal);
+                string global = output.Substring(0, nearAt), near = output.Substring(nearAt);
+                Assert.Contains("ScrollContent/RankingItemPrefab(Clone)/Name: Valkyra", global);
+                Assert.Contains("PlayerItemArea/RankingItemPrefab(Clone)/Position: 6", global);
+                Assert.DoesNotContain("PlayerItemArea", near);
+                Assert.Contains("ScrollContent/RankingItemPrefab(Clone)/Position: 6", near);
+            }
+        }
+
+        // Job 17: the profile's change of name reaches PlayFab and the player's stats.
+        [Fact]
+        public void ChangeNameFromTheProfile()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press PlayerStats ChangeNamePressed",
+                    "press TMP_InputField#-1 set_text Alice",
+                    "press ChangeNameModalPanel SendOKButtonPressed",
+                    "show NotificationsPanel",
+                    "show PlayerStats",
+                    "show ChangeNameModalPanel");
+
+                Assert.Contains("NotificationText: Name changed", output);
+                Assert.Contains("PlayerStats/PlayerName: Alice", output);
+                Assert.Contains("(no text shown)", output);
+                Assert.Equal("Alice", (string)PlayerAccount(JObject.Parse(File.ReadAllText(start.PlayfabFile)))["DisplayName"]);
+            }
+        }
+
+        // Names refused: too short (by the game) or already taken (by PlayFab); the modal stays open.
+        [Theory]
+        [InlineData("Al", "That name is too short")]
+        [InlineData("Valkyra", "That name can't be used")]
+        public void ChangeNameRefused(string name, string notification)
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press PlayerStats ChangeNamePressed",
+                    "press TMP_InputField#-1 set_text " + name,
+                    "press ChangeNameModalPanel SendOKButtonPressed",
+                    "show NotificationsPanel",
+                    "show ChangeNameModalPanel");
+
+                Assert.Contains("NotificationText: " + notification, output);
+                Assert.Contains("ChangeNameModalPanelPrefab(Clone)/InstructionsText", output);
+                Assert.Null((string)PlayerAccount(JObject.Parse(File.ReadAllText(start.PlayfabFile)))["DisplayName"]);
+            }
+        }
+
+        // Job 20: the connection drops: retry panel, then connection lost; back online, retrying reaches the server again.
+        [Fact]
+        public void ConnectionLostAndRecovered()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press PlayFabHttp set_Offline true",
+                    "press GameController SaveGame",
+                    "wait 1",
+                    "show ConnectionRetryModalPanel",
+                    "wait 7",
+                    "show ConnectionLostModalPanel",
+                    "press PlayFabHttp set_Offline false",
+                    "press ConnectionLostModalPanel OkButtonPressed",
+                    "wait 3",
+                    "show ConnectionRetryModalPanel",
+                    "press ModalPanelModel CreateRankingModalPanel",
+                    "wait 2",
+                    "show RankingModalPanel");
+
+                Assert.Contains("Description: Connecting to the server...", output);
+                Assert.Contains("ConnectionLostModalPanelPrefab(Clone)/Title: Connection lost", output);
+                Assert.Single(output.Split('\n'), l => l.Contains("Connecting to the server"));
+                Assert.Contains("Name: Valkyra", output);
+            }
+        }
+
+        // Title data can close the game: maintenance, or a newer version to download (the game stays on the loader).
+        [Theory]
+        [InlineData("Maintenance", "{\"Enabled\":true,\"EnabledByDate\":false}", "MaintenanceModalPanelPrefab(Clone)/Description: The game is under maintenance")]
+        [InlineData("ANDROID_VERSION", "1.1.0", "UpdateGameModalPanel/Title: Update the game")]
+        public void TitleDataStopsTheGame(string key, string value, string shown)
+        {
+            using (TheStart start = new TheStart())
+            {
+                start.TitleDataFile = TitleDataWith(start, key, value);
+                string output = start.Run("show", "press GameController get_IsGameLoaded");
+
+                Assert.Contains(shown, output);
+                Assert.Equal("False", Answer(output, 0));
+            }
+        }
+
+        // Job 21: rating: four stars or more send the player to the store, fewer open the support form.
+        [Theory]
+        [InlineData(4, false)]
+        [InlineData(2, true)]
+        public void RateTheGame(int stars, bool support)
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press ModalPanelModel CreateCalificationModalPanel",
+                    "press CalificationStar#" + stars + " SetStar",
+                    "press CalificationModalPanel Vote",
+                    "press SupportModalPanel get_isActiveAndEnabled");
+
+                Assert.Equal(!support, output.Contains("OpenURL https://play.google.com/store"));
+                Assert.Equal(support, output.Contains("ok: True"));
+                Assert.Equal(support ? null : "true", Pref(start, "HasPlayerVoted"));
+            }
+        }
+
+        // The agreement accepted is kept, and a player without a name is asked for one.
+        [Fact]
+        public void AgreementAcceptedAsksForAName()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press ModalPanelModel CreateAgreementModalPanel",
+                    "press AgreementModalPanel OKPressed",
+                    "show ChangeNameModalPanel",
+                    "press AgreementModalPanel get_isActiveAndEnabled");
+
+                Assert.Contains("ChangeNameModalPanelPrefab(Clone)/InstructionsText: Enter your new name", output);
+                Assert.Contains("error: 0 active AgreementModalPanel", output);
+                Assert.Equal("true", Pref(start, "PolicyPrivacy"));
+            }
+        }
+    }
+}
