@@ -43,6 +43,28 @@ namespace Example
             { "SuccessIAPModalPanel", "IAPDiamondsItemPrefab", "IAPItemUI", null },
         };
 
+        // The labels a modal localizes from the key its prefab gives them: modal type, label field, key.
+        private static readonly string[,] s_modalLabels =
+        {
+            { "AgreementModalPanel", "Title", "AGREEMENT_TITLE" },
+            { "AgreementModalPanel", "Description", "AGREEMENT_DESCRIPTION" },
+            { "AgreementModalPanel", "Url", "AGREEMENT_URL" },
+            { "AgreementModalPanel", "Ok", "OK" },
+            { "CalificationModalPanel", "TitleText", "RATE_TITLE" },
+            { "CalificationModalPanel", "DescriptionText", "RATE_DESCRIPTION" },
+            { "CalificationModalPanel", "VoteText", "RATE_VOTE" },
+            { "CalificationModalPanel", "VoteLaterText", "RATE_LATER" },
+            { "CalificationModalPanel", "NoVoteText", "RATE_NO" },
+            { "SupportModalPanel", "TitleText", "SUPPORT_TITLE" },
+            { "SupportModalPanel", "DescriptionText", "SUPPORT_DESCRIPTION" },
+            { "SupportModalPanel", "PlaceHolderText", "SUPPORT_PLACEHOLDER" },
+            { "SupportModalPanel", "ButtonText", "SEND" },
+            { "MaintenanceModalPanel", "Title", "MAINTENANCE_TITLE" },
+            { "MaintenanceModalPanel", "Quit", "QUIT" },
+            { "ChangeNameModalPanel", "ChangeNameTitle", "CHANGE_NAME_TITLE" },
+            { "ChangeNameModalPanel", "EnterText", "CHANGE_NAME_ENTER" },
+        };
+
         // Types the game instantiates from prefabs rather than finds in the scene: ModalPanel and its subclasses.
         private static bool IsPrefabType(Type t)
         {
@@ -74,6 +96,12 @@ namespace Example
                 GameObject row = Prefab(stats, field);
                 ChildOf(row, "Description", "MeshText");
                 ChildOf(row, "Value", "MeshText");
+            }
+
+            for (int i = 0; i < s_modalLabels.GetLength(0); i++)
+            {
+                GameObject modal = (GameObject)GetField(model, ModalPrefabField(s_modalLabels[i, 0]));
+                Set(GetField(modal.GetComponent(GameType(s_modalLabels[i, 0])), s_modalLabels[i, 1]), "Localization", s_modalLabels[i, 2]);
             }
 
             WireRewards();
