@@ -89,7 +89,9 @@ namespace Example
                     continue;
                 if (name == "SoundSystem" && UnityEngine.Object.FindObjectOfType(t) != null)
                     continue; // already kept across scenes (DontDestroyOnLoad) from an earlier load
-                new GameObject(name).AddComponent(t);
+                Component c = new GameObject(name).AddComponent(t);
+                if (name == "SoundSystem")
+                    WireSoundSystem(c);
             }
         }
 

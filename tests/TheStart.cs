@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace TapHero.Tests
 {
@@ -21,6 +23,20 @@ namespace TapHero.Tests
 
         public string PlayfabFile { get { return Path.Combine(Folder, "playfab.json"); } }
 
+        /// <summary>The title data the PlayFab stand-in serves: the game's own unless a test changed it.</summary>
+        public string TitleDataFile { get; private set; } = Path.Combine(Root(), "src", "Resources", "TitleData.json");
+
+        /// <summary>Serves a copy of the title data with one game variable (GameVars) changed, for the starts that follow.</summary>
+        public void SetGameVar(string name, double value)
+        {
+            JObject titleData = JObject.Parse(File.ReadAllText(TitleDataFile));
+            JObject gameVars = JObject.Parse((string)titleData["GameVars"]);
+            gameVars[name] = value;
+            titleData["GameVars"] = gameVars.ToString(Formatting.None);
+            TitleDataFile = Path.Combine(Folder, "TitleData.json");
+            File.WriteAllText(TitleDataFile, titleData.ToString());
+        }
+
         /// <summary>One start of the game: boots, runs the commands, quits.</summary>
         public string Run(params string[] commands)
         {
@@ -35,7 +51,7 @@ namespace TapHero.Tests
             };
             info.Environment["TAPHERO_PREFS"] = Path.Combine(Folder, "prefs.json");
             info.Environment["TAPHERO_PLAYFAB"] = PlayfabFile;
-            info.Environment["TAPHERO_TITLEDATA"] = Path.Combine(Root(), "src", "Resources", "TitleData.json");
+            info.Environment["TAPHERO_TITLEDATA"] = TitleDataFile;
 
             using (Process p = Process.Start(info))
             {

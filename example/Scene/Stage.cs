@@ -6,6 +6,16 @@ namespace Example
 {
     public partial class TapHeroStart
     {
+        private const int SOUND_VARIANTS = 3;
+        private const int IMPORTANT_SFX_SOURCES = 3;
+        private const float STAGE_SWITCH_SECONDS = 1f;
+
+        // The SplashLoader's SoundSystem: the audio sources for important effects (coins, diamonds...) that its scene sets.
+        private static void WireSoundSystem(Component soundSystem)
+        {
+            Set(soundSystem, "MaxImportantSFXSources", IMPORTANT_SFX_SOURCES);
+        }
+
         private void WireStage()
         {
             Prefab(SceneObject("HeroesController"), "HeroPrefab", "Hero");
@@ -30,6 +40,55 @@ namespace Example
             }
             Set(stage, "BackgroundInstances", backgrounds);
             ChildOf(Child(stage, "BackgroundArea"), "Background");
+
+            // The theme switch's curtain: each of its clips tells the controller when it has played.
+            Animator curtain = SceneObject("StageSwitchController").gameObject.AddComponent<Animator>();
+            foreach (string clip in new[] { "Enter", "Exit" })
+                curtain.AddEvent(clip, STAGE_SWITCH_SECONDS, "AnimationCompleted");
+
+            // The boss banner animates in and out.
+            SceneObject("BossTextEvent").gameObject.AddComponent<Animator>();
+
+            // Hit texts: each pool's prefab carries its text component.
+            Prefab(SceneObject("HitTextPooling"), "Prefab", "HitText");
+            Prefab(SceneObject("HitCriticalTextPooling"), "Prefab", "HitCriticalText");
+            Prefab(SceneObject("HitDropTextPooling"), "Prefab", "HitDropText");
+            Prefab(SceneObject("HitSkillTextPooling"), "Prefab", "HitSkillText");
+
+            // Drops: coins, diamonds and fragments, each with the sprite the game looks up.
+            Component drops = SceneObject("DroppedItemsController");
+            foreach (string coin in new[] { "CoinPrefab", "CoinUIPrefab" })
+                ChildOf(Prefab(drops, coin, "DroppedCoin"), "CoinSprite", "SpriteRenderer");
+            foreach (string diamond in new[] { "DiamondPrefab", "DiamondUIPrefab", "DiamondUIModalPrefab" })
+                ChildOf(Prefab(drops, diamond, "DroppedDiamond"), "DiamondSprite", "SpriteRenderer");
+            foreach (string fragment in new[] { "FragmentPrefab", "FragmentUIPrefab", "FragmentUIModalPrefab" })
+                ChildOf(Prefab(drops, fragment, "DroppedFragment"), "FragmentSprite", "SpriteRenderer");
+
+            // The achievements button that the first kills' achievement unlocks (unless the menus have wired it already).
+            Component playerMenu = SceneObject("PlayerMainPanel");
+            if (GetField(playerMenu, "AchievementsMainButton") == null)
+                Child(playerMenu, "AchievementsMainButton", "Button", "ActivableButtons");
+
+            // The lost boss fight's modal (unless the modals have wired it already), its texts with their keys.
+            Component modals = SceneObject("ModalPanelModel");
+            if (GetField(modals, "LossFightBossPanelPrefab") == null)
+            {
+                Component loss = Prefab(modals, "LossFightBossPanelPrefab", "LossFightBossPanel").GetComponent(GameType("LossFightBossPanel"));
+                foreach (string[] text in new[] { new[] { "Title", "LOSS_BOSS_TITLE" }, new[] { "Description", "LOSS_BOSS_DESCRIPTION" }, new[] { "OkLabel", "OK" } })
+                    Set(Child(loss, text[0], "MeshText").GetComponent(GameType("MeshText")), "Localization", text[1]);
+            }
+
+            // The number display's bench: two inputs to add up, the sum shown short and in full.
+            Component bench = new GameObject("testDoubles").AddComponent(GameType("testDoubles"));
+            foreach (string input in new[] { "ain", "bin" })
+                Child(bench, input, "InputField");
+            foreach (string output in new[] { "cout", "dout" })
+                Child(bench, output, "Text");
+
+            // Sounds: blank clips stand for the sound files where the game picks one of several.
+            Component sounds = SceneObject("SoundModel");
+            foreach (string clips in new[] { "Buttons", "Coins", "Hits", "MonsterDeaths", "BossDeaths", "ZappingHits" })
+                Set(sounds, clips, Enumerable.Range(0, SOUND_VARIANTS).Select(i => new AudioClip { name = clips + i }).ToArray());
         }
     }
 }

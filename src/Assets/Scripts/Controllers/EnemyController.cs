@@ -25,6 +25,7 @@ namespace Telvano.TapHero
         public Enemy CurrentEnemyGO { get; private set; }
 
         private int m_CurrentEnemyStage;
+        private bool m_CoinsPreloaded;
         #endregion
 
         #region Unity API
@@ -33,21 +34,31 @@ namespace Telvano.TapHero
             m_instance = this;
             GameController.EnemySpawnedDelegate += EnemySpawnedHandler;
             GameController.EnemyDeadDelegate += EnemyDeadHandler;
-        }
-
-        private void Start()
-        {
-            DroppedCoin.PreloadCoins();
+            GameController.GameLoadedDelegate += GameLoadedHandler;
         }
 
         private void OnDestroy()
         {
             GameController.EnemySpawnedDelegate -= EnemySpawnedHandler;
             GameController.EnemyDeadDelegate -= EnemyDeadHandler;
+            GameController.GameLoadedDelegate -= GameLoadedHandler;
         }
         #endregion
 
         #region Handlers
+        /// <summary>
+        /// The coins are made once the game is loaded: by then Main is the active scene (at Start the splash scene
+        /// still is, and unloading it would take the coins with it)
+        /// </summary>
+        private void GameLoadedHandler()
+        {
+            if (!m_CoinsPreloaded)
+            {
+                DroppedCoin.PreloadCoins();
+                m_CoinsPreloaded = true;
+            }
+        }
+
         private void EnemySpawnedHandler(EnemyInfo enemyInfo)
         {
             ClearEnemy();
