@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace TapHero.Tests
 {
@@ -21,8 +23,19 @@ namespace TapHero.Tests
 
         public string PlayfabFile { get { return Path.Combine(Folder, "playfab.json"); } }
 
-        /// <summary>The title data file the PlayFab stand-in serves (the game's own unless a test points at a modified copy).</summary>
+        /// <summary>The title data the PlayFab stand-in serves: the game's own unless a test changed it.</summary>
         public string TitleDataFile { get; set; } = Path.Combine(Root(), "src", "Resources", "TitleData.json");
+
+        /// <summary>Serves a copy of the title data with one game variable (GameVars) changed, for the starts that follow.</summary>
+        public void SetGameVar(string name, double value)
+        {
+            JObject titleData = JObject.Parse(File.ReadAllText(TitleDataFile));
+            JObject gameVars = JObject.Parse((string)titleData["GameVars"]);
+            gameVars[name] = value;
+            titleData["GameVars"] = gameVars.ToString(Formatting.None);
+            TitleDataFile = Path.Combine(Folder, "TitleData.json");
+            File.WriteAllText(TitleDataFile, titleData.ToString());
+        }
 
         /// <summary>One start of the game: boots, runs the commands, quits.</summary>
         public string Run(params string[] commands)
