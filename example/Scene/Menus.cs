@@ -1,15 +1,55 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 namespace Example
 {
     public partial class TapHeroStart
     {
+        // Each main (dockable) panel and its tab buttons, which the panels light up and lock with ActivableButtons.
+        private static readonly string[][] s_mainPanelTabs =
+        {
+            new[] { "PlayerMainPanel", "PlayerMainButton", "SkillsMainButton", "AchievementsMainButton" },
+            new[] { "AlliesMainPanel", "AlliesMainButton", "WeaponsMainButton", "HeadQuartersMainButton", "MathsMainButton", "DebugMainButton" },
+            new[] { "ShopMainPanel", "EquipmentMainButton", "MegaPowersMainButton", "GizmosMainButton",
+                "EquipmentHeadSubButton", "EquipmentSuitSubButton", "EquipmentWeaponSubButton", "EquipmentTrailSubButton" },
+        };
+
+        // The sub panels each main panel docks on its Background (the dock shows one at a time).
+        private static readonly string[][] s_dockedPanels =
+        {
+            new[] { "PlayerMainPanel", "PlayerPanel", "SkillsPanel", "AchievementsPanel" },
+            new[] { "AlliesMainPanel", "AlliesPanel", "AllyWeaponsPanel", "HeadQuartersPanel", "MathsPanel", "DebugPanel" },
+            new[] { "ShopMainPanel", "EquipmentPanelHead", "EquipmentPanelSuit", "EquipmentPanelWeapon", "EquipmentPanelTrail", "PerksPanel", "GizmosPanel" },
+        };
+
         private void WireMenus()
         {
             Component menu = SceneObject("MenuController");
             foreach (string button in new[] { "MainPlayerButton", "MainAlliesButton", "MainShopButton" })
                 Child(menu, button, "Button", "ActivableButtons");
+
+            // The tabs of the three main panels.
+            foreach (string[] panel in s_mainPanelTabs)
+            {
+                Component owner = SceneObject(panel[0]);
+                for (int i = 1; i < panel.Length; i++)
+                    Child(owner, panel[i], "Button", "ActivableButtons");
+            }
+
+            // The menus' buttons and the skills' hits play sounds picked from SoundModel's clip lists (the sound's wiring may
+            // set them first).
+            Component sounds = SceneObject("SoundModel");
+            foreach (string list in new[] { "Buttons", "Coins", "Hits", "MonsterDeaths", "BossDeaths", "ZappingHits" })
+                if (!(GetField(sounds, list) is AudioClip[] clips && clips.Length > 0))
+                    Set(sounds, list, new[] { new AudioClip { name = list + "0" } });
+
+            // Finger of God: the touch follower, the lightning (its sprite's height scales it to the enemy) and the hit.
+            Component holding = SceneObject("HoldingController");
+            Prefab(holding, "FollowTouchPrefab");
+            ChildOf(Prefab(holding, "LightningAttackPrefab"), "Lightning", "SpriteRenderer");
+            Prefab(holding, "HitLighningPrefab");
 
             // One equipment panel for each group the menus list.
             Component instances = SceneObject("MenuInstances");
@@ -24,6 +64,20 @@ namespace Example
                 Set(panel, "EquipmentGroupID", Enum.Parse(groupType, group));
                 Set(instances, "EquipmentPanel" + group, panel);
                 Prefab(panel, "EquipmentListItemPrefab", "EquipmentListItem");
+            }
+
+            foreach (string[] dock in s_dockedPanels)
+            {
+                Transform background = Child(SceneObject(dock[0]), "Background").transform;
+                for (int i = 1; i < dock.Length; i++)
+                {
+                    // No longer a root object, so MenuInstances (the one that refers to it) is given it here.
+                    Component panel = m_built.First(c => c.gameObject.name == dock[i]);
+                    panel.transform.SetParent(background, false);
+                    foreach (FieldInfo f in instances.GetType().GetFields())
+                        if (f.FieldType.IsInstanceOfType(panel) && f.GetValue(instances) == null)
+                            f.SetValue(instances, panel);
+                }
             }
         }
     }

@@ -26,11 +26,70 @@ namespace Telvano.TapHero
         {
             m_instance = this;
             GameController.SaveLoadedDelegate += SetPlayerCurrentEquipment;
+            GameController.ActiveSkillActivatedDelegate += ActiveSkillActivatedHandler;
+            GameController.ActiveSkillDeactivatedDelegate += ActiveSkillDeactivatedHandler;
         }
 
         private void OnDestroy()
         {
             GameController.SaveLoadedDelegate -= SetPlayerCurrentEquipment;
+            GameController.ActiveSkillActivatedDelegate -= ActiveSkillActivatedHandler;
+            GameController.ActiveSkillDeactivatedDelegate -= ActiveSkillDeactivatedHandler;
+        }
+        #endregion
+
+        #region Skills
+        /// <summary>
+        /// The skills and perks that act on the enemy rather than through a stat bonus: the Tap Damage strike, the
+        /// Insta-kill perk and the Finger of God hold.
+        /// </summary>
+        private void ActiveSkillActivatedHandler(ActiveSkillInfo skill)
+        {
+            switch (skill.BonusType)
+            {
+                case BonusType.BurstDamage:
+                    DoBurstDamage(skill.ActivatedMagnitude);
+                    break;
+                case BonusType.InstaKill:
+                    DoInstaKillDamage();
+                    break;
+                case BonusType.HoldButtonDamage:
+                    EnableFingerOfGod(true);
+                    break;
+            }
+        }
+
+        private void ActiveSkillDeactivatedHandler(ActiveSkillInfo skill)
+        {
+            if (skill.BonusType == BonusType.HoldButtonDamage)
+            {
+                EnableFingerOfGod(false);
+            }
+        }
+
+        /// <summary>
+        /// One strike of the given times the tap damage
+        /// </summary>
+        private void DoBurstDamage(double magnitude)
+        {
+            EnemyInfo enemy = Singleton<StageModel>.Instance.CurrentEnemy;
+            if (enemy == null || enemy.IsDead)
+            {
+                return;
+            }
+
+            SoundModel.Instance.Play(SoundEnum.SuperPunch);
+            Singleton<EnemyController>.Instance.PlayAnimation(EnemyAnimations.Hit, true);
+            Singleton<StageModel>.Instance.DamageCurrentEnemy(Singleton<PlayerModel>.Instance.GetTapDamage() * magnitude, 0, 1.15f, isByPlayer: true, isSkill: true);
+        }
+
+        /// <summary>
+        /// While Finger of God runs, holding the finger on the tap area keeps hitting
+        /// </summary>
+        private void EnableFingerOfGod(bool enable)
+        {
+            Singleton<TapButton>.Instance.EnableHoldButton(enable);
+            Singleton<HoldingController>.Instance.ActivateFingerOfGod(enable);
         }
         #endregion
 

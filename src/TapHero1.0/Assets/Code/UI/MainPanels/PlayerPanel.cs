@@ -92,7 +92,7 @@ namespace Telvano.TapHero
 
         private void SetPlayerNotifViewed()
         {
-            if (PlayerListItem.IsShowingNewIcon)
+            if (PlayerListItem != null && PlayerListItem.IsShowingNewIcon)
             {
                 StartCoroutine(WaitToDisablePlayerNotification());
             }
