@@ -315,6 +315,8 @@ namespace Example
             if (type == null)
                 return "error: unknown type '" + typeName + "'";
             Component[] found = UnityEngine.Object.FindObjectsOfType<Component>().Where(type.IsInstanceOfType).ToArray();
+            if (found.Length == 0)
+                found = SceneComponents(type); // a scene's button may call a panel that is hidden (e.g. Settings opens ConfigPanel)
             if (index < 1 || index > found.Length)
                 return "error: " + found.Length + " active " + typeName + " found, #" + index + " asked";
             Component target = found[index - 1];
@@ -343,6 +345,18 @@ namespace Example
             }
             PlayerLoop.RunFrame();
             return method.ReturnType == typeof(void) ? "ok" : "ok: " + (result ?? "null");
+        }
+
+        /// <summary>The components of that type in the loaded scenes, inactive ones included.</summary>
+        private static Component[] SceneComponents(Type type)
+        {
+            return new[] { SPLASH_LOADER, MAIN }
+                .Select(SceneManager.GetSceneByName)
+                .Where(s => s.isLoaded)
+                .SelectMany(s => s.GetRootGameObjects())
+                .SelectMany(g => g.GetComponentsInChildren<Component>(true))
+                .Where(type.IsInstanceOfType)
+                .ToArray();
         }
 
         private static object Convert(string arg, Type type)

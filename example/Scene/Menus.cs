@@ -24,6 +24,12 @@ namespace Example
             new[] { "ShopMainPanel", "EquipmentPanelHead", "EquipmentPanelSuit", "EquipmentPanelWeapon", "EquipmentPanelTrail", "PerksPanel", "GizmosPanel" },
         };
 
+        private static readonly string[][] s_configTitles =
+        {
+            new[] { "Title", "SETTINGS" }, new[] { "Music", "MUSIC" }, new[] { "Sound", "SOUND" },
+            new[] { "Quality", "QUALITY" }, new[] { "Language", "LANGUAGE" }, new[] { "Ranking", "RANKING" },
+        };
+
         private void WireMenus()
         {
             Component menu = SceneObject("MenuController");
@@ -44,6 +50,22 @@ namespace Example
             foreach (string list in new[] { "Buttons", "Coins", "Hits", "MonsterDeaths", "BossDeaths", "ZappingHits" })
                 if (!(GetField(sounds, list) is AudioClip[] clips && clips.Length > 0))
                     Set(sounds, list, new[] { new AudioClip { name = list + "0" } });
+
+            // The allies' weapons the scene lists: one for each ally, named after its id.
+            Type weaponType = m_game.GetType("Telvano.TapHero.AllyWeaponsInfo");
+            Type weaponID = m_game.GetType("Telvano.TapHero.AllyWeaponID");
+            Type heroID = m_game.GetType("Telvano.TapHero.HeroID");
+            Array ids = Enum.GetValues(weaponID);
+            Array weapons = Array.CreateInstance(weaponType, ids.Length);
+            for (int i = 0; i < ids.Length; i++)
+                weapons.SetValue(Activator.CreateInstance(weaponType, ids.GetValue(i), Enum.ToObject(heroID, i + 1), ids.GetValue(i).ToString(), false), i);
+            Set(SceneObject("AllyWeaponsModel"), "Weapons", weapons);
+            Set(SceneObject("IconsCache"), "AlliesWeapons", Blanks(ids.Length, "AllyWeapon"));
+
+            // The settings panel's titles, each with the key of its text.
+            Component config = SceneObject("ConfigPanel");
+            foreach (string[] title in s_configTitles)
+                Set(Child(config, title[0], "MeshText").GetComponent(GameType("MeshText")), "Localization", title[1]);
 
             // Finger of God: the touch follower, the lightning (its sprite's height scales it to the enemy) and the hit.
             Component holding = SceneObject("HoldingController");

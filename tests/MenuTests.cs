@@ -1,0 +1,192 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace TapHero.Tests
+{
+    public class MenuTests
+    {
+        // The main panels slide in and out (0.2 s tweens, three of them at the start): a second lets them settle.
+        private const string SETTLE = "wait 1";
+
+        /// <summary>The answers between one "wait" and the next, in order: what the screen showed at each step.</summary>
+        private static string[] Steps(string output)
+        {
+            return output.Split(new[] { "ok: waited" }, StringSplitOptions.None);
+        }
+
+        /// <summary>The start's answers to the commands alone (ok/error lines), without the game's log between them.</summary>
+        private static string Answers(string output)
+        {
+            return string.Join("\n", output.Replace("\r", "").Split('\n').Where(l => l.StartsWith("ok") || l.StartsWith("error")));
+        }
+
+        // Job 5: gold buys a hero level at the price the row shows.
+        [Fact]
+        public void GoldBuysHeroLevel()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run("press PlayerModel AddGold 1000", SETTLE, "press MenuController ShowPlayerPanel", SETTLE,
+                    "show PlayerListItem", "press PlayerListItem HandleLevelUpButton", "show PlayerListItem", "press PlayerModel get_Gold");
+                Assert.Contains("upgradeCost: 6", output);
+                Assert.Contains("playerLevel: Level 2", output);
+                Assert.Contains("ok: 994", output);
+            }
+        }
+
+        // Job 5's rule: x10, x100 and max price several levels at once; a price above the gold buys nothing.
+        [Theory]
+        [InlineData("SelectFactor 10", "Level up X 10", "upgradeCost: 157", "Level 11", "ok: 843")]
+        [InlineData("SelectFactor 100", "Level up X 100", "upgradeCost: 365.32K", "Level 1", "ok: 1000")]
+        [InlineData("SelectMax", "Level up X 20", "upgradeCost: 377", "Level 21", "ok: 623")]
+        public void MultiplierPricesLevels(string factor, string label, string cost, string level, string gold)
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run("press PlayerModel AddGold 1000", SETTLE, "press MenuController ShowPlayerPanel", SETTLE,
+                    "press MultiplicatorBarItem " + factor, "show PlayerListItem", SETTLE,
+                    "press PlayerListItem HandleLevelUpButton", "show PlayerListItem", "press PlayerModel get_Gold");
+                string[] steps = Steps(output);
+                Assert.Contains("levelUpLabel: " + label, steps[2]);
+                Assert.Contains(cost, steps[2]);
+                Assert.Contains("playerLevel: " + level + "\n", steps[3].Replace("\r", ""));
+                Assert.Contains(gold + "\n", steps[3].Replace("\r", ""));
+            }
+        }
+
+        // Job 6: hiring an ally, levelling it up to its first passive skill, its damage per second killing enemies,
+        // and the allies' weapons list.
+        [Fact]
+        public void AlliesHireLevelUnlockPassiveAndFight()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run("press PlayerModel AddGold 5000", SETTLE, "press MenuController ShowAlliesPanel", SETTLE,
+                    "press HeroListItem HandleLevelUpButton", "press PlayerModel get_Gold", "show InfoPanel", SETTLE,
+                    "press MultiplicatorBarItem SelectFactor 10", "press HeroListItem HandleLevelUpButton",
+                    "press MultiplicatorBarItem SelectFactor 1", "show HeroListItem", "press HeroListItem HandleLevelUpButton", "show HeroListItem",
+                    "wait 10", "press StageModel get_KillsInWave", "press AlliesMainPanel OptionPressed 1", SETTLE, "show AllyWeaponsPanel");
+                string[] steps = Steps(output);
+                Assert.Contains("ok: 4950", steps[2]);
+                Assert.Contains("DPSAlliesValue: 4", steps[2]);
+                Assert.Contains("heroLevel: 11", steps[3]);
+                Assert.Contains("levelUpLabel: Unlock skill", steps[3]);
+                Assert.Contains("NextSkillUnlockLabel: Lv.\\n25", steps[3]);
+                Assert.DoesNotContain("ok: 0\n", steps[4].Replace("\r", ""));
+                Assert.Contains("weaponName: Weapon1", steps[5]);
+                Assert.Contains("ownerName: Rocco", steps[5]);
+            }
+        }
+
+        // Job 7, and its rule: a skill unlocked at its level raises the tap damage while it runs, can't be used again while
+        // it cools down, and ends after its duration.
+        [Fact]
+        public void ActiveSkillRunsThenCoolsDown()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run("press PlayerModel AddGold 100000", SETTLE, "press MenuController ShowPlayerPanel", SETTLE,
+                    "press MultiplicatorBarItem SelectFactor 10", "press PlayerListItem HandleLevelUpButton", "press PlayerListItem HandleLevelUpButton",
+                    "press PlayerMainPanel OptionPressed 1", SETTLE,
+                    "press ActiveSkillListItem#2 HandleLevelUpButton", "show ActiveSkillListItem", "press SkillButtonsPanel ActivateSkill 1", "show InfoPanel", SETTLE,
+                    "wait 33", "press SkillButtonsPanel ActivateSkill 1", "show InfoPanel");
+                string[] steps = Steps(output);
+                Assert.Contains("skillName: Faith Blessing", steps[3]);
+                Assert.Contains("skillLevel: Level 1", steps[3]);
+                Assert.Contains("DamageValue: 93", steps[3]);
+                Assert.Contains("DamageValue: 58", steps[5]);
+            }
+        }
+
+        // Job 8: perks paid with diamonds: Insta-kill defeats the enemy, Finger of God starts its 30 s, refreshing skills
+        // ends the Tap Damage skill's recharge so its strike can be used again; without diamonds nothing is spent.
+        [Fact]
+        public void PerksSpendDiamonds()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run("press PlayerModel AddGold 100000", "press PlayerModel AddDiamond 100", SETTLE,
+                    "press MenuController ShowPlayerPanel", SETTLE, "press MultiplicatorBarItem SelectFactor 10", "press PlayerListItem HandleLevelUpButton",
+                    "press PlayerMainPanel OptionPressed 1", SETTLE, "press ActiveSkillListItem HandleLevelUpButton", "press SkillButtonsPanel ActivateSkill 0", SETTLE,
+                    "press MenuController ShowShopPanel", SETTLE, "press ShopMainPanel OptionPressed 1", SETTLE,
+                    "press StageModel get_KillsInWave", "press PerkListItem#2 ButtonPressed", SETTLE,
+                    "press StageModel get_KillsInWave", "press PerkListItem#3 ButtonPressed", "show PerksPanel", "press PlayerModel get_Diamonds",
+                    "press RefreshSkillListItem ButtonPressed", "press SkillButtonsPanel ActivateSkill 0", SETTLE,
+                    "press StageModel get_KillsInWave", "press PlayerModel get_Diamonds");
+                string[] steps = Steps(output);
+                Assert.Contains("ok: 1\n", steps[6].Replace("\r", ""));
+                Assert.Contains("ok: 2\n", steps[7].Replace("\r", ""));
+                Assert.Contains("ButtonPrice: 00:30", steps[7]);
+                Assert.Contains("ok: 45\n", steps[7].Replace("\r", ""));
+                Assert.Contains("ok: 3\n", steps[8].Replace("\r", ""));
+                Assert.Contains("ok: 36", steps[8]);
+            }
+        }
+
+        [Fact]
+        public void PerkWithoutDiamondsSpendsNothing()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(SETTLE, "press MenuController ShowShopPanel", SETTLE, "press ShopMainPanel OptionPressed 1", SETTLE,
+                    "press PerkListItem#2 ButtonPressed", SETTLE, "press StageModel get_KillsInWave", "press PlayerModel get_Diamonds", "show PerksPanel");
+                string[] steps = Steps(output);
+                Assert.Contains("ok: 0\nok: 0", Answers(steps[4]));
+                Assert.Contains("ButtonPrice: 30", steps[4]);
+            }
+        }
+
+        // Job 18: the settings panel: the language switch changes the texts on screen, the music volume is kept in the save,
+        // and a key the strings file lacks is told apart.
+        [Fact]
+        public void SettingsLanguageAndVolume()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(SETTLE, "press ConfigPanel Show", SETTLE, "show ConfigPanel", "press ConfigPanel NextLanguage", "show ConfigPanel",
+                    "press ConfigPanel SetMusicVolume 0.25", "press LocalizationModel LocalizedStringExists SETTINGS",
+                    "press LocalizationModel LocalizedStringExists NO_SUCH_KEY", "press GameController SaveGame", SETTLE);
+                Assert.Contains("ConfigPanel/Title: Settings", output);
+                Assert.Contains("ConfigPanel/Title: Ajustes", output);
+                Assert.Contains("ConfigPanel/LanguageLabel: Spanish", output);
+                Assert.Contains("ok: True\nok: False", Answers(output));
+                Assert.Contains("\\\"MusicVolume\\\":0.25", System.IO.File.ReadAllText(start.PlayfabFile));
+            }
+        }
+
+        // Job 22: the tutorial's first step: the Player button unlocks once the gold pays the first level, and the step is saved.
+        [Fact]
+        public void TutorialUnlocksPlayerButton()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run("press MenuController CheckFTUEEvent MainPlayer", "press PlayerModel AddGold 10", SETTLE,
+                    "press MenuController CheckFTUEEvent MainPlayer", "press MenuController CheckFTUEEvent MainAllies", "press GameController SaveGame", SETTLE);
+                Assert.StartsWith("ok: False\nok\nok: waited", Answers(output));
+                Assert.Contains("ok: True\nok: False", Answers(output));
+                Assert.Contains("\\\"FTUECurrentStep\\\":1", System.IO.File.ReadAllText(start.PlayfabFile));
+            }
+        }
+
+        // Job 23: the main panels open, switch tabs, give way to one another and close again.
+        [Fact]
+        public void MainPanelsOpenSwitchAndClose()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(SETTLE, "show", "press MenuController ShowPlayerPanel", SETTLE, "show",
+                    "press PlayerMainPanel OptionPressed 1", SETTLE, "show", "press MenuController ShowAlliesPanel", SETTLE, "wait 1", "show",
+                    "press MenuController ShowAlliesPanel", SETTLE, "show");
+                string[] steps = Steps(output);
+                Assert.DoesNotContain("PlayerMainPanel/", steps[1]);
+                Assert.Contains("PlayerMainPanel/Background/PlayerPanel/", steps[2]);
+                Assert.Contains("PlayerMainPanel/Background/SkillsPanel/", steps[3]);
+                Assert.DoesNotContain("PlayerMainPanel/Background/PlayerPanel/", steps[3]);
+                Assert.Contains("AlliesMainPanel/Background/AlliesPanel/", steps[5]);
+                Assert.DoesNotContain("PlayerMainPanel/", steps[5]);
+                Assert.DoesNotContain("AlliesMainPanel/", steps[6]);
+            }
+        }
+    }
+}
