@@ -1,15 +1,77 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 namespace Example
 {
     public partial class TapHeroStart
     {
+        // Each main (dockable) panel and its tab buttons, which the panels light up and lock with ActivableButtons.
+        private static readonly string[][] s_mainPanelTabs =
+        {
+            new[] { "PlayerMainPanel", "PlayerMainButton", "SkillsMainButton", "AchievementsMainButton" },
+            new[] { "AlliesMainPanel", "AlliesMainButton", "WeaponsMainButton", "HeadQuartersMainButton", "MathsMainButton", "DebugMainButton" },
+            new[] { "ShopMainPanel", "EquipmentMainButton", "MegaPowersMainButton", "GizmosMainButton",
+                "EquipmentHeadSubButton", "EquipmentSuitSubButton", "EquipmentWeaponSubButton", "EquipmentTrailSubButton" },
+        };
+
+        // The sub panels each main panel docks on its Background (the dock shows one at a time).
+        private static readonly string[][] s_dockedPanels =
+        {
+            new[] { "PlayerMainPanel", "PlayerPanel", "SkillsPanel", "AchievementsPanel" },
+            new[] { "AlliesMainPanel", "AlliesPanel", "AllyWeaponsPanel", "HeadQuartersPanel", "MathsPanel", "DebugPanel" },
+            new[] { "ShopMainPanel", "EquipmentPanelHead", "EquipmentPanelSuit", "EquipmentPanelWeapon", "EquipmentPanelTrail", "PerksPanel", "GizmosPanel" },
+        };
+
+        private static readonly string[][] s_configTitles =
+        {
+            new[] { "Title", "SETTINGS" }, new[] { "Music", "MUSIC" }, new[] { "Sound", "SOUND" },
+            new[] { "Quality", "QUALITY" }, new[] { "Language", "LANGUAGE" }, new[] { "Ranking", "RANKING" },
+        };
+
         private void WireMenus()
         {
             Component menu = SceneObject("MenuController");
             foreach (string button in new[] { "MainPlayerButton", "MainAlliesButton", "MainShopButton" })
                 Child(menu, button, "Button", "ActivableButtons");
+
+            // The tabs of the three main panels.
+            foreach (string[] panel in s_mainPanelTabs)
+            {
+                Component owner = SceneObject(panel[0]);
+                for (int i = 1; i < panel.Length; i++)
+                    Child(owner, panel[i], "Button", "ActivableButtons");
+            }
+
+            // The menus' buttons and the skills' hits play sounds picked from SoundModel's clip lists (the sound's wiring may
+            // set them first).
+            Component sounds = SceneObject("SoundModel");
+            foreach (string list in new[] { "Buttons", "Coins", "Hits", "MonsterDeaths", "BossDeaths", "ZappingHits" })
+                if (!(GetField(sounds, list) is AudioClip[] clips && clips.Length > 0))
+                    Set(sounds, list, new[] { new AudioClip { name = list + "0" } });
+
+            // The allies' weapons the scene lists: one for each ally, named after its id.
+            Type weaponType = m_game.GetType("Telvano.TapHero.AllyWeaponsInfo");
+            Type weaponID = m_game.GetType("Telvano.TapHero.AllyWeaponID");
+            Type heroID = m_game.GetType("Telvano.TapHero.HeroID");
+            Array ids = Enum.GetValues(weaponID);
+            Array weapons = Array.CreateInstance(weaponType, ids.Length);
+            for (int i = 0; i < ids.Length; i++)
+                weapons.SetValue(Activator.CreateInstance(weaponType, ids.GetValue(i), Enum.ToObject(heroID, i + 1), ids.GetValue(i).ToString(), false), i);
+            Set(SceneObject("AllyWeaponsModel"), "Weapons", weapons);
+            Set(SceneObject("IconsCache"), "AlliesWeapons", Blanks(ids.Length, "AllyWeapon"));
+
+            // The settings panel's titles, each with the key of its text.
+            Component config = SceneObject("ConfigPanel");
+            foreach (string[] title in s_configTitles)
+                Set(Child(config, title[0], "MeshText").GetComponent(GameType("MeshText")), "Localization", title[1]);
+
+            // Finger of God: the touch follower, the lightning (its sprite's height scales it to the enemy) and the hit.
+            Component holding = SceneObject("HoldingController");
+            Prefab(holding, "FollowTouchPrefab");
+            ChildOf(Prefab(holding, "LightningAttackPrefab"), "Lightning", "SpriteRenderer");
+            Prefab(holding, "HitLighningPrefab");
 
             // One equipment panel for each group the menus list.
             Component instances = SceneObject("MenuInstances");
@@ -24,6 +86,20 @@ namespace Example
                 Set(panel, "EquipmentGroupID", Enum.Parse(groupType, group));
                 Set(instances, "EquipmentPanel" + group, panel);
                 Prefab(panel, "EquipmentListItemPrefab", "EquipmentListItem");
+            }
+
+            foreach (string[] dock in s_dockedPanels)
+            {
+                Transform background = Child(SceneObject(dock[0]), "Background").transform;
+                for (int i = 1; i < dock.Length; i++)
+                {
+                    // No longer a root object, so MenuInstances (the one that refers to it) is given it here.
+                    Component panel = m_built.First(c => c.gameObject.name == dock[i]);
+                    panel.transform.SetParent(background, false);
+                    foreach (FieldInfo f in instances.GetType().GetFields())
+                        if (f.FieldType.IsInstanceOfType(panel) && f.GetValue(instances) == null)
+                            f.SetValue(instances, panel);
+                }
             }
         }
     }
