@@ -127,6 +127,7 @@ namespace Telvano.TapHero
                 GameLoadedDelegate();
 
             IsGameLoaded = true;
+            BankPanel.Instance.Initialize();
             HeroesModel.Instance.UpdateAllDPS();
             PlayerModel.Instance.UpdateAllDamage();
 
