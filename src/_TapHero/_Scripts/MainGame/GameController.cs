@@ -70,6 +70,8 @@ namespace Telvano.TapHero
         private void Start()
         {
             GameModel.Instance.OnSaveDataLoaded += SaveDataLoadedHandler;
+            // The bank shows the player's gold, diamonds and fragments each time a game is loaded (and after a graduation)
+            GameLoadedDelegate += BankPanel.Instance.Initialize;
         }
 
         private void OnDestroy()
@@ -79,6 +81,9 @@ namespace Telvano.TapHero
 
             if (GameModel.Instance != null)
                 GameModel.Instance.OnSaveDataLoaded -= SaveDataLoadedHandler;
+
+            if (BankPanel.Instance != null)
+                GameLoadedDelegate -= BankPanel.Instance.Initialize;
         }
         #endregion
 
@@ -127,7 +132,6 @@ namespace Telvano.TapHero
                 GameLoadedDelegate();
 
             IsGameLoaded = true;
-            BankPanel.Instance.Initialize();
             HeroesModel.Instance.UpdateAllDPS();
             PlayerModel.Instance.UpdateAllDamage();
 
