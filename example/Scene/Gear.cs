@@ -57,7 +57,8 @@ namespace Example
             // the gizmos tab with the first fragments). The menus' wiring may set them first.
             foreach (string button in new[] { "PlayerMainButton", "SkillsMainButton", "AchievementsMainButton" })
                 ChildUnlessWired(SceneObject("PlayerMainPanel"), button, "Button", "ActivableButtons");
-            foreach (string button in new[] { "EquipmentMainButton", "MegaPowersMainButton", "GizmosMainButton" })
+            foreach (string button in new[] { "EquipmentMainButton", "MegaPowersMainButton", "GizmosMainButton",
+                "EquipmentHeadSubButton", "EquipmentSuitSubButton", "EquipmentWeaponSubButton", "EquipmentTrailSubButton" })
                 ChildUnlessWired(SceneObject("ShopMainPanel"), button, "Button", "ActivableButtons");
 
             // The shop's scroll view: the lines its diamond packs and offers are laid out on, found by path.

@@ -1,0 +1,251 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace TapHero.Tests
+{
+    // Gizmos, equipment, achievements, graduation and the shop, played through the start.
+    public class GearTests
+    {
+        // The answers of the commands that answer (press, tap, wait), in order; show prints the screen instead.
+        private static string[] Answers(string output)
+        {
+            return output.Split('\n').Select(l => l.TrimEnd('\r'))
+                .Where(l => l.StartsWith("ok", StringComparison.Ordinal) || l.StartsWith("error", StringComparison.Ordinal))
+                .ToArray();
+        }
+
+        #region Jobs
+        // Job 9: a gizmo (one of those not owned, at random) bought and levelled with fragments, then converted back to
+        // fragments for diamonds.
+        [Fact]
+        public void GizmoIsBoughtLevelledAndConverted()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press PlayerModel AddFragment 100",
+                    "press BuyAmuletItem ButtonPressed",
+                    "press GizmoModel get_OwnedGizmoCount",
+                    "show GizmoPresentationModalPanel",
+                    "show GizmoListItem",
+                    "press GizmoListItem LevelUpButtonPressed",
+                    "press PlayerModel get_Fragments",
+                    "show GizmoListItem",
+                    "press GizmoListItem InfoButtonPressed",
+                    "show GizmosModalPanel",
+                    "press PlayerModel AddDiamond 10",
+                    "press GizmosModalPanel ConvertButtonPressed",
+                    "press AlertModalPanel YesButtonPressed",
+                    "wait 3",
+                    "press GizmoModel get_OwnedGizmoCount",
+                    "press PlayerModel get_Fragments",
+                    "press PlayerModel get_Diamonds");
+
+                string[] answers = Answers(output);
+                Assert.Equal("ok: 1", answers[2]); // bought for 1 fragment
+                Assert.Contains("GizmoPresentationModalPanelPrefab(Clone)/GizmoName:", output);
+                int levelUpCost = int.Parse(Regex.Match(output, @"AmuletListItemPrefab\(Clone\)/Cost: (\d+)").Groups[1].Value);
+                Assert.Equal("ok: " + (99 - levelUpCost), answers[4]);
+                Assert.Contains("AmuletListItemPrefab(Clone)/LevelText: 2", output);
+                Assert.Contains("AmuletModalPanelPrefab(Clone)/LevelValue: 2", output);
+                Assert.Equal("ok: 0", answers[10]);   // converted
+                Assert.Equal("ok: 100", answers[11]); // its fragments back: its price and its level
+                Assert.Equal("ok: 8", answers[12]);   // for 2 diamonds
+            }
+        }
+
+        // Job 10: a diamond-priced hat unlocked through the purchase modal, worn by the player, its bonus applied.
+        [Fact]
+        public void EquipmentIsUnlockedWithDiamondsAndWorn()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press PlayerModel AddDiamond 60",
+                    "press MenuInstances EquipmentTryToUnlock Head 6",
+                    "show ConfirmPurchaseModalPanel",
+                    "press ConfirmPurchaseModalPanel PurchaseButtonPressed",
+                    "press PlayerModel get_Diamonds",
+                    "press EquipmentModel IsUnlocked Head 6",
+                    "press PlayerController get_ShownHeadID",
+                    "press PlayerModel GetStatBonus GoldAll");
+
+                Assert.Contains("ConfirmPurchasePanelPrefab(Clone)/DescriptionText: Tricorn hat", output);
+                Assert.Contains("ConfirmPurchasePanelPrefab(Clone)/PriceText: 50", output);
+                string[] answers = Answers(output);
+                Assert.Equal(new[] { "ok: 10", "ok: True", "ok: 6", "ok: 20" }, answers.Skip(3).ToArray());
+            }
+        }
+
+        // Job 11: gold collected counts for the treasurer achievement, whose diamonds are claimed.
+        [Fact]
+        public void AchievementIsCompletedAndClaimed()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press PlayerModel AddGold 100",
+                    "tap 1",
+                    "show AchievementsPanel",
+                    "press AchievementItem#2 ClaimReward",
+                    "wait 3",
+                    "press PlayerModel get_Diamonds",
+                    "show AchievementsPanel");
+
+                Assert.Contains("AchievementItemPrefab(Clone)/Description: Collect 100 gold\n", output.Replace("\r", ""));
+                Assert.Contains("AchievementItemPrefab(Clone)/Collect: Collect", output);
+                Assert.Equal("ok: 5", Answers(output)[4]);
+                Assert.Contains("AchievementItemPrefab(Clone)/Name: Treasurer II", output);
+            }
+        }
+
+        // Job 12: graduating from stage 150 gives its fragments, starts again at stage 1 with no gold, keeps the gizmos
+        // and unlocks the first graduation equipment.
+        [Fact]
+        public void GraduationGivesFragmentsAndResetsProgress()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press PlayerModel AddFragment 1",
+                    "press BuyAmuletItem ButtonPressed",
+                    "press PlayerModel AddGold 5000",
+                    "press StageModel SetStageProgress 150 150 0 true",
+                    "press RebirthListItem RebirthPressed",
+                    "show GraduationModalPanel",
+                    "press GraduationModalPanel GraduateButtonPressed",
+                    "wait 5",
+                    "press PlayerModel get_Fragments",
+                    "press PlayerModel get_Gold",
+                    "press StageModel get_CurrentStage",
+                    "press GizmoModel get_OwnedGizmoCount",
+                    "press EquipmentModel IsUnlocked Head 3",
+                    "show BankPanel");
+
+                Assert.Contains("GraduationModalPanelPrefab(Clone)/TotalValue: 16", output);
+                Assert.Equal(new[] { "ok: 16", "ok: 0", "ok: 1", "ok: 1", "ok: True" }, Answers(output).Skip(7).ToArray());
+                Assert.Contains("BankPanel/Fragments: 16", output);
+                Assert.Contains("BankPanel/Gold: 0", output);
+            }
+        }
+
+        // Job 13: the shop lists the store's diamond packs with their prices; buying one answers unpaid and gives nothing.
+        [Fact]
+        public void ShopListsPacksAndPurchaseIsUnpaid()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press ShopPanel Show",
+                    "wait 1",
+                    "show ShopPanel",
+                    "press ShopButton#2 ButtonPressed",
+                    "wait 1",
+                    "show FailedModalPanel",
+                    "press PlayerModel get_Diamonds",
+                    "show BankPanel");
+
+                Assert.Contains("ShopButtonPrefab(Clone)/Title: 500 diamonds", output);
+                Assert.Contains("ShopButtonPrefab(Clone)/Price: 2.99 USD", output);
+                Assert.Contains("[Store] purchase of diamonds_500 not paid", output);
+                Assert.Contains("FailedModalPanelPrefab(Clone)/Title: Purchase failed", output);
+                Assert.DoesNotContain("SuccessIAPModalPanelPrefab(Clone)", output);
+                Assert.Equal("ok: 0", Answers(output)[4]);
+                Assert.Contains("BankPanel/Diamonds: 0", output);
+            }
+        }
+        #endregion
+
+        #region Rules
+        // The n-th gizmo costs floor(n * 1.35^n) fragments: the first 1, the second 3; short of fragments, nothing is
+        // bought or levelled and nothing is spent.
+        [Fact]
+        public void GizmoCostsFragmentsAndNeedsEnoughOfThem()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press PlayerModel AddFragment 3",
+                    "press GizmoModel get_NextGizmoCost",
+                    "press BuyAmuletItem ButtonPressed",
+                    "press GizmoModel get_NextGizmoCost",
+                    "press BuyAmuletItem ButtonPressed",
+                    "show NotificationsPanel",
+                    "press GizmoListItem LevelUpButtonPressed",
+                    "press GizmoModel get_OwnedGizmoCount",
+                    "press PlayerModel get_Fragments",
+                    "show GizmoListItem");
+
+                string[] answers = Answers(output);
+                Assert.Equal(new[] { "ok: 1", "ok", "ok: 3" }, answers.Skip(1).Take(3).ToArray());
+                Assert.Equal(new[] { "ok: 1", "ok: 2" }, answers.Skip(6).ToArray());
+                Assert.Contains("NotificationsPanel/NotificationText: Not enough fragments", output);
+                Assert.Contains("AmuletListItemPrefab(Clone)/LevelText: 1", output);
+            }
+        }
+
+        // Equipment unlocks by itself at its player level or stage, not one before.
+        [Theory]
+        [InlineData("press PlayerModel UpgradePlayer 8", "press PlayerModel UpgradePlayer 1", 1)] // Cap: level 10
+        [InlineData("press StageModel SetStageProgress 4 4 0 true", "press StageModel SetStageProgress 5 5 0 true", 2)] // Helmet: stage 5
+        public void EquipmentUnlocksAtItsLevelOrStage(string justBefore, string reached, int headID)
+        {
+            using (TheStart start = new TheStart())
+            {
+                string isUnlocked = "press EquipmentModel IsUnlocked Head " + headID;
+                string output = start.Run("press PlayerModel AddGold 1000000", justBefore, isUnlocked, reached, isUnlocked);
+
+                string[] answers = Answers(output);
+                Assert.Equal("ok: False", answers[2]);
+                Assert.Equal("ok: True", answers[4]);
+            }
+        }
+
+        // Equipment that comes with graduations can't be bought; a diamond one the player can't afford offers the funding
+        // modal, whose pack purchase answers unpaid: nothing is unlocked and no diamonds are given.
+        [Fact]
+        public void LockedEquipmentIsNotUnlockedWithoutPaying()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press MenuInstances EquipmentTryToUnlock Head 3",
+                    "press MenuInstances EquipmentTryToUnlock Head 4",
+                    "show FundingModalPanel",
+                    "press FundingModalPanel JustEnoughButtonPressed",
+                    "wait 1",
+                    "show FailedModalPanel",
+                    "press EquipmentModel IsUnlocked Head 3",
+                    "press EquipmentModel IsUnlocked Head 4",
+                    "press PlayerModel get_Diamonds");
+
+                Assert.Contains("FundingPanelPrefab(Clone)/Title: Not enough diamonds", output);
+                Assert.Contains("FundingPanelPrefab(Clone)/EnoughValuePrice: 2.99 USD", output);
+                Assert.Contains("[Store] purchase of diamonds_500 not paid", output);
+                Assert.Contains("FailedModalPanelPrefab(Clone)/Title: Purchase failed", output);
+                Assert.Equal(new[] { "ok: False", "ok: False", "ok: 0" }, Answers(output).Skip(4).ToArray());
+            }
+        }
+
+        // Below the first fragment stage a graduation still gives one fragment.
+        [Fact]
+        public void EarlyGraduationGivesOneFragment()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(
+                    "press RebirthListItem RebirthPressed",
+                    "show GraduationModalPanel",
+                    "press GraduationModalPanel GraduateButtonPressed",
+                    "wait 8",
+                    "press PlayerModel get_Fragments");
+
+                Assert.Contains("GraduationModalPanelPrefab(Clone)/TotalValue: 0", output);
+                Assert.Equal("ok: 1", Answers(output)[3]);
+            }
+        }
+        #endregion
+    }
+}
