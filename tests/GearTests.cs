@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -18,7 +19,7 @@ namespace TapHero.Tests
 
         #region Jobs
         // Job 9: a gizmo (one of those not owned, at random) bought and levelled with fragments, then converted back to
-        // fragments for diamonds.
+        // fragments for diamonds. (The gizmos panel is docked in the shop's menu: its modal shows the gizmo.)
         [Fact]
         public void GizmoIsBoughtLevelledAndConverted()
         {
@@ -29,11 +30,10 @@ namespace TapHero.Tests
                     "press BuyAmuletItem ButtonPressed",
                     "press GizmoModel get_OwnedGizmoCount",
                     "show GizmoPresentationModalPanel",
-                    "show GizmoListItem",
-                    "press GizmoListItem LevelUpButtonPressed",
-                    "press PlayerModel get_Fragments",
-                    "show GizmoListItem",
                     "press GizmoListItem InfoButtonPressed",
+                    "show GizmosModalPanel",
+                    "press GizmosModalPanel LevelUpButtonPressed",
+                    "press PlayerModel get_Fragments",
                     "show GizmosModalPanel",
                     "press PlayerModel AddDiamond 10",
                     "press GizmosModalPanel ConvertButtonPressed",
@@ -41,18 +41,18 @@ namespace TapHero.Tests
                     "wait 3",
                     "press GizmoModel get_OwnedGizmoCount",
                     "press PlayerModel get_Fragments",
-                    "press PlayerModel get_Diamonds");
+                    "press PlayerModel get_Diamonds",
+                    "show BankPanel");
 
                 string[] answers = Answers(output);
                 Assert.Equal("ok: 1", answers[2]); // bought for 1 fragment
                 Assert.Contains("GizmoPresentationModalPanelPrefab(Clone)/GizmoName:", output);
-                int levelUpCost = int.Parse(Regex.Match(output, @"AmuletListItemPrefab\(Clone\)/Cost: (\d+)").Groups[1].Value);
-                Assert.Equal("ok: " + (99 - levelUpCost), answers[4]);
-                Assert.Contains("AmuletListItemPrefab(Clone)/LevelText: 2", output);
+                Assert.Contains("AmuletModalPanelPrefab(Clone)/LevelValue: 1", output);
+                int levelUpCost = int.Parse(Regex.Match(output, @"AmuletModalPanelPrefab\(Clone\)/UpgradeValue: (\d+)").Groups[1].Value);
+                Assert.Equal("ok: " + (99 - levelUpCost), answers[5]);
                 Assert.Contains("AmuletModalPanelPrefab(Clone)/LevelValue: 2", output);
-                Assert.Equal("ok: 0", answers[10]);   // converted
-                Assert.Equal("ok: 100", answers[11]); // its fragments back: its price and its level
-                Assert.Equal("ok: 8", answers[12]);   // for 2 diamonds
+                Assert.Equal(new[] { "ok: 0", "ok: 100", "ok: 8" }, answers.Skip(10).ToArray()); // its fragments back for 2 diamonds
+                Assert.Contains("BankPanel/Fragments: 100", output);
             }
         }
 
@@ -79,25 +79,26 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 11: gold collected counts for the treasurer achievement, whose diamonds are claimed.
+        // Job 11: gold and taps are counted; the treasurer achievement's diamonds are claimed and the claim is saved.
         [Fact]
-        public void AchievementIsCompletedAndClaimed()
+        public void AchievementIsCountedAndClaimed()
         {
             using (TheStart start = new TheStart())
             {
                 string output = start.Run(
                     "press PlayerModel AddGold 100",
-                    "tap 1",
-                    "show AchievementsPanel",
+                    "tap 2",
                     "press AchievementItem#2 ClaimReward",
                     "wait 3",
                     "press PlayerModel get_Diamonds",
-                    "show AchievementsPanel");
+                    "show BankPanel",
+                    "press GameController SaveGame");
 
-                Assert.Contains("AchievementItemPrefab(Clone)/Description: Collect 100 gold\n", output.Replace("\r", ""));
-                Assert.Contains("AchievementItemPrefab(Clone)/Collect: Collect", output);
                 Assert.Equal("ok: 5", Answers(output)[4]);
-                Assert.Contains("AchievementItemPrefab(Clone)/Name: Treasurer II", output);
+                Assert.Contains("BankPanel/Diamonds: 5", output);
+                string saved = File.ReadAllText(start.PlayfabFile).Replace("\\\"", "\"");
+                Assert.Contains("\"Counts\":[\"0\",\"100\",\"0\",\"0\",\"0\",\"2\"", saved); // kills, gold, .., hits
+                Assert.Contains("\"Claims\":[false,false,false,false,false,true,false", saved);       // the gold's first
             }
         }
 
@@ -176,13 +177,14 @@ namespace TapHero.Tests
                     "press GizmoListItem LevelUpButtonPressed",
                     "press GizmoModel get_OwnedGizmoCount",
                     "press PlayerModel get_Fragments",
-                    "show GizmoListItem");
+                    "press GizmoListItem InfoButtonPressed",
+                    "show GizmosModalPanel");
 
                 string[] answers = Answers(output);
                 Assert.Equal(new[] { "ok: 1", "ok", "ok: 3" }, answers.Skip(1).Take(3).ToArray());
-                Assert.Equal(new[] { "ok: 1", "ok: 2" }, answers.Skip(6).ToArray());
                 Assert.Contains("NotificationsPanel/NotificationText: Not enough fragments", output);
-                Assert.Contains("AmuletListItemPrefab(Clone)/LevelText: 1", output);
+                Assert.Equal(new[] { "ok: 1", "ok: 2" }, answers.Skip(6).Take(2).ToArray());
+                Assert.Contains("AmuletModalPanelPrefab(Clone)/LevelValue: 1", output);
             }
         }
 
