@@ -316,8 +316,6 @@ namespace Example
             if (type == null)
                 return "error: unknown type '" + typeName + "'";
             Component[] found = UnityEngine.Object.FindObjectsOfType<Component>().Where(type.IsInstanceOfType).ToArray();
-            if (found.Length == 0) // a button's OnClick reaches a hidden object too (a panel that shows itself)
-                found = m_built.Where(c => c != null).SelectMany(c => c.GetComponentsInChildren<Component>(true)).Where(type.IsInstanceOfType).Distinct().ToArray();
             if (index < 1 || index > found.Length)
                 return "error: " + found.Length + " active " + typeName + " found, #" + index + " asked";
             Component target = found[index - 1];

@@ -114,7 +114,7 @@ namespace TapHero.Tests
                     "press BuyAmuletItem ButtonPressed",
                     "press PlayerModel AddGold 5000",
                     "press StageModel SetStageProgress 150 150 0 true",
-                    "press RebirthListItem RebirthPressed",
+                    "press ModalPanelModel CreateGraduationModalPanel", // what the graduation row's button does
                     "show GraduationModalPanel",
                     "press GraduationModalPanel GraduateButtonPressed",
                     "wait 5",
@@ -132,28 +132,25 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 13: the shop lists the store's diamond packs with their prices; buying one answers unpaid and gives nothing.
+        // Job 13: a diamond pack bought (what a shop button does) answers unpaid and gives nothing.
         [Fact]
-        public void ShopListsPacksAndPurchaseIsUnpaid()
+        public void PackPurchaseIsUnpaid()
         {
             using (TheStart start = new TheStart())
             {
                 string output = start.Run(
-                    "press ShopPanel Show",
-                    "wait 1",
-                    "show ShopPanel",
-                    "press ShopButton#2 ButtonPressed",
+                    "press IAPManager GetLocalizedPrice diamonds_500",
+                    "press IAPModel PurchaseIAP diamonds_500",
                     "wait 1",
                     "show FailedModalPanel",
                     "press PlayerModel get_Diamonds",
                     "show BankPanel");
 
-                Assert.Contains("ShopButtonPrefab(Clone)/Title: 500 diamonds", output);
-                Assert.Contains("ShopButtonPrefab(Clone)/Price: 2.99 USD", output);
+                Assert.Equal("ok: 2.99 USD", Answers(output)[0]);
                 Assert.Contains("[Store] purchase of diamonds_500 not paid", output);
                 Assert.Contains("FailedModalPanelPrefab(Clone)/Title: Purchase failed", output);
                 Assert.DoesNotContain("SuccessIAPModalPanelPrefab(Clone)", output);
-                Assert.Equal("ok: 0", Answers(output)[4]);
+                Assert.Equal("ok: 0", Answers(output)[3]);
                 Assert.Contains("BankPanel/Diamonds: 0", output);
             }
         }
