@@ -241,6 +241,7 @@ namespace Example
             WireMenus();
             WirePanels();
             WireStage();
+            WireGear();
         }
         #endregion
 
