@@ -18,6 +18,7 @@ namespace Example
                     Console.WriteLine(answer);
             }
 
+            PlayerLoop.Quit();
             PlayerPrefs.Save();
             return 0;
         }

@@ -239,6 +239,7 @@ namespace Example
             WireMenus();
             WirePanels();
             WireStage();
+            WireTools();
         }
         #endregion
 

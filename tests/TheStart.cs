@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -20,6 +21,10 @@ namespace TapHero.Tests
         }
 
         public string PlayfabFile { get { return Path.Combine(Folder, "playfab.json"); } }
+        public string PrefsFile { get { return Path.Combine(Folder, "prefs.json"); } }
+
+        /// <summary>More settings (environment variables) for the next starts, e.g. TAPHERO_VERSION.</summary>
+        public Dictionary<string, string> Settings { get; } = new Dictionary<string, string>();
 
         /// <summary>One start of the game: boots, runs the commands, quits.</summary>
         public string Run(params string[] commands)
@@ -33,9 +38,11 @@ namespace TapHero.Tests
                 UseShellExecute = false,
                 WorkingDirectory = Folder,
             };
-            info.Environment["TAPHERO_PREFS"] = Path.Combine(Folder, "prefs.json");
+            info.Environment["TAPHERO_PREFS"] = PrefsFile;
             info.Environment["TAPHERO_PLAYFAB"] = PlayfabFile;
             info.Environment["TAPHERO_TITLEDATA"] = Path.Combine(Root(), "src", "Resources", "TitleData.json");
+            foreach (KeyValuePair<string, string> setting in Settings)
+                info.Environment[setting.Key] = setting.Value;
 
             using (Process p = Process.Start(info))
             {

@@ -10,6 +10,7 @@
 //                                            Update; FrameUpdate hook (tweens); Invoke timers; coroutines; LateUpdate;
 //                                            end-of-frame coroutines; then the pending Destroy calls.
 //   PlayerLoop.Run(seconds)                  runs frames for that much unscaled time.
+//   PlayerLoop.Quit()                        the application quits: OnApplicationQuit on the live behaviours.
 //   PlayerLoop.Reset()                       destroys every object and clears time, scenes, input (for tests).
 //   PlayerLoop.CreatePrefab(name)            a GameObject kept out of the scenes (a prefab asset): its components get
 //                                            no messages and it is never found; Instantiate makes live copies.
@@ -99,6 +100,13 @@ namespace UnityEngine
             int frames = Math.Max(1, (int)Math.Ceiling(seconds / FrameStep - 1e-4));
             for (int i = 0; i < frames; i++)
                 RunFrame();
+        }
+
+        public static void Quit()
+        {
+            foreach (MonoBehaviour b in LiveBehaviours())
+                if (b.gameObject.activeInHierarchy)
+                    Send(b, "OnApplicationQuit");
         }
 
         public static void Reset()

@@ -10,7 +10,8 @@ namespace Telvano.TapHero
 {
     /// <summary>
     /// The game's flow: loads the cloud save once PlayFab is logged in, raises the load delegates,
-    /// saves the game back while playing, graduation, the back button and the game-wide delegates.
+    /// saves the game back while playing (and keeps a local copy, hashed by GameModel), graduation, the back button and
+    /// the game-wide delegates.
     /// </summary>
     public class GameController : Singleton<GameController>
     {
@@ -42,6 +43,7 @@ namespace Telvano.TapHero
 
         #region PROPERTIES
         private const float AUTO_SAVE_SECONDS = 60f;
+        private const string LOCAL_SAVE_KEY = "SAVE";
 
         public bool IsGameLoaded { get; set; }
         public bool IsGraduating { get; set; }
@@ -101,6 +103,16 @@ namespace Telvano.TapHero
         {
             PlayfabManager.Instance.GetGameData(gameModel =>
             {
+                string localSave = PlayerPrefs.GetString(LOCAL_SAVE_KEY, string.Empty);
+                if (gameModel.Result == PlayfabManager.NoProfileData && localSave.Length > 0)
+                {
+                    // Nothing in the cloud, but this device kept the game: its hash tells a tampered copy apart
+                    GameModel.Instance.LoadSavedString(localSave);
+                    SaveDataLoadedHandler();
+                    SaveGame();
+                    return;
+                }
+
                 m_isFirstInstall = gameModel.Result == PlayfabManager.NoProfileData;
                 GameModel.Instance.LoadSaveDataFromPlayfab(gameModel);
             });
@@ -155,6 +167,7 @@ namespace Telvano.TapHero
                 return;
 
             PlayfabManager.Instance.SaveGameData(GameModel.Instance.GetGameModel());
+            PlayerPrefs.SetString(LOCAL_SAVE_KEY, GameModel.Instance.GetSaveString());
             m_nextSaveTime = Time.realtimeSinceStartup + AUTO_SAVE_SECONDS;
         }
 
