@@ -242,6 +242,7 @@ namespace Example
             WirePanels();
             WireStage();
             WireGear();
+            WireTools();
         }
         #endregion
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -22,6 +23,10 @@ namespace TapHero.Tests
         }
 
         public string PlayfabFile { get { return Path.Combine(Folder, "playfab.json"); } }
+        public string PrefsFile { get { return Path.Combine(Folder, "prefs.json"); } }
+
+        /// <summary>More settings (environment variables) for the next starts, e.g. TAPHERO_VERSION.</summary>
+        public Dictionary<string, string> Settings { get; } = new Dictionary<string, string>();
 
         /// <summary>The title data the PlayFab stand-in serves: the game's own unless a test changed it.</summary>
         public string TitleDataFile { get; set; } = Path.Combine(Root(), "src", "Resources", "TitleData.json");
@@ -49,9 +54,11 @@ namespace TapHero.Tests
                 UseShellExecute = false,
                 WorkingDirectory = Folder,
             };
-            info.Environment["TAPHERO_PREFS"] = Path.Combine(Folder, "prefs.json");
+            info.Environment["TAPHERO_PREFS"] = PrefsFile;
             info.Environment["TAPHERO_PLAYFAB"] = PlayfabFile;
             info.Environment["TAPHERO_TITLEDATA"] = TitleDataFile;
+            foreach (KeyValuePair<string, string> setting in Settings)
+                info.Environment[setting.Key] = setting.Value;
 
             using (Process p = Process.Start(info))
             {
