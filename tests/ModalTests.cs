@@ -131,7 +131,7 @@ namespace TapHero.Tests
                 double[] offered = new[] { (30.0, 1), (7200.0, 0), (7200.0, 1), (14400.0, 1) }.Select(away =>
                 {
                     AwayFor(start, away.Item1, away.Item2);
-                    return double.Parse(Answer(start.Run("press PlayerModel get_UncollectedGold"), 0), CultureInfo.InvariantCulture);
+                    return double.Parse(Answer(start.Run("press PlayerModel get_UncollectedGold", "press OfflineGoldVideoRewardModalPanel ClosePressed"), 0), CultureInfo.InvariantCulture);
                 }).ToArray();
 
                 Assert.Equal(0, offered[0]);

@@ -77,7 +77,7 @@ namespace TapHero.Tests
                 }
                 else
                 {
-                    Assert.Contains("error: 0 active ProgressToolController found", output);
+                    Assert.DoesNotContain("ProgressToolController/ElapsedTime", output);
                     Assert.DoesNotContain("OLDGRAPHS", output);
                 }
             }

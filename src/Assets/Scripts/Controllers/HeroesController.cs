@@ -108,7 +108,7 @@ namespace Telvano.TapHero
             bool isUnlocked = hero.HeroInfo.IsUnlocked();
             hero.gameObject.SetActive(isUnlocked);
 
-            if (isUnlocked && !wasShown && m_GameLoaded)
+            if (isUnlocked && !wasShown && m_GameLoaded && !Singleton<StageModel>.Instance.USE_ONLY_MODEL)
             {
                 Singleton<StageController>.Instance.UpdatePlatforms(heroID);
             }
