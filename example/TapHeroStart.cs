@@ -11,7 +11,7 @@ namespace Example
 {
     /// <summary>
     /// Plays Unity's part: builds the SplashLoader and Main scenes, runs the frame loop and answers the player's commands
-    /// (tap, press, wait, show, quit). Program.Main feeds it standard input; tests call Boot and Execute directly.
+    /// (tap, press, wait, show, quit). Program.Main feeds it standard input; tests run it as a process.
     /// </summary>
     public partial class TapHeroStart
     {
@@ -48,16 +48,9 @@ namespace Example
         }
 
         #region Boot
-        /// <summary>Passes the settings on, registers the scenes, loads SplashLoader and runs frames until Main has taken over.</summary>
+        /// <summary>Registers the scenes, loads SplashLoader and runs frames until Main has taken over.</summary>
         public string Boot()
         {
-            string playfab = Environment.GetEnvironmentVariable("TAPHERO_PLAYFAB");
-            if (!string.IsNullOrEmpty(playfab))
-                PlayFab.PlayFabSettings.StandInDataPath = playfab;
-            string titleData = Environment.GetEnvironmentVariable("TAPHERO_TITLEDATA");
-            if (!string.IsNullOrEmpty(titleData))
-                PlayFab.PlayFabSettings.StandInTitleDataPath = titleData;
-
             SceneManager.RegisterScene(SPLASH_LOADER, BuildSplashLoader);
             SceneManager.RegisterScene(MAIN, BuildMain);
             SceneManager.LoadScene(SPLASH_LOADER);
@@ -321,8 +314,8 @@ namespace Example
             if (type == null)
                 return "error: unknown type '" + typeName + "'";
             Component[] found = UnityEngine.Object.FindObjectsOfType<Component>().Where(type.IsInstanceOfType).ToArray();
-            if (found.Length == 0)
-                found = SceneComponents(type); // a scene's button may call a panel that is hidden (e.g. Settings opens ConfigPanel)
+            if (found.Length == 0) // a scene's button may call a panel that is hidden (e.g. Settings opens ConfigPanel)
+                found = SceneRoots().SelectMany(g => g.GetComponentsInChildren<Component>(true)).Where(type.IsInstanceOfType).ToArray();
             if (index < 0)
                 index += found.Length + 1; // #-1: the newest (the field of the modal just opened...)
             if (index < 1 || index > found.Length)
@@ -355,16 +348,13 @@ namespace Example
             return method.ReturnType == typeof(void) ? "ok" : "ok: " + (result ?? "null");
         }
 
-        /// <summary>The components of that type in the loaded scenes, inactive ones included.</summary>
-        private static Component[] SceneComponents(Type type)
+        /// <summary>The root objects of the loaded scenes, hidden ones included.</summary>
+        private static IEnumerable<GameObject> SceneRoots()
         {
             return new[] { SPLASH_LOADER, MAIN }
                 .Select(SceneManager.GetSceneByName)
                 .Where(s => s.isLoaded)
-                .SelectMany(s => s.GetRootGameObjects())
-                .SelectMany(g => g.GetComponentsInChildren<Component>(true))
-                .Where(type.IsInstanceOfType)
-                .ToArray();
+                .SelectMany(s => s.GetRootGameObjects());
         }
 
         private static object Convert(string arg, Type type)
@@ -392,11 +382,7 @@ namespace Example
             }
             else
             {
-                roots = new[] { SPLASH_LOADER, MAIN }
-                    .Select(SceneManager.GetSceneByName)
-                    .Where(s => s.isLoaded)
-                    .SelectMany(s => s.GetRootGameObjects())
-                    .Where(g => g.activeInHierarchy);
+                roots = SceneRoots().Where(g => g.activeInHierarchy);
             }
 
             StringBuilder sb = new StringBuilder();

@@ -23,6 +23,7 @@ namespace Example
             Set(icons, "PlayerBoy", HeroIcons(heroIcons, "PlayerBoy"));
             Set(icons, "Diamonds", Blanks(DIAMOND_PACK_ICONS, "Diamonds"));
             Set(icons, "Achievements", Blanks(Enum.GetValues(m_game.GetType("Telvano.TapHero.Metrics")).Length, "Achievement"));
+            Set(icons, "AlliesWeapons", Blanks(Enum.GetValues(m_game.GetType("Telvano.TapHero.AllyWeaponID")).Length, "AllyWeapon"));
             Set(SceneObject("PerksPanel"), "Icons", Blanks(PERK_ICONS, "Perk"));
         }
 

@@ -44,13 +44,6 @@ namespace Example
                     Child(owner, panel[i], "Button", "ActivableButtons");
             }
 
-            // The menus' buttons and the skills' hits play sounds picked from SoundModel's clip lists (the sound's wiring may
-            // set them first).
-            Component sounds = SceneObject("SoundModel");
-            foreach (string list in new[] { "Buttons", "Coins", "Hits", "MonsterDeaths", "BossDeaths", "ZappingHits" })
-                if (!(GetField(sounds, list) is AudioClip[] clips && clips.Length > 0))
-                    Set(sounds, list, new[] { new AudioClip { name = list + "0" } });
-
             // The allies' weapons the scene lists: one for each ally, named after its id.
             Type weaponType = m_game.GetType("Telvano.TapHero.AllyWeaponsInfo");
             Type weaponID = m_game.GetType("Telvano.TapHero.AllyWeaponID");
@@ -60,7 +53,6 @@ namespace Example
             for (int i = 0; i < ids.Length; i++)
                 weapons.SetValue(Activator.CreateInstance(weaponType, ids.GetValue(i), Enum.ToObject(heroID, i + 1), ids.GetValue(i).ToString(), false), i);
             Set(SceneObject("AllyWeaponsModel"), "Weapons", weapons);
-            Set(SceneObject("IconsCache"), "AlliesWeapons", Blanks(ids.Length, "AllyWeapon"));
 
             // The settings panel's titles, each with the key of its text.
             Component config = SceneObject("ConfigPanel");

@@ -63,6 +63,9 @@ namespace Example
             { "MaintenanceModalPanel", "Quit", "QUIT" },
             { "ChangeNameModalPanel", "ChangeNameTitle", "CHANGE_NAME_TITLE" },
             { "ChangeNameModalPanel", "EnterText", "CHANGE_NAME_ENTER" },
+            { "LossFightBossPanel", "Title", "LOSS_BOSS_TITLE" },
+            { "LossFightBossPanel", "Description", "LOSS_BOSS_DESCRIPTION" },
+            { "LossFightBossPanel", "OkLabel", "OK" },
         };
 
         // Types the game instantiates from prefabs rather than finds in the scene: ModalPanel and its subclasses.
@@ -110,12 +113,6 @@ namespace Example
             Component update = SceneObject("UpdateGameModalPanel");
             update.gameObject.SetActive(false);
             Set(UnityEngine.Object.FindObjectOfType(GameType("Loader")), "UpdateGamePanel", update.gameObject);
-
-            // The modals' buttons play sounds picked from SoundModel's clip lists (the sound's wiring may set them first).
-            Component sounds = SceneObject("SoundModel");
-            foreach (string list in new[] { "Buttons", "Coins", "Hits", "MonsterDeaths", "BossDeaths", "ZappingHits" })
-                if (!(GetField(sounds, list) is AudioClip[] clips && clips.Length > 0))
-                    Set(sounds, list, new[] { new AudioClip { name = list + "0" } });
         }
 
         // The reward that pops up on the stage (gold bonus): its logic, and the tap area the player touches to claim it.
@@ -126,9 +123,6 @@ namespace Example
             Component area = tapArea.GetComponent(GameType("RewardTapArea"));
             Set(area, "TouchCollider", tapArea.GetComponent<BoxCollider>());
             Set(area, "rewardLogic", reward.GetComponent(GameType("RewardLogic")));
-
-            // The flying reward: what the player taps is its box collider.
-            Prefab(SceneObject("FlyingRewardController"), "FlyingRewardPrefab", "BoxCollider");
         }
 
         private static string ModalPrefabField(string modalType)

@@ -1,6 +1,6 @@
-using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -28,11 +28,7 @@ namespace Example
         private void WirePanels()
         {
             for (int i = 0; i < s_listItems.GetLength(0); i++)
-            {
-                Component owner = SceneObject(s_listItems[i, 0]);
-                if (owner != null)
-                    Prefab(owner, s_listItems[i, 1], s_listItems[i, 2]);
-            }
+                Prefab(SceneObject(s_listItems[i, 0]), s_listItems[i, 1], s_listItems[i, 2]);
 
             // An ally's row shows the icons of its passive skills.
             GameObject heroRow = (GameObject)GetField(SceneObject("AlliesPanel"), "HeroListItemPrefab");
@@ -41,6 +37,9 @@ namespace Example
             // An achievement's row: its five stars.
             GameObject achievementRow = (GameObject)GetField(SceneObject("AchievementsPanel"), "AchievementItemPrefab");
             Set(achievementRow.GetComponent(GameType("AchievementItem")), "Stars", Enumerable.Range(0, ACHIEVEMENT_STARS).Select(i => ChildOf(achievementRow, "Star" + i)).ToArray());
+
+            // A diamond pack's button: the shop adds its click listener.
+            ((GameObject)GetField(SceneObject("ShopPanel"), "ShopButtonPrefab")).AddComponent<Button>();
         }
     }
 }

@@ -22,6 +22,8 @@ namespace Example
             Component enemies = SceneObject("EnemyController");
             foreach (string prefab in new[] { "EnemyPrefab", "BossPrefab", "PinhataPrefab" })
                 Prefab(enemies, prefab, "Enemy");
+
+            // The flying reward: what the player taps is its box collider.
             Prefab(SceneObject("FlyingRewardController"), "FlyingRewardPrefab", "BoxCollider");
 
             // The stage's backgrounds, one for each theme: each holds the allies' platforms on its left and right sides.
@@ -63,20 +65,6 @@ namespace Example
                 ChildOf(Prefab(drops, diamond, "DroppedDiamond"), "DiamondSprite", "SpriteRenderer");
             foreach (string fragment in new[] { "FragmentPrefab", "FragmentUIPrefab", "FragmentUIModalPrefab" })
                 ChildOf(Prefab(drops, fragment, "DroppedFragment"), "FragmentSprite", "SpriteRenderer");
-
-            // The achievements button that the first kills' achievement unlocks (unless the menus have wired it already).
-            Component playerMenu = SceneObject("PlayerMainPanel");
-            if (GetField(playerMenu, "AchievementsMainButton") == null)
-                Child(playerMenu, "AchievementsMainButton", "Button", "ActivableButtons");
-
-            // The lost boss fight's modal (unless the modals have wired it already), its texts with their keys.
-            Component modals = SceneObject("ModalPanelModel");
-            if (GetField(modals, "LossFightBossPanelPrefab") == null)
-            {
-                Component loss = Prefab(modals, "LossFightBossPanelPrefab", "LossFightBossPanel").GetComponent(GameType("LossFightBossPanel"));
-                foreach (string[] text in new[] { new[] { "Title", "LOSS_BOSS_TITLE" }, new[] { "Description", "LOSS_BOSS_DESCRIPTION" }, new[] { "OkLabel", "OK" } })
-                    Set(Child(loss, text[0], "MeshText").GetComponent(GameType("MeshText")), "Localization", text[1]);
-            }
 
             // The number display's bench: two inputs to add up, the sum shown short and in full.
             Component bench = new GameObject("testDoubles").AddComponent(GameType("testDoubles"));
