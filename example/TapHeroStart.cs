@@ -262,11 +262,16 @@ namespace Example
                         return "ok: waited " + seconds.ToString(CultureInfo.InvariantCulture) + " s (time " + Time.time.ToString("F1", CultureInfo.InvariantCulture) + ")";
                     case "show":
                         return Show(parts.Length > 1 ? parts[1] : null);
+                    case "back":
+                        Input.SimulateKeyDown(KeyCode.Escape);
+                        PlayerLoop.RunFrame();
+                        PlayerLoop.RunFrame();
+                        return "ok: back";
                     case "quit":
                         Finished = true;
                         return "bye";
                     default:
-                        return "error: unknown command '" + parts[0] + "' (tap [N [TYPE]], press TYPE[#N] METHOD [ARG...], wait SECONDS, show [TYPE], quit)";
+                        return "error: unknown command '" + parts[0] + "' (tap [N [TYPE]], press TYPE[#N] METHOD [ARG...], wait SECONDS, show [TYPE], back, quit)";
                 }
             }
             catch (FormatException ex)

@@ -188,5 +188,23 @@ namespace TapHero.Tests
                 Assert.DoesNotContain("AlliesMainPanel/", steps[6]);
             }
         }
+
+        // Job 23: the back button closes the newest modal, then the one below it; with none open it does nothing.
+        [Fact]
+        public void BackButtonClosesModalsNewestFirst()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string output = start.Run(SETTLE, "press ModalPanelModel CreateStatsModalPanel", "press ModalPanelModel CreateRankingModalPanel", SETTLE, "show",
+                    "back", SETTLE, "show", "back", SETTLE, "show", "back", SETTLE, "show");
+                string[] steps = Steps(output);
+                Assert.Contains("RankingModalPanel", steps[2]);
+                Assert.DoesNotContain("RankingModalPanel", steps[3]);
+                Assert.Contains("StatsModalPanel", steps[3]);
+                Assert.DoesNotContain("StatsModalPanel", steps[4]);
+                Assert.DoesNotContain("ModalPanel", steps[5]);
+                Assert.Contains("BankPanel/Gold", steps[5]);
+            }
+        }
     }
 }

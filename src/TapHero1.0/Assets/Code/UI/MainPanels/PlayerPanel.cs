@@ -92,7 +92,7 @@ namespace Telvano.TapHero
 
         private void SetPlayerNotifViewed()
         {
-            if (PlayerListItem != null && PlayerListItem.IsShowingNewIcon)
+            if (PlayerListItem.IsShowingNewIcon)
             {
                 StartCoroutine(WaitToDisablePlayerNotification());
             }
