@@ -149,33 +149,48 @@ namespace Example
             return t == null ? null : m_built.FirstOrDefault(t.IsInstanceOfType);
         }
 
-        /// <summary>Sets a field (or property) of the owner by name.</summary>
-        private static void Set(object owner, string field, object value)
-        {
-            Type t = owner.GetType();
-            FieldInfo f = null;
-            for (Type b = t; b != null && f == null; b = b.BaseType)
-                f = b.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(owner, value);
-                return;
-            }
-            PropertyInfo p = t.GetProperty(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (p == null)
-                throw new MissingMemberException(t.Name, field);
-            p.SetValue(owner, value);
-        }
-
-        private static object GetField(object owner, string field)
+        /// <summary>The owner's field of that name, declared on its type or a base type (null when there is none).</summary>
+        private static FieldInfo FindField(object owner, string field)
         {
             for (Type b = owner.GetType(); b != null; b = b.BaseType)
             {
                 FieldInfo f = b.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
                 if (f != null)
-                    return f.GetValue(owner);
+                    return f;
             }
-            throw new MissingMemberException(owner.GetType().Name, field);
+            return null;
+        }
+
+        /// <summary>Sets a field (or property) of the owner by name.</summary>
+        private static void Set(object owner, string field, object value)
+        {
+            FieldInfo f = FindField(owner, field);
+            if (f != null)
+            {
+                f.SetValue(owner, value);
+                return;
+            }
+            PropertyInfo p = owner.GetType().GetProperty(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (p == null)
+                throw new MissingMemberException(owner.GetType().Name, field);
+            p.SetValue(owner, value);
+        }
+
+        private static object GetField(object owner, string field)
+        {
+            FieldInfo f = FindField(owner, field);
+            if (f == null)
+                throw new MissingMemberException(owner.GetType().Name, field);
+            return f.GetValue(owner);
+        }
+
+        /// <summary>Sets the owner's field of that name to the object, or to its transform or component of the field's type.</summary>
+        private static void SetObject(Component owner, string field, GameObject go)
+        {
+            FieldInfo f = FindField(owner, field);
+            if (f == null)
+                throw new MissingMemberException(owner.GetType().Name, field);
+            f.SetValue(owner, f.FieldType == typeof(GameObject) ? (object)go : typeof(Transform).IsAssignableFrom(f.FieldType) ? go.transform : go.GetComponent(f.FieldType));
         }
 
         /// <summary>A child object of the parent holding the named components.</summary>
@@ -191,16 +206,8 @@ namespace Example
         /// <summary>A child object of the owner holding the named components, set on the owner's field of that name.</summary>
         private GameObject Child(Component owner, string field, params string[] components)
         {
-            GameObject go = new GameObject(field);
-            go.transform.SetParent(owner.transform, false);
-            foreach (string c in components)
-                go.AddComponent(GameType(c));
-            FieldInfo f = null;
-            for (Type b = owner.GetType(); b != null && f == null; b = b.BaseType)
-                f = b.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f == null)
-                throw new MissingMemberException(owner.GetType().Name, field);
-            f.SetValue(owner, f.FieldType == typeof(GameObject) ? (object)go : typeof(Transform).IsAssignableFrom(f.FieldType) ? go.transform : go.GetComponent(f.FieldType));
+            GameObject go = ChildOf(owner.gameObject, field, components);
+            SetObject(owner, field, go);
             return go;
         }
 
@@ -211,14 +218,7 @@ namespace Example
             foreach (string c in components)
                 go.AddComponent(GameType(c));
             if (owner != null)
-            {
-                FieldInfo f = null;
-                for (Type b = owner.GetType(); b != null && f == null; b = b.BaseType)
-                    f = b.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f == null)
-                    throw new MissingMemberException(owner.GetType().Name, field);
-                f.SetValue(owner, f.FieldType == typeof(GameObject) ? (object)go : go.GetComponent(f.FieldType));
-            }
+                SetObject(owner, field, go);
             return go;
         }
         #endregion

@@ -9,14 +9,6 @@ namespace TapHero.Tests
     // Gizmos, equipment, achievements, graduation and the shop, played through the start.
     public class GearTests
     {
-        // The answers of the commands that answer (press, tap, wait), in order; show prints the screen instead.
-        private static string[] Answers(string output)
-        {
-            return output.Split('\n').Select(l => l.TrimEnd('\r'))
-                .Where(l => l.StartsWith("ok", StringComparison.Ordinal) || l.StartsWith("error", StringComparison.Ordinal))
-                .ToArray();
-        }
-
         #region Jobs
         // Job 9: a gizmo (one of those not owned, at random) bought and levelled with fragments, then converted back to
         // fragments for diamonds. (The gizmos panel is docked in the shop's menu: its modal shows the gizmo.)
@@ -44,7 +36,7 @@ namespace TapHero.Tests
                     "press PlayerModel get_Diamonds",
                     "show BankPanel");
 
-                string[] answers = Answers(output);
+                string[] answers = TheStart.Answers(output);
                 Assert.Equal("ok: 1", answers[2]); // bought for 1 fragment
                 Assert.Contains("GizmoPresentationModalPanelPrefab(Clone)/GizmoName:", output);
                 Assert.Contains("AmuletModalPanelPrefab(Clone)/LevelValue: 1", output);
@@ -74,7 +66,7 @@ namespace TapHero.Tests
 
                 Assert.Contains("ConfirmPurchasePanelPrefab(Clone)/DescriptionText: Tricorn hat", output);
                 Assert.Contains("ConfirmPurchasePanelPrefab(Clone)/PriceText: 50", output);
-                string[] answers = Answers(output);
+                string[] answers = TheStart.Answers(output);
                 Assert.Equal(new[] { "ok: 10", "ok: True", "ok: 6", "ok: 20" }, answers.Skip(3).ToArray());
             }
         }
@@ -94,7 +86,7 @@ namespace TapHero.Tests
                     "show BankPanel",
                     "press GameController SaveGame");
 
-                Assert.Equal("ok: 5", Answers(output)[4]);
+                Assert.Equal("ok: 5", TheStart.Answers(output)[4]);
                 Assert.Contains("BankPanel/Diamonds: 5", output);
                 string saved = File.ReadAllText(start.PlayfabFile).Replace("\\\"", "\"");
                 Assert.Contains("\"Counts\":[\"0\",\"100\",\"0\",\"0\",\"0\",\"2\"", saved); // kills, gold, .., hits
@@ -126,7 +118,7 @@ namespace TapHero.Tests
                     "show BankPanel");
 
                 Assert.Contains("GraduationModalPanelPrefab(Clone)/TotalValue: 16", output);
-                Assert.Equal(new[] { "ok: 16", "ok: 0", "ok: 1", "ok: 1", "ok: True" }, Answers(output).Skip(7).ToArray());
+                Assert.Equal(new[] { "ok: 16", "ok: 0", "ok: 1", "ok: 1", "ok: True" }, TheStart.Answers(output).Skip(7).ToArray());
                 Assert.Contains("BankPanel/Fragments: 16", output);
                 Assert.Contains("BankPanel/Gold: 0", output);
             }
@@ -146,11 +138,11 @@ namespace TapHero.Tests
                     "press PlayerModel get_Diamonds",
                     "show BankPanel");
 
-                Assert.Equal("ok: 2.99 USD", Answers(output)[0]);
+                Assert.Equal("ok: 2.99 USD", TheStart.Answers(output)[0]);
                 Assert.Contains("[Store] purchase of diamonds_500 not paid", output);
                 Assert.Contains("FailedModalPanelPrefab(Clone)/Title: Purchase failed", output);
                 Assert.DoesNotContain("SuccessIAPModalPanelPrefab(Clone)", output);
-                Assert.Equal("ok: 0", Answers(output)[3]);
+                Assert.Equal("ok: 0", TheStart.Answers(output)[3]);
                 Assert.Contains("BankPanel/Diamonds: 0", output);
             }
         }
@@ -177,7 +169,7 @@ namespace TapHero.Tests
                     "press GizmoListItem InfoButtonPressed",
                     "show GizmosModalPanel");
 
-                string[] answers = Answers(output);
+                string[] answers = TheStart.Answers(output);
                 Assert.Equal(new[] { "ok: 1", "ok", "ok: 3" }, answers.Skip(1).Take(3).ToArray());
                 Assert.Contains("NotificationsPanel/NotificationText: Not enough fragments", output);
                 Assert.Equal(new[] { "ok: 1", "ok: 2" }, answers.Skip(6).Take(2).ToArray());
@@ -196,7 +188,7 @@ namespace TapHero.Tests
                 string isUnlocked = "press EquipmentModel IsUnlocked Head " + headID;
                 string output = start.Run("press PlayerModel AddGold 1000000", justBefore, isUnlocked, reached, isUnlocked);
 
-                string[] answers = Answers(output);
+                string[] answers = TheStart.Answers(output);
                 Assert.Equal("ok: False", answers[2]);
                 Assert.Equal("ok: True", answers[4]);
             }
@@ -224,7 +216,7 @@ namespace TapHero.Tests
                 Assert.Contains("FundingPanelPrefab(Clone)/EnoughValuePrice: 2.99 USD", output);
                 Assert.Contains("[Store] purchase of diamonds_500 not paid", output);
                 Assert.Contains("FailedModalPanelPrefab(Clone)/Title: Purchase failed", output);
-                Assert.Equal(new[] { "ok: False", "ok: False", "ok: 0" }, Answers(output).Skip(4).ToArray());
+                Assert.Equal(new[] { "ok: False", "ok: False", "ok: 0" }, TheStart.Answers(output).Skip(4).ToArray());
             }
         }
 
@@ -242,7 +234,7 @@ namespace TapHero.Tests
                     "press PlayerModel get_Fragments");
 
                 Assert.Contains("GraduationModalPanelPrefab(Clone)/TotalValue: 0", output);
-                Assert.Equal("ok: 1", Answers(output)[3]);
+                Assert.Equal("ok: 1", TheStart.Answers(output)[3]);
             }
         }
         #endregion

@@ -18,7 +18,7 @@ namespace TapHero.Tests
         /// <summary>The start's answers to the commands alone (ok/error lines), without the game's log between them.</summary>
         private static string Answers(string output)
         {
-            return string.Join("\n", output.Replace("\r", "").Split('\n').Where(l => l.StartsWith("ok") || l.StartsWith("error")));
+            return string.Join("\n", TheStart.Answers(output));
         }
 
         // Job 5: gold buys a hero level at the price the row shows.

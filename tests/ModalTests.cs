@@ -35,7 +35,7 @@ namespace TapHero.Tests
         // A string the game keeps in PlayerPrefs (the start's prefs file).
         private static string Pref(TheStart start, string key)
         {
-            return (string)JObject.Parse(File.ReadAllText(Path.Combine(start.Folder, "prefs.json")))["Strings"][key];
+            return (string)JObject.Parse(File.ReadAllText(start.PrefsFile))["Strings"][key];
         }
 
         // The player's saved game in the PlayFab stand-in's file, edited and written back.
@@ -59,19 +59,6 @@ namespace TapHero.Tests
             });
         }
 
-        // A copy of the title data (with its catalog) with one key changed.
-        private static string TitleDataWith(TheStart start, string key, string value)
-        {
-            string resources = Path.Combine(TheStart.Root(), "src", "Resources");
-            string folder = Path.Combine(start.Folder, "titledata");
-            Directory.CreateDirectory(folder);
-            File.Copy(Path.Combine(resources, "Catalog.json"), Path.Combine(folder, "Catalog.json"));
-            JObject titleData = JObject.Parse(File.ReadAllText(Path.Combine(resources, "TitleData.json")));
-            titleData[key] = value;
-            string file = Path.Combine(folder, "TitleData.json");
-            File.WriteAllText(file, titleData.ToString());
-            return file;
-        }
         #endregion
 
         // Job 14: a flying reward tapped offers its reward for a video; the ad stand-in plays it and the reward is given.
@@ -241,7 +228,7 @@ namespace TapHero.Tests
         {
             using (TheStart start = new TheStart())
             {
-                start.TitleDataFile = TitleDataWith(start, key, value);
+                start.SetTitleData(key, value);
                 string output = start.Run("show", "press GameController get_IsGameLoaded");
 
                 Assert.Contains(shown, output);

@@ -12,14 +12,6 @@ namespace TapHero.Tests
         // and 30 its boss, when no tap is critical.
         private const string CRIT_CHANCE = "CriticalHitChanceBase";
 
-        // The answers to the commands (ok... / error...), in order, without the game's log lines.
-        private static List<string> Answers(string output)
-        {
-            return output.Split('\n').Select(l => l.TrimEnd('\r'))
-                .Where(l => l.StartsWith("ok", StringComparison.Ordinal) || l.StartsWith("error", StringComparison.Ordinal))
-                .ToList();
-        }
-
         private static TheStart WithoutCriticalHits()
         {
             TheStart start = new TheStart();
@@ -36,7 +28,7 @@ namespace TapHero.Tests
                 string output = start.Run(
                     "tap 14", "press StageModel get_KillsInWave", "show HitTextPooling",
                     "tap 1", "press StageModel get_KillsInWave");
-                List<string> answers = Answers(output);
+                string[] answers = TheStart.Answers(output);
                 Assert.Equal("ok: 0", answers[1]);
                 Assert.Contains("HitTextPooling/SpawnContainerHierarchy/Prefab(Clone)/text: 1", output);
                 Assert.Equal("ok: 1", answers[3]);
@@ -68,7 +60,7 @@ namespace TapHero.Tests
                     "tap 15", "wait 5", "press PlayerModel get_Gold", "show BankPanel",
                     "press StageModel SetStageProgress 10 10 10 true", "press ProgressPanel AttackPressed",
                     "press EnemyController QA_InstaKillEnemy", "wait 5", "press PlayerModel get_Fragments", "show BankPanel");
-                List<string> answers = Answers(output);
+                string[] answers = TheStart.Answers(output);
                 Assert.Equal(3.131, double.Parse(answers[2].Substring(4), CultureInfo.InvariantCulture), 3);
                 Assert.Contains("BankPanel/Gold: 3", output);
                 Assert.Equal("ok: 1", answers[7]);
@@ -87,7 +79,7 @@ namespace TapHero.Tests
                     "press StageModel get_KillsInWave", "press StageModel IsBossOn",
                     "tap 30", "wait 1",
                     "press StageModel get_CurrentStage", "press StageModel get_UnlockedStage", "press StageModel get_KillsInWave");
-                List<string> answers = Answers(output);
+                string[] answers = TheStart.Answers(output);
                 Assert.Equal(new[] { "ok: 10", "ok: True" }, answers.Skip(3).Take(2));
                 Assert.Equal(new[] { "ok: 2", "ok: 2", "ok: 0" }, answers.Skip(7).Take(3));
             }
@@ -108,7 +100,7 @@ namespace TapHero.Tests
                     "press LossFightBossPanel OkButtonPressed",
                     "press ProgressPanel AttackPressed", "press StageModel IsBossOn",
                     "wait 31", "press StageModel IsBossOn", "show LossFightBossPanel");
-                List<string> answers = Answers(output);
+                string[] answers = TheStart.Answers(output);
                 Assert.Equal("ok: True", answers[3]);
                 Assert.Equal("ok: False", answers[5]);
                 Assert.Contains("LossFightBossPanelPrefab(Clone)/Title: The boss got away!", output);
@@ -130,7 +122,7 @@ namespace TapHero.Tests
                     "press StageModel SetStageProgress 5 5 10 true", "press ProgressPanel AttackPressed",
                     "press EnemyController QA_InstaKillEnemy", "show StageController",
                     "wait 2", "press StageModel get_CurrentStage", "press StageModel get_CurrentTheme", "show StageController");
-                List<string> answers = Answers(output);
+                string[] answers = TheStart.Answers(output);
                 Assert.Contains("StageController/StageSwitchThemeText: Desert", output);
                 Assert.Contains("StageController/StageSwitchUnlockText: Unlocked!", output);
                 Assert.Equal(new[] { "ok: 6", "ok: 2" }, answers.Skip(4).Take(2));
@@ -149,7 +141,7 @@ namespace TapHero.Tests
                 string output = start.Run(
                     "press PlayerModel AddGold " + gold, "press HeroesModel UnlockHero Hero1", "press PlayerModel get_Gold",
                     "wait 12", "press StageModel get_KillsInWave");
-                List<string> answers = Answers(output);
+                string[] answers = TheStart.Answers(output);
                 Assert.Equal(goldLeft, answers[2]);
                 Assert.Equal(kills, answers[4] != "ok: 0");
             }
@@ -166,8 +158,8 @@ namespace TapHero.Tests
                 for (int i = 1; i <= sources; i++)
                     commands.AddRange(new[] { "press AudioSource#" + i + " get_clip", "press AudioSource#" + i + " get_isPlaying",
                         "press AudioSource#" + i + " get_loop", "press AudioSource#" + i + " get_volume", "press AudioSource#" + i + " get_outputAudioMixerGroup" });
-                List<string> answers = Answers(start.Run(commands.ToArray()));
-                int music = answers.IndexOf("ok: LevelMusic (AudioClip)");
+                string[] answers = TheStart.Answers(start.Run(commands.ToArray()));
+                int music = Array.IndexOf(answers, "ok: LevelMusic (AudioClip)");
                 Assert.True(music > 0, "no audio source holds the level music");
                 Assert.Equal(new[] { "ok: True", "ok: True", "ok: 1", "ok: MUSIC (AudioMixerGroup)" }, answers.Skip(music + 1).Take(4));
             }
@@ -184,7 +176,7 @@ namespace TapHero.Tests
                     "press InputField#1 set_text 500", "press InputField#2 set_text 12", "press testDoubles suma", "show testDoubles",
                     "press InputField#1 set_text 999999", "press InputField#2 set_text 2", "press testDoubles suma", "show testDoubles",
                     "press InputField#1 set_text 1.5e30", "press InputField#2 set_text 2.5e30", "press testDoubles suma", "show testDoubles");
-                Assert.Equal(new[] { "ok: ain (GameObject)", "ok: bin (GameObject)" }, Answers(output).Take(2));
+                Assert.Equal(new[] { "ok: ain (GameObject)", "ok: bin (GameObject)" }, TheStart.Answers(output).Take(2));
                 string[] sums = output.Split('\n').Where(l => l.StartsWith("testDoubles/cout", StringComparison.Ordinal)).Select(l => l.TrimEnd('\r')).ToArray();
                 Assert.Equal(new[] { "testDoubles/cout: 512", "testDoubles/cout: 1.00M", "testDoubles/cout: 4.00af" }, sums);
                 Assert.Contains("testDoubles/dout: 1000001", output);

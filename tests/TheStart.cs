@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -29,17 +30,36 @@ namespace TapHero.Tests
         public Dictionary<string, string> Settings { get; } = new Dictionary<string, string>();
 
         /// <summary>The title data the PlayFab stand-in serves: the game's own unless a test changed it.</summary>
-        public string TitleDataFile { get; set; } = Path.Combine(Root(), "src", "Resources", "TitleData.json");
+        public string TitleDataFile { get; private set; } = Path.Combine(Root(), "src", "Resources", "TitleData.json");
+
+        /// <summary>Serves a copy of the title data (with its catalog beside it) with one key changed, for the starts that follow.</summary>
+        public void SetTitleData(string key, string value)
+        {
+            string resources = Path.GetDirectoryName(TitleDataFile);
+            string folder = Path.Combine(Folder, "titledata");
+            Directory.CreateDirectory(folder);
+            if (!File.Exists(Path.Combine(folder, "Catalog.json")))
+                File.Copy(Path.Combine(resources, "Catalog.json"), Path.Combine(folder, "Catalog.json"));
+            JObject titleData = JObject.Parse(File.ReadAllText(TitleDataFile));
+            titleData[key] = value;
+            TitleDataFile = Path.Combine(folder, "TitleData.json");
+            File.WriteAllText(TitleDataFile, titleData.ToString());
+        }
 
         /// <summary>Serves a copy of the title data with one game variable (GameVars) changed, for the starts that follow.</summary>
         public void SetGameVar(string name, double value)
         {
-            JObject titleData = JObject.Parse(File.ReadAllText(TitleDataFile));
-            JObject gameVars = JObject.Parse((string)titleData["GameVars"]);
+            JObject gameVars = JObject.Parse((string)JObject.Parse(File.ReadAllText(TitleDataFile))["GameVars"]);
             gameVars[name] = value;
-            titleData["GameVars"] = gameVars.ToString(Formatting.None);
-            TitleDataFile = Path.Combine(Folder, "TitleData.json");
-            File.WriteAllText(TitleDataFile, titleData.ToString());
+            SetTitleData("GameVars", gameVars.ToString(Formatting.None));
+        }
+
+        /// <summary>The start's answers to the commands (ok... / error...), in order, without the game's log lines.</summary>
+        public static string[] Answers(string output)
+        {
+            return output.Split('\n').Select(l => l.TrimEnd('\r'))
+                .Where(l => l.StartsWith("ok", StringComparison.Ordinal) || l.StartsWith("error", StringComparison.Ordinal))
+                .ToArray();
         }
 
         /// <summary>One start of the game: boots, runs the commands, quits.</summary>
@@ -76,7 +96,7 @@ namespace TapHero.Tests
             }
         }
 
-        public static string Root()
+        private static string Root()
         {
             for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
                 if (File.Exists(Path.Combine(d.FullName, "TapHero.csproj")))
