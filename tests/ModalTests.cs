@@ -236,7 +236,8 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 21: rating: four stars or more send the player to the store, fewer open the support form.
+        // Job 21: rating: four stars or more send the player to the store, fewer open the support form, whose Send mails
+        // the player's id, the stars and the text to the mail server stand-in.
         [Theory]
         [InlineData(4, false)]
         [InlineData(2, true)]
@@ -248,11 +249,18 @@ namespace TapHero.Tests
                     "press ModalPanelModel CreateCalificationModalPanel",
                     "press CalificationStar#" + stars + " SetStar",
                     "press CalificationModalPanel Vote",
-                    "press SupportModalPanel get_isActiveAndEnabled");
+                    "press SupportModalPanel get_isActiveAndEnabled",
+                    "press TMP_InputField#-1 set_text Stuck_at_the_boss",
+                    "press SupportModalPanel SendMail");
 
                 Assert.Equal(!support, output.Contains("OpenURL https://play.google.com/store"));
                 Assert.Equal(support, output.Contains("ok: True"));
                 Assert.Equal(support ? null : "true", Pref(start, "HasPlayerVoted"));
+                string mail = Path.Combine(start.Folder, "mail.txt");
+                Assert.Equal(support, File.Exists(mail));
+                if (support)
+                    Assert.Contains("Subject: [Valoración Tap Heroes baja]\n\n[PLAYFABID]:   " + PlayerAccount(JObject.Parse(File.ReadAllText(start.PlayfabFile)))["PlayFabId"]
+                        + " \n\n[PUNTUACIÓN]:   2 \n\n[DESCRIPCIÓN]:   Stuck_at_the_boss", File.ReadAllText(mail));
             }
         }
 

@@ -108,6 +108,7 @@ namespace Example
             }
 
             WireRewards();
+            WireMail();
 
             // The update-game panel belongs to the loader's screen, hidden until the version check asks for it.
             Component update = SceneObject("UpdateGameModalPanel");

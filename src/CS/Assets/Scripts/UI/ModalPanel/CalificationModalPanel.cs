@@ -21,6 +21,8 @@ namespace Telvano.TapHero
         public MeshText VoteText;
         public MeshText DescriptionText;
         public Button VoteButton;
+        public string MailHost = "smtp.strato.com";
+        public int MailPort = 587;
 
         private int m_CurrentStar;
         private string m_VoteDescription;
@@ -123,9 +125,9 @@ namespace Telvano.TapHero
 
             var mailMessage = new MailMessage(fromAccount, toAccount, "[Valoración Tap Heroes baja]", message);
 
-            var client = new SmtpClient("smtp.strato.com");
+            var client = new SmtpClient(MailHost);
             client.EnableSsl = true;
-            client.Port = 587;
+            client.Port = MailPort;
             client.UseDefaultCredentials = false;
             client.Credentials = new NetworkCredential(fromAccount, password);
 
