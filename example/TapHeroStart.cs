@@ -11,7 +11,7 @@ namespace Example
 {
     /// <summary>
     /// Plays Unity's part: builds the SplashLoader and Main scenes, runs the frame loop and answers the player's commands
-    /// (tap, press, wait, show, quit). Program.Main feeds it standard input; tests run it as a process.
+    /// (tap, hold, press, wait, show, back, quit). Program.Main feeds it standard input; tests run it as a process.
     /// </summary>
     public partial class TapHeroStart
     {
@@ -43,7 +43,7 @@ namespace Example
             m_game = Assembly.Load("TapHero");
             foreach (Assembly a in new[] { m_game, typeof(UnityEngine.Object).Assembly })
                 foreach (Type t in a.GetTypes())
-                    if (typeof(Component).IsAssignableFrom(t) && !m_types.ContainsKey(t.Name))
+                    if ((typeof(Component).IsAssignableFrom(t) || typeof(ScriptableObject).IsAssignableFrom(t)) && !m_types.ContainsKey(t.Name))
                         m_types[t.Name] = t;
         }
 
@@ -252,6 +252,10 @@ namespace Example
                 {
                     case "tap":
                         return Tap(parts.Length > 1 ? int.Parse(parts[1], CultureInfo.InvariantCulture) : 1, parts.Length > 2 ? parts[2] : null);
+                    case "hold":
+                        if (parts.Length < 2)
+                            return "error: hold SECONDS";
+                        return Tap(1, null, float.Parse(parts[1], CultureInfo.InvariantCulture));
                     case "press":
                         return Press(parts);
                     case "wait":
@@ -271,7 +275,7 @@ namespace Example
                         Finished = true;
                         return "bye";
                     default:
-                        return "error: unknown command '" + parts[0] + "' (tap [N [TYPE]], press TYPE[#N] METHOD [ARG...], wait SECONDS, show [TYPE], back, quit)";
+                        return "error: unknown command '" + parts[0] + "' (tap [N [TYPE]], hold SECONDS, press TYPE[#N] METHOD [ARG...], wait SECONDS, show [TYPE], back, quit)";
                 }
             }
             catch (FormatException ex)
@@ -281,8 +285,8 @@ namespace Example
         }
 
         // Touches the tap area, or with a type named, the first active box collider on or under that component's object
-        // (something else the player touches: a flying reward...).
-        private string Tap(int count, string typeName)
+        // (something else the player touches: a flying reward...). A hold keeps the finger still on the tap area that long.
+        private string Tap(int count, string typeName, float holdSeconds = 0f)
         {
             Type tapType = GameType(typeName ?? "TapButton");
             Component tapButton = tapType == null ? null : UnityEngine.Object.FindObjectOfType(tapType) as Component;
@@ -294,13 +298,14 @@ namespace Example
                 return "error: no tap area collider or main camera";
 
             Vector3 screen = camera.WorldToScreenPoint(box.bounds.center);
+            int heldFrames = (int)Math.Ceiling(holdSeconds / PlayerLoop.FrameStep);
             for (int i = 0; i < count; i++)
             {
-                Input.SimulateTap(new Vector2(screen.x, screen.y));
-                for (int f = 0; f < FRAMES_PER_TAP; f++)
+                Input.SimulateTap(new Vector2(screen.x, screen.y), heldFrames);
+                for (int f = 0; f < FRAMES_PER_TAP + heldFrames; f++)
                     PlayerLoop.RunFrame();
             }
-            return "ok: tapped " + count + " times at screen (" + screen.x.ToString("F0", CultureInfo.InvariantCulture) + ", " + screen.y.ToString("F0", CultureInfo.InvariantCulture) + ")";
+            return "ok: " + (heldFrames > 0 ? "held " + holdSeconds.ToString(CultureInfo.InvariantCulture) + " s" : "tapped " + count + " times") + " at screen (" + screen.x.ToString("F0", CultureInfo.InvariantCulture) + ", " + screen.y.ToString("F0", CultureInfo.InvariantCulture) + ")";
         }
 
         private string Press(string[] parts)
@@ -318,14 +323,16 @@ namespace Example
             Type type = GameType(typeName);
             if (type == null)
                 return "error: unknown type '" + typeName + "'";
-            Component[] found = UnityEngine.Object.FindObjectsOfType<Component>().Where(type.IsInstanceOfType).ToArray();
+            object[] found = typeof(ScriptableObject).IsAssignableFrom(type) // an asset: its buttons reach it through its static Instance
+                ? new[] { type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static)?.GetValue(null) }.Where(o => o != null).ToArray()
+                : UnityEngine.Object.FindObjectsOfType<Component>().Where(type.IsInstanceOfType).ToArray();
             if (found.Length == 0) // a scene's button may call a panel that is hidden (e.g. Settings opens ConfigPanel)
                 found = SceneRoots().SelectMany(g => g.GetComponentsInChildren<Component>(true)).Where(type.IsInstanceOfType).ToArray();
             if (index < 0)
                 index += found.Length + 1; // #-1: the newest (the field of the modal just opened...)
             if (index < 1 || index > found.Length)
                 return "error: " + found.Length + " active " + typeName + " found, #" + index + " asked";
-            Component target = found[index - 1];
+            object target = found[index - 1];
 
             string[] args = parts.Skip(3).ToArray();
             MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)

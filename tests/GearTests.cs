@@ -94,8 +94,8 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 12: graduating from stage 150 gives its fragments, starts again at stage 1 with no gold, keeps the gizmos
-        // and unlocks the first graduation equipment.
+        // Job 12: the graduation row and modal show their labels; graduating from stage 150 gives its fragments, starts
+        // again at stage 1 with no gold, keeps the gizmos and unlocks the first graduation equipment.
         [Fact]
         public void GraduationGivesFragmentsAndResetsProgress()
         {
@@ -105,6 +105,10 @@ namespace TapHero.Tests
                     "press PlayerModel AddFragment 1",
                     "press BuyAmuletItem ButtonPressed",
                     "press PlayerModel AddGold 5000",
+                    "wait 1",
+                    "press MenuController ShowPlayerPanel",
+                    "wait 1",
+                    "show RebirthListItem",
                     "press StageModel SetStageProgress 150 150 0 true",
                     "press ModalPanelModel CreateGraduationModalPanel", // what the graduation row's button does
                     "show GraduationModalPanel",
@@ -117,8 +121,11 @@ namespace TapHero.Tests
                     "press EquipmentModel IsUnlocked Head 3",
                     "show BankPanel");
 
+                Assert.Contains("RebirthListItemPrefab(Clone)/RebirthTitle: Graduation", output);
                 Assert.Contains("GraduationModalPanelPrefab(Clone)/TotalValue: 16", output);
-                Assert.Equal(new[] { "ok: 16", "ok: 0", "ok: 1", "ok: 1", "ok: True" }, TheStart.Answers(output).Skip(7).ToArray());
+                Assert.Contains("GraduationModalPanelPrefab(Clone)/TotalLabel: Total", output);
+                Assert.Contains("GraduationModalPanelPrefab(Clone)/GraduateButtonLabel: Graduate", output);
+                Assert.Equal(new[] { "ok: 16", "ok: 0", "ok: 1", "ok: 1", "ok: True" }, TheStart.Answers(output).Skip(10).ToArray());
                 Assert.Contains("BankPanel/Fragments: 16", output);
                 Assert.Contains("BankPanel/Gold: 0", output);
             }

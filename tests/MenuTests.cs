@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace TapHero.Tests
@@ -19,6 +20,12 @@ namespace TapHero.Tests
         private static string Answers(string output)
         {
             return string.Join("\n", TheStart.Answers(output));
+        }
+
+        /// <summary>The taps the stats modal counts.</summary>
+        private static int Taps(string output)
+        {
+            return int.Parse(Regex.Match(output, @"Description: Taps\r?\n.*Value: (\d+)").Groups[1].Value);
         }
 
         // Job 5: gold buys a hero level at the price the row shows.
@@ -99,8 +106,9 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 8: perks paid with diamonds: Insta-kill defeats the enemy, Finger of God starts its 30 s, refreshing skills
-        // ends the Tap Damage skill's recharge so its strike can be used again; without diamonds nothing is spent.
+        // Job 8: perks paid with diamonds: Insta-kill defeats the enemy, Finger of God starts its 30 s and a finger held on
+        // the tap area hits many times, refreshing skills ends the Tap Damage skill's recharge so its strike can be used
+        // again; without diamonds nothing is spent, and a held finger hits once.
         [Fact]
         public void PerksSpendDiamonds()
         {
@@ -113,7 +121,8 @@ namespace TapHero.Tests
                     "press StageModel get_KillsInWave", "press PerkListItem#2 ButtonPressed", SETTLE,
                     "press StageModel get_KillsInWave", "press PerkListItem#3 ButtonPressed", "show PerksPanel", "press PlayerModel get_Diamonds",
                     "press RefreshSkillListItem ButtonPressed", "press SkillButtonsPanel ActivateSkill 0", SETTLE,
-                    "press StageModel get_KillsInWave", "press PlayerModel get_Diamonds");
+                    "press StageModel get_KillsInWave", "press PlayerModel get_Diamonds",
+                    "press MenuController HideAnyMainPanel", SETTLE, "hold 3", "press ModalPanelModel CreateStatsModalPanel", "show StatsModalPanel");
                 string[] steps = Steps(output);
                 Assert.Contains("ok: 1\n", steps[6].Replace("\r", ""));
                 Assert.Contains("ok: 2\n", steps[7].Replace("\r", ""));
@@ -121,6 +130,7 @@ namespace TapHero.Tests
                 Assert.Contains("ok: 45\n", steps[7].Replace("\r", ""));
                 Assert.Contains("ok: 3\n", steps[8].Replace("\r", ""));
                 Assert.Contains("ok: 36", steps[8]);
+                Assert.True(Taps(steps[9]) > 2);
             }
         }
 
@@ -130,10 +140,12 @@ namespace TapHero.Tests
             using (TheStart start = new TheStart())
             {
                 string output = start.Run(SETTLE, "press MenuController ShowShopPanel", SETTLE, "press ShopMainPanel OptionPressed 1", SETTLE,
-                    "press PerkListItem#2 ButtonPressed", SETTLE, "press StageModel get_KillsInWave", "press PlayerModel get_Diamonds", "show PerksPanel");
+                    "press PerkListItem#2 ButtonPressed", SETTLE, "press StageModel get_KillsInWave", "press PlayerModel get_Diamonds", "show PerksPanel",
+                    "back", "press MenuController HideAnyMainPanel", SETTLE, "hold 3", "press ModalPanelModel CreateStatsModalPanel", "show StatsModalPanel");
                 string[] steps = Steps(output);
                 Assert.Contains("ok: 0\nok: 0", Answers(steps[4]));
                 Assert.Contains("ButtonPrice: 30", steps[4]);
+                Assert.Equal(1, Taps(steps[5]));
             }
         }
 

@@ -144,6 +144,9 @@ namespace TapHero.Tests
                 int nearAt = output.LastIndexOf("\nok\n", StringComparison.Ordinal);
                 string global = output.Substring(0, nearAt), near = output.Substring(nearAt);
                 Assert.Contains("ScrollContent/RankingItemPrefab(Clone)/Name: Valkyra", global);
+                Assert.Contains("RankingModalPanelPrefab(Clone)/Ranking: Ranking", global);
+                Assert.Contains("RankingModalPanelPrefab(Clone)/WorldOn: World", global);
+                Assert.Contains("RankingModalPanelPrefab(Clone)/LocalOn: Local", global);
                 Assert.Contains("PlayerItemArea/RankingItemPrefab(Clone)/Position: 6", global);
                 Assert.DoesNotContain("PlayerItemArea", near);
                 Assert.Contains("ScrollContent/RankingItemPrefab(Clone)/Position: 6", near);

@@ -68,19 +68,21 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 4: the wave's last kill brings the boss; killing the boss unlocks and moves to the next stage.
+        // Job 4: the wave's last kill brings the boss and its banner; killing the boss unlocks and moves to the next stage.
         [Fact]
         public void WaveBringsTheBossAndItsDefeatTheNextStage()
         {
             using (TheStart start = WithoutCriticalHits())
             {
                 string output = start.Run(
-                    "press StageModel SetStageProgress 1 1 9 true", "tap 15", "wait 1",
+                    "press StageModel SetStageProgress 1 1 9 true", "tap 15", "show BossTextEvent", "wait 1",
                     "press StageModel get_KillsInWave", "press StageModel IsBossOn",
                     "tap 30", "wait 1",
                     "press StageModel get_CurrentStage", "press StageModel get_UnlockedStage", "press StageModel get_KillsInWave");
                 string[] answers = TheStart.Answers(output);
                 Assert.Equal(new[] { "ok: 10", "ok: True" }, answers.Skip(3).Take(2));
+                Assert.Contains("BossTextEvent/MiniBossText: Boss!", output);
+                Assert.Contains("BossTextEvent/BossSubText: Defeat it before time runs out!", output);
                 Assert.Equal(new[] { "ok: 2", "ok: 2", "ok: 0" }, answers.Skip(7).Take(3));
             }
         }

@@ -43,7 +43,8 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 24: the debug panel's buttons add what is typed in its fields; the info panel shows its labels.
+        // Job 24: the debug panel's buttons add what is typed in its fields; the info panel shows its labels; the FPS counter
+        // opens as QualitySystem's button does.
         [Fact]
         public void DebugPanelAddsGoldDiamondsAndFragments()
         {
@@ -53,9 +54,11 @@ namespace TapHero.Tests
                 {
                     "press DebugPanel UpdateGold", "press DebugPanel UpdateDiamonds", "press DebugPanel UpdateFragments",
                     "press PlayerModel get_Gold", "press PlayerModel get_Diamonds", "press PlayerModel get_Fragments", "show InfoPanel",
+                    "press QualitySystem ShowFPS", "wait 1", "show ShowFPS",
                 }).ToArray());
                 Assert.Equal(3, output.Split('\n').Count(l => l.Trim() == "ok: 7"));
                 Assert.Contains("InfoPanel/DPSAlliesLabel: Allies DPS", output);
+                Assert.Contains("30.00FPS", output);
             }
         }
 

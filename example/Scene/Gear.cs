@@ -7,7 +7,7 @@ namespace Example
     {
         private const int SHOP_BUTTON_LINES = 4;
 
-        // The shop (the gizmos, equipment, achievements and graduation need only what the other areas wire).
+        // The shop and graduation (the gizmos, equipment and achievements need only what the other areas wire).
         private void WireGear()
         {
             // The shop's scroll view: the lines its diamond packs and offers are laid out on, found by path.
@@ -22,6 +22,17 @@ namespace Example
 
             // The shop's button on the menu bar (MenuController's), hidden while the shop is open.
             Set(shop, "ShopUIButton", Child(SceneObject("MenuController"), "ShopButton", "Button"));
+
+            // The graduation row's labels, each with the key of its text.
+            Component graduation = ((GameObject)GetField(SceneObject("PlayerPanel"), "RebirthListItemPrefab")).GetComponent(GameType("RebirthListItem"));
+            foreach (string[] label in new[] { new[] { "RebirthTitle", "GRADUATION" }, new[] { "RebirthDescription", "GRADUATION_DESCRIPTION" }, new[] { "ButtonText", "GRADUATE" } })
+                Set(GetField(graduation, label[0]), "Localization", label[1]);
+
+            // The graduation modal's weapons and starting stage areas (which it hides) hold their label and value.
+            Component modal = ((GameObject)GetField(SceneObject("ModalPanelModel"), "GraduationModalPanelPrefab")).GetComponent(GameType("GraduationModalPanel"));
+            foreach (string area in new[] { "Weapons", "StartingStage" })
+                foreach (string text in new[] { area + "Label", area })
+                    ((Component)GetField(modal, text)).transform.SetParent(((GameObject)GetField(modal, area + "Area")).transform, false);
         }
     }
 }

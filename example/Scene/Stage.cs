@@ -48,8 +48,12 @@ namespace Example
             foreach (string clip in new[] { "Enter", "Exit" })
                 curtain.AddEvent(clip, STAGE_SWITCH_SECONDS, "AnimationCompleted");
 
-            // The boss banner animates in and out.
-            SceneObject("BossTextEvent").gameObject.AddComponent<Animator>();
+            // The boss banner animates in and out; its texts, each with the key of its text (the big boss's or the boss's
+            // title, and the line under it).
+            Component banner = SceneObject("BossTextEvent");
+            banner.gameObject.AddComponent<Animator>();
+            foreach (string[] text in new[] { new[] { "BossText", "BOSS_BIG" }, new[] { "BossSubText", "BOSS_SUBTITLE" }, new[] { "MiniBossText", "BOSS" } })
+                Set(Child(banner, text[0], "MeshText").GetComponent(GameType("MeshText")), "Localization", text[1]);
 
             // Hit texts: each pool's prefab carries its text component.
             Prefab(SceneObject("HitTextPooling"), "Prefab", "HitText");

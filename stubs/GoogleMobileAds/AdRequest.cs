@@ -1,30 +1,23 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api): an ad request and its builder.
-using System.Collections.Generic;
-
 namespace GoogleMobileAds.Api
 {
 	public class AdRequest
 	{
-		public List<string> TestDevices { get; }
-
-		private AdRequest(List<string> testDevices)
+		private AdRequest()
 		{
-			TestDevices = testDevices;
 		}
 
 		public class Builder
 		{
-			private readonly List<string> m_testDevices = new List<string>();
-
 			public Builder AddTestDevice(string deviceId)
 			{
-				m_testDevices.Add(deviceId);
+				UnityEngine.Debug.Log("[Ads] test ads requested for device " + deviceId);
 				return this;
 			}
 
 			public AdRequest Build()
 			{
-				return new AdRequest(new List<string>(m_testDevices));
+				return new AdRequest();
 			}
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for Google Mobile Ads (GoogleMobileAds.Api): the banner loads at once and keeps whether it is shown.
+// Stand-in for Google Mobile Ads (GoogleMobileAds.Api): the banner loads and shows at once; showing and hiding are logged.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -7,35 +7,26 @@ namespace GoogleMobileAds.Api
 	{
 		private readonly string m_adUnitId;
 
-		public AdSize Size { get; }
-		public AdPosition Position { get; }
-		public bool IsShown { get; private set; }
-
 		public event EventHandler<EventArgs> OnAdLoaded;
 
 		public BannerView(string adUnitId, AdSize size, AdPosition position)
 		{
 			m_adUnitId = adUnitId;
-			Size = size;
-			Position = position;
 		}
 
 		public void LoadAd(AdRequest request)
 		{
-			IsShown = true;
-			UnityEngine.Debug.Log("[Ads] banner loaded and shown for " + m_adUnitId + " at " + Position);
+			UnityEngine.Debug.Log("[Ads] banner loaded and shown for " + m_adUnitId);
 			OnAdLoaded?.Invoke(this, EventArgs.Empty);
 		}
 
 		public void Show()
 		{
-			IsShown = true;
 			UnityEngine.Debug.Log("[Ads] banner shown");
 		}
 
 		public void Hide()
 		{
-			IsShown = false;
 			UnityEngine.Debug.Log("[Ads] banner hidden");
 		}
 	}

@@ -5,11 +5,8 @@ namespace GoogleMobileAds.Api
 {
 	public static class MobileAds
 	{
-		public static string AppId { get; private set; }
-
 		public static void Initialize(string appId)
 		{
-			AppId = appId;
 			UnityEngine.Debug.Log("[Ads] Mobile Ads initialized for app " + appId);
 		}
 	}

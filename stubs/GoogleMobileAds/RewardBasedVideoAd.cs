@@ -15,8 +15,6 @@ namespace GoogleMobileAds.Api
 
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-		public event EventHandler<EventArgs> OnAdOpening;
-		public event EventHandler<EventArgs> OnAdStarted;
 		public event EventHandler<Reward> OnAdRewarded;
 		public event EventHandler<EventArgs> OnAdClosed;
 
@@ -55,8 +53,6 @@ namespace GoogleMobileAds.Api
 			}
 			m_loaded = false;
 			UnityEngine.Debug.Log("[Ads] rewarded video shown to its end");
-			OnAdOpening?.Invoke(this, EventArgs.Empty);
-			OnAdStarted?.Invoke(this, EventArgs.Empty);
 			OnAdRewarded?.Invoke(this, new Reward { Type = RewardType, Amount = RewardAmount });
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}

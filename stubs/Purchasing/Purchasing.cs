@@ -48,13 +48,11 @@ namespace UnityEngine.Purchasing
 	{
 		public string localizedPriceString { get; }
 		public decimal localizedPrice { get; }
-		public string isoCurrencyCode { get; }
 
-		public ProductMetadata(string localizedPriceString, decimal localizedPrice, string isoCurrencyCode)
+		public ProductMetadata(string localizedPriceString, decimal localizedPrice)
 		{
 			this.localizedPriceString = localizedPriceString;
 			this.localizedPrice = localizedPrice;
-			this.isoCurrencyCode = isoCurrencyCode;
 		}
 	}
 

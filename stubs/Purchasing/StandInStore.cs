@@ -85,7 +85,7 @@ namespace UnityEngine.Purchasing
 				Listing listing;
 				ProductMetadata metadata = null;
 				if (listings.TryGetValue(id, out listing))
-					metadata = new ProductMetadata(listing.Price.ToString("0.00", CultureInfo.InvariantCulture) + " " + listing.Currency, listing.Price, listing.Currency);
+					metadata = new ProductMetadata(listing.Price.ToString("0.00", CultureInfo.InvariantCulture) + " " + listing.Currency, listing.Price);
 				products.Add(new Product(id, metadata));
 			}
 

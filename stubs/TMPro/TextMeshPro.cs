@@ -19,12 +19,10 @@ namespace TMPro
     {
         public string text { get; set; } = "";
 
-        /// <summary>Whether the field holds the keyboard focus.</summary>
-        public bool isFocused { get; private set; }
-
+        // Stand-in: the field takes the keyboard focus (the phone's keyboard opens).
         public void ActivateInputField()
         {
-            isFocused = true;
+            Debug.Log("[TMP_InputField] " + name + " focused: keyboard open");
         }
     }
 }

@@ -5,8 +5,8 @@
 //                                            While a scene is built, the filling of empty serialized references
 //                                            and Awake/OnEnable wait until all of the scene's objects exist.
 //   SceneManager.LoadScene(name)             loads a registered scene at once (Single mode).
-//   PlayerLoop.RunFrame()                    runs one frame: time advances by PlayerLoop.FrameStep (1/30 s) times
-//                                            Time.timeScale; scene loads/unloads complete; input advances; Start;
+//   PlayerLoop.RunFrame()                    runs one frame: time advances by PlayerLoop.FrameStep (1/30 s); scene
+//                                            loads/unloads complete; input advances; Start;
 //                                            Update; FrameUpdate hook (tweens); Invoke timers; coroutines; LateUpdate;
 //                                            end-of-frame coroutines; then the pending Destroy calls.
 //   PlayerLoop.Run(seconds)                  runs frames for that much unscaled time.
@@ -14,7 +14,8 @@
 //   PlayerLoop.Reset()                       destroys every object and clears time, scenes, input (for tests).
 //   PlayerLoop.CreatePrefab(name)            a GameObject kept out of the scenes (a prefab asset): its components get
 //                                            no messages and it is never found; Instantiate makes live copies.
-//   Input.SimulateTap(screenPos)             queues a touch: Began on the next frame, Ended on the one after.
+//   Input.SimulateTap(screenPos[, heldFrames]) queues a touch: Began on the next frame, Stationary for heldFrames frames,
+//                                            then Ended.
 //   Application.QuitRequested                set once the game has called Application.Quit.
 // Messages (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy) are found by reflection, public or
 // private, as Unity does. Exceptions thrown by them are logged (Debug.LogException) and the loop goes on.
@@ -49,7 +50,6 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public string Method;
             public float Due;
-            public float Repeat;
         }
         #endregion
 
@@ -490,14 +490,14 @@ namespace UnityEngine
         #endregion
 
         #region Invoke
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
             if (owner.FindMethod(method) == null)
             {
                 Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + method + " couldn't be called.");
                 return;
             }
-            s_invokes.Add(new InvokeEntry { Owner = owner, Method = method, Due = Time.time + time, Repeat = repeat });
+            s_invokes.Add(new InvokeEntry { Owner = owner, Method = method, Due = Time.time + time });
         }
 
         internal static void CancelInvokes(MonoBehaviour owner, string method)
@@ -523,10 +523,7 @@ namespace UnityEngine
                 }
                 if (Time.time < e.Due)
                     continue;
-                if (e.Repeat > 0f)
-                    e.Due += e.Repeat;
-                else
-                    s_invokes.Remove(e);
+                s_invokes.Remove(e);
                 try
                 {
                     e.Owner.FindMethod(e.Method).Invoke(e.Owner, null);
@@ -634,26 +631,22 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step;
             unscaledTime += step;
-            deltaTime = step * timeScale;
+            deltaTime = step;
             time += deltaTime;
         }
 
         internal static void ResetClock()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
-            timeScale = 1f;
+            deltaTime = time = unscaledTime = 0f;
             frameCount = 0;
         }
     }
@@ -978,11 +971,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetSceneByName(string name)
         {
             return new Scene(s_loaded.FirstOrDefault(s => s.Name == name));
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene(s_active);
         }
 
         public static bool SetActiveScene(Scene scene)

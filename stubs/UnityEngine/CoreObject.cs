@@ -344,11 +344,6 @@ namespace UnityEngine
             set { if (m_gameObject != null) m_gameObject.name = value; else base.name = value; }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return m_gameObject.tag == tag;
-        }
-
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
@@ -447,12 +442,7 @@ namespace UnityEngine
         #region Invoke
         public void Invoke(string methodName, float time)
         {
-            PlayerLoop.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            PlayerLoop.AddInvoke(this, methodName, time, repeatRate);
+            PlayerLoop.AddInvoke(this, methodName, time);
         }
 
         public void CancelInvoke()

@@ -4,7 +4,8 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float orthographicSize { get; set; } = 5f;
+        // Half the height of the view, in world units (the scene's orthographic size).
+        private const float HALF_HEIGHT = 5f;
 
         // The enabled camera tagged "MainCamera" on an active object.
         public static Camera main
@@ -12,13 +13,13 @@ namespace UnityEngine
             get
             {
                 foreach (Camera c in Object.FindObjectsOfType<Camera>())
-                    if (c.enabled && c.CompareTag("MainCamera"))
+                    if (c.enabled && c.gameObject.tag == "MainCamera")
                         return c;
                 return null;
             }
         }
 
-        private float PixelsPerUnit { get { return Screen.height / (2f * orthographicSize); } }
+        private float PixelsPerUnit { get { return Screen.height / (2f * HALF_HEIGHT); } }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {

@@ -129,7 +129,8 @@ namespace UnityEngine
 
     public static class Input
     {
-        private static readonly Queue<Vector2> s_pendingTaps = new Queue<Vector2>();
+        private static readonly Queue<(Vector2 position, int heldFrames)> s_pendingTaps = new Queue<(Vector2 position, int heldFrames)>();
+        private static int s_heldFrames;
         private static readonly List<Touch> s_touches = new List<Touch>();
         private static readonly HashSet<KeyCode> s_pendingKeys = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
@@ -147,10 +148,11 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
 
-        // Stand-in: a finger touches the screen point on the next frame and lifts on the frame after.
-        public static void SimulateTap(Vector2 screenPosition)
+        // Stand-in: a finger touches the screen point on the next frame, stays still there for heldFrames frames
+        // (Stationary) and lifts on the frame after.
+        public static void SimulateTap(Vector2 screenPosition, int heldFrames = 0)
         {
-            s_pendingTaps.Enqueue(screenPosition);
+            s_pendingTaps.Enqueue((screenPosition, heldFrames));
         }
 
         // Stand-in: the key (the phone's back button is Escape) goes down on the next frame only.
@@ -173,21 +175,26 @@ namespace UnityEngine
             {
                 Touch t = s_touches[0];
                 s_touches.Clear();
-                if (t.phase == TouchPhase.Began)
+                if (t.phase != TouchPhase.Ended)
                 {
-                    t.phase = TouchPhase.Ended;
+                    t.phase = s_heldFrames-- > 0 ? TouchPhase.Stationary : TouchPhase.Ended;
                     s_touches.Add(t);
                 }
                 return;
             }
             if (s_pendingTaps.Count > 0)
-                s_touches.Add(new Touch { fingerId = 0, position = s_pendingTaps.Dequeue(), phase = TouchPhase.Began });
+            {
+                (Vector2 position, int heldFrames) tap = s_pendingTaps.Dequeue();
+                s_heldFrames = tap.heldFrames;
+                s_touches.Add(new Touch { fingerId = 0, position = tap.position, phase = TouchPhase.Began });
+            }
         }
 
         internal static void ResetState()
         {
             s_pendingTaps.Clear();
             s_touches.Clear();
+            s_heldFrames = 0;
             s_pendingKeys.Clear();
             s_keysDown.Clear();
         }
@@ -258,20 +265,9 @@ namespace UnityEngine
             Data.Strings[key] = value;
         }
 
-        public static bool HasKey(string key)
-        {
-            return Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
-        }
-
         public static void DeleteKey(string key)
         {
             Forget(key);
-        }
-
-        public static void DeleteAll()
-        {
-            s_store = new Store();
-            s_path = FilePath;
         }
 
         public static void Save()
@@ -401,11 +397,6 @@ namespace UnityEngine
             ContractResolver = new FieldsResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
         };
-
-        public static string ToJson(object obj, bool prettyPrint = false)
-        {
-            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_settings);
-        }
 
         public static T FromJson<T>(string json)
         {

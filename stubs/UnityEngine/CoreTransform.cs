@@ -97,28 +97,9 @@ namespace UnityEngine
             return current;
         }
 
-        public void SetSiblingIndex(int index)
-        {
-            if (m_parent == null)
-                return;
-            List<Transform> list = m_parent.m_children;
-            list.Remove(this);
-            list.Insert(System.Math.Max(0, System.Math.Min(index, list.Count)), this);
-        }
-
         public int GetSiblingIndex()
         {
             return m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
-        }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_children.ToArray())
-                c.SetParent(null, true);
         }
 
         public IEnumerator GetEnumerator()
@@ -190,11 +171,6 @@ namespace UnityEngine
             Vector3 inParent = m_parent == null ? p : m_parent.InverseTransformPoint(p);
             Vector3 v = Quaternion.Inverse(m_localRotation) * (inParent - m_localPosition);
             return new Vector3(Div(v.x, m_localScale.x), Div(v.y, m_localScale.y), Div(v.z, m_localScale.z));
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            position = position + rotation * translation;
         }
 
         private static float Div(float a, float b)

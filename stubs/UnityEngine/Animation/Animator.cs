@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Animator: nothing is animated; it keeps the trigger it was last given, and calls the
-// animation events of the clip a trigger plays (the start gives them with AddEvent, as the scene's clips hold them).
+// Stand-in for UnityEngine.Animator: nothing is animated; it calls the animation events of the clip a trigger plays
+// (the start gives them with AddEvent, as the scene's clips hold them).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -19,9 +19,6 @@ namespace UnityEngine
         private readonly List<KeyValuePair<float, string>> m_pending = new List<KeyValuePair<float, string>>();
         private float m_clipTime;
 
-        /// <summary>The last trigger set (stand-in: what the state machine was last told to do), or null.</summary>
-        public string LastTrigger { get; private set; }
-
         /// <summary>
         /// Stand-in API for the start: the clip that <paramref name="trigger"/> plays calls <paramref name="function"/> on the
         /// scripts of this object <paramref name="time"/> seconds in (an animation event).
@@ -33,8 +30,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            LastTrigger = name;
-
             // The new clip replaces the one playing, with the events it hadn't reached yet.
             m_pending.Clear();
             m_clipTime = 0f;

@@ -32,12 +32,6 @@ namespace UnityEngine
             s_globalFloats[name] = value;
         }
 
-        public static float GetGlobalFloat(string name)
-        {
-            float value;
-            return s_globalFloats.TryGetValue(name, out value) ? value : 0f;
-        }
-
         public static void SetGlobalVector(string name, Vector4 value)
         {
             s_globalVectors[name] = value;

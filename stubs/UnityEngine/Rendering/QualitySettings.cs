@@ -21,11 +21,6 @@ namespace UnityEngine
         {
             s_qualityLevel = index;
         }
-
-        public static int GetQualityLevel()
-        {
-            return s_qualityLevel;
-        }
     }
 }
 
