@@ -9,8 +9,6 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        private static int s_qualityLevel;
-
         public static int antiAliasing { get; set; }
         public static BlendWeights blendWeights { get; set; } = BlendWeights.TwoBones;
         public static float lodBias { get; set; } = 1f;
@@ -19,7 +17,7 @@ namespace UnityEngine
 
         public static void SetQualityLevel(int index)
         {
-            s_qualityLevel = index;
+            Debug.Log("[Quality] level " + index);
         }
     }
 }
