@@ -94,17 +94,20 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 12: graduating from stage 150 gives its fragments, starts again at stage 1 with no gold, keeps the gizmos
-        // and unlocks the first graduation equipment.
+        // Job 12: the graduation row's button is enabled at the player level UnlockGraduationLevel (2 here: one more
+        // button can be pressed); graduating from stage 150 gives its fragments, starts again at stage 1 with no gold,
+        // keeps the gizmos and unlocks the first graduation equipment.
         [Fact]
         public void GraduationGivesFragmentsAndResetsProgress()
         {
             using (TheStart start = new TheStart())
             {
-                string output = start.Run(
+                start.SetGameVar("UnlockGraduationLevel", 2);
+                string[] buttons = Enumerable.Range(1, 40).Select(i => "press Button#" + i + " get_interactable").ToArray();
+                string output = start.Run(new[] { "press PlayerModel AddGold 5000", "wait 1", "press MenuController ShowPlayerPanel", "wait 1" }
+                    .Concat(buttons).Concat(new[] { "press PlayerModel UpgradePlayer" }).Concat(buttons).Concat(new[] {
                     "press PlayerModel AddFragment 1",
                     "press BuyAmuletItem ButtonPressed",
-                    "press PlayerModel AddGold 5000",
                     "press StageModel SetStageProgress 150 150 0 true",
                     "press ModalPanelModel CreateGraduationModalPanel", // what the graduation row's button does
                     "show GraduationModalPanel",
@@ -115,10 +118,12 @@ namespace TapHero.Tests
                     "press StageModel get_CurrentStage",
                     "press GizmoModel get_OwnedGizmoCount",
                     "press EquipmentModel IsUnlocked Head 3",
-                    "show BankPanel");
+                    "show BankPanel" }).ToArray());
 
+                string[] answers = TheStart.Answers(output);
+                Assert.Equal(answers.Skip(4).Take(40).Count(a => a == "ok: True") + 1, answers.Skip(45).Take(40).Count(a => a == "ok: True"));
                 Assert.Contains("GraduationModalPanelPrefab(Clone)/TotalValue: 16", output);
-                Assert.Equal(new[] { "ok: 16", "ok: 0", "ok: 1", "ok: 1", "ok: True" }, TheStart.Answers(output).Skip(7).ToArray());
+                Assert.Equal(new[] { "ok: 16", "ok: 0", "ok: 1", "ok: 1", "ok: True" }, answers.TakeLast(5).ToArray());
                 Assert.Contains("BankPanel/Fragments: 16", output);
                 Assert.Contains("BankPanel/Gold: 0", output);
             }
@@ -214,6 +219,7 @@ namespace TapHero.Tests
 
                 Assert.Contains("FundingPanelPrefab(Clone)/Title: Not enough diamonds", output);
                 Assert.Contains("FundingPanelPrefab(Clone)/EnoughValuePrice: 2.99 USD", output);
+                Assert.Contains("FundingPanelPrefab(Clone)/EnoughValueText: 500 diamonds", output);
                 Assert.Contains("[Store] purchase of diamonds_500 not paid", output);
                 Assert.Contains("FailedModalPanelPrefab(Clone)/Title: Purchase failed", output);
                 Assert.Equal(new[] { "ok: False", "ok: False", "ok: 0" }, TheStart.Answers(output).Skip(4).ToArray());

@@ -35,11 +35,12 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 5's rule: x10, x100 and max price several levels at once; a price above the gold buys nothing.
+        // Job 5's rule: x10, x100 and max price several levels at once (max here crosses the change of cost curve at level
+        // 16: every level priced); a price above the gold buys nothing.
         [Theory]
         [InlineData("SelectFactor 10", "Level up X 10", "upgradeCost: 157", "Level 11", "ok: 843")]
         [InlineData("SelectFactor 100", "Level up X 100", "upgradeCost: 365.32K", "Level 1", "ok: 1000")]
-        [InlineData("SelectMax", "Level up X 20", "upgradeCost: 377", "Level 21", "ok: 623")]
+        [InlineData("SelectMax", "Level up X 20", "upgradeCost: 741", "Level 21", "ok: 259")]
         public void MultiplierPricesLevels(string factor, string label, string cost, string level, string gold)
         {
             using (TheStart start = new TheStart())
@@ -155,17 +156,24 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 22: the tutorial's first step: the Player button unlocks once the gold pays the first level, and the step is saved.
+        // Job 22: the tutorial's first step: the Player button unlocks once the gold pays the first level, and the step is saved;
+        // the Skills tab unlocks as soon as a level-up reaches the first skill's level (10).
         [Fact]
         public void TutorialUnlocksPlayerButton()
         {
             using (TheStart start = new TheStart())
             {
+                string[] tabs = Enumerable.Range(1, 8).SelectMany(i => new[] { "press ActivableButtons#" + i + " get_name", "press ActivableButtons#" + i + " get_IsBlocked" }).ToArray();
                 string output = start.Run("press MenuController CheckFTUEEvent MainPlayer", "press PlayerModel AddGold 10", SETTLE,
                     "press MenuController CheckFTUEEvent MainPlayer", "press MenuController CheckFTUEEvent MainAllies", "press GameController SaveGame", SETTLE);
                 Assert.StartsWith("ok: False\nok\nok: waited", Answers(output));
                 Assert.Contains("ok: True\nok: False", Answers(output));
                 Assert.Contains("\\\"FTUECurrentStep\\\":1", System.IO.File.ReadAllText(start.PlayfabFile));
+
+                output = start.Run(new[] { "press PlayerModel AddGold 1000", SETTLE, "press MenuController ShowPlayerPanel", SETTLE }.Concat(tabs)
+                    .Concat(new[] { "press MultiplicatorBarItem SelectFactor 10", "press PlayerListItem HandleLevelUpButton", SETTLE }).Concat(tabs).ToArray());
+                Assert.Contains("ok: SkillsMainButton\nok: True", Answers(Steps(output)[2]));
+                Assert.Contains("ok: SkillsMainButton\nok: False", Answers(Steps(output)[3]));
             }
         }
 

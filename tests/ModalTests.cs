@@ -150,7 +150,8 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 17: the profile's change of name reaches PlayFab and the player's stats.
+        // Job 17: the profile's change of name reaches PlayFab and the player's stats; after a restart the login brings
+        // it back from PlayFab to the stats and the change-name modal.
         [Fact]
         public void ChangeNameFromTheProfile()
         {
@@ -168,6 +169,10 @@ namespace TapHero.Tests
                 Assert.Contains("PlayerStats/PlayerName: Alice", output);
                 Assert.Contains("(no text shown)", output);
                 Assert.Equal("Alice", (string)PlayerAccount(JObject.Parse(File.ReadAllText(start.PlayfabFile)))["DisplayName"]);
+
+                output = start.Run("show PlayerStats", "press PlayerStats ChangeNamePressed", "show ChangeNameModalPanel");
+                Assert.Contains("PlayerStats/PlayerName: Alice", output);
+                Assert.Contains("ChangeNameModalPanelPrefab(Clone)/CurrentPlayerName: Alice", output);
             }
         }
 

@@ -43,7 +43,8 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 24: the debug panel's buttons add what is typed in its fields; the info panel shows its labels.
+        // Job 24: the debug panel's buttons add what is typed in its fields (player levels for free: the gold stays); the
+        // info panel shows its labels.
         [Fact]
         public void DebugPanelAddsGoldDiamondsAndFragments()
         {
@@ -53,8 +54,9 @@ namespace TapHero.Tests
                 {
                     "press DebugPanel UpdateGold", "press DebugPanel UpdateDiamonds", "press DebugPanel UpdateFragments",
                     "press PlayerModel get_Gold", "press PlayerModel get_Diamonds", "press PlayerModel get_Fragments", "show InfoPanel",
+                    "press DebugPanel UpgradePlayerLevels", "press PlayerModel get_Gold",
                 }).ToArray());
-                Assert.Equal(3, output.Split('\n').Count(l => l.Trim() == "ok: 7"));
+                Assert.Equal(4, output.Split('\n').Count(l => l.Trim() == "ok: 7"));
                 Assert.Contains("InfoPanel/DPSAlliesLabel: Allies DPS", output);
             }
         }

@@ -10,12 +10,24 @@ namespace PlayFab.ClientModels
         public string TitleId;
         public string CustomId;
         public bool? CreateAccount;
+        public GetPlayerCombinedInfoRequestParams InfoRequestParameters;
+    }
+
+    public class GetPlayerCombinedInfoRequestParams
+    {
+        public bool GetPlayerProfile;
     }
 
     public class LoginResult
     {
         public string PlayFabId;
         public bool NewlyCreated;
+        public GetPlayerCombinedInfoResultPayload InfoResultPayload;
+    }
+
+    public class GetPlayerCombinedInfoResultPayload
+    {
+        public PlayerProfileModel PlayerProfile;
     }
     #endregion
 

@@ -27,7 +27,10 @@ namespace PlayFab
                 if (account.Banned)
                     throw new StandInException(PlayFabErrorCode.AccountBanned, "The account making this request is currently banned");
                 StandInServer.Current = account;
-                return new LoginResult { PlayFabId = account.PlayFabId, NewlyCreated = created };
+                LoginResult result = new LoginResult { PlayFabId = account.PlayFabId, NewlyCreated = created };
+                if (request.InfoRequestParameters != null && request.InfoRequestParameters.GetPlayerProfile)
+                    result.InfoResultPayload = new GetPlayerCombinedInfoResultPayload { PlayerProfile = new PlayerProfileModel { PlayerId = account.PlayFabId, DisplayName = account.DisplayName } };
+                return result;
             }, resultCallback, errorCallback);
         }
         #endregion

@@ -120,6 +120,7 @@ namespace Telvano.TapHero
             GameController.GoldUpdateDelegate -= CheckFTUEPlayerMainButtonActivation;
             GameController.GoldUpdateDelegate -= CheckFTUEAlliesMainButtonActivation;
             GameController.DiamondUpdateDelegate -= CheckFTUEShopMainButtonActivation;
+            GameController.GameLoadedDelegate -= CheckInitialFTUE;
         }
 
         public void SetMenuInteractable(bool value)

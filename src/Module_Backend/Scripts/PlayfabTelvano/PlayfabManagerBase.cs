@@ -40,6 +40,8 @@ namespace PlayfabTelvano
         public bool LoggedIn { get; protected set; }
         public bool ConnectionLost { get; protected set; }
         public string PlayfabId { get; private set; }
+        /// <summary>The player's display name on PlayFab as the login found it (empty while it has none).</summary>
+        public string DisplayName { get; private set; }
 
         private readonly Queue<Action> m_enqueuedRequests = new Queue<Action>();
         #endregion
@@ -55,11 +57,13 @@ namespace PlayfabTelvano
             {
                 TitleId = PlayFabSettings.TitleId,
                 CustomId = SystemInfo.deviceUniqueIdentifier,
-                CreateAccount = true
+                CreateAccount = true,
+                InfoRequestParameters = new GetPlayerCombinedInfoRequestParams { GetPlayerProfile = true }
             };
             PlayFabClientAPI.LoginWithCustomID(request, result =>
             {
                 PlayfabId = result.PlayFabId;
+                DisplayName = result.InfoResultPayload.PlayerProfile.DisplayName ?? string.Empty;
                 UpdateLoggedIn(true);
                 if (onSuccess != null)
                     onSuccess();

@@ -92,6 +92,7 @@ namespace Telvano.TapHero
         #region LOAD
         private void LoggedInHandler()
         {
+            PlayerModel.Instance.UpdatePlayerName(PlayfabManager.Instance.DisplayName);
             PlayFabClientAPI.GetTime(new GetTimeRequest(), result =>
             {
                 ServerPlayfabTime = result.Time.AddSeconds(-Time.realtimeSinceStartup);

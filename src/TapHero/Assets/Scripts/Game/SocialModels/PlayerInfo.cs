@@ -114,7 +114,7 @@ namespace Telvano.TapHero
                 iLevels = iStartLevel + iLevels - iCurLevel;
             }
 
-            if(iCurLevel < (iLevels + iStartLevel))
+            if(iLevels > 0)
             {
                 double currentLevelPowTimes = Math.Pow(GameVarsModel.PlayerUpgradeBase, iCurLevel);
                 double levelPow = (Math.Pow(GameVarsModel.PlayerUpgradeBase, iLevels) - 1) / (GameVarsModel.PlayerUpgradeBase - 1);

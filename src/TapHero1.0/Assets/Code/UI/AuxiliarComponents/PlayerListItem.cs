@@ -186,6 +186,7 @@ namespace Telvano.TapHero
 
             SoundModel.Instance.Play(SoundEnum.LevelUp);
             RefreshButtonPriceFactored();
+            PlayerMainPanel.Instance.CheckFTUEWithFirstSkill();
         }
 
         #endregion

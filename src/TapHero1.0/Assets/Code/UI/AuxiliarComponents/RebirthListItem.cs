@@ -70,7 +70,7 @@ namespace Telvano.TapHero
 
         public void RefreshItem()
         {
-            if (Singleton<PlayerModel>.Instance.PlayerInfo.PlayerLevel >= 600)
+            if (Singleton<PlayerModel>.Instance.PlayerInfo.PlayerLevel >= GameVarsModel.UnlockGraduationLevel)
             {
                 ShowNewIcon(true);
                 m_animator.SetTrigger("Normal");

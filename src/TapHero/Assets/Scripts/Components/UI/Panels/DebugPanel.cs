@@ -94,7 +94,7 @@ namespace Telvano.TapHero
 			if( value == 1 )
 				price = Singleton<PlayerModel>.Instance.PlayerInfo.GetUpgradeCostByLevel( level );
 			else
-				price = Singleton<PlayerModel>.Instance.PlayerInfo.GetUpgradeCostByMultiLevels( level );
+				price = Singleton<PlayerModel>.Instance.PlayerInfo.GetUpgradeCostByMultiLevels( value );
 
 			Singleton<PlayerModel>.Instance.Gold += price;
 			Singleton<PlayerModel>.Instance.UpgradePlayer( value );
