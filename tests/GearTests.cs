@@ -77,6 +77,7 @@ namespace TapHero.Tests
         {
             using (TheStart start = new TheStart())
             {
+                start.AcceptAgreement();
                 string output = start.Run(
                     "press PlayerModel AddGold 100",
                     "tap 2",
@@ -95,7 +96,7 @@ namespace TapHero.Tests
         }
 
         // Job 12: graduating from stage 150 gives its fragments, starts again at stage 1 with no gold, keeps the gizmos
-        // and unlocks the first graduation equipment.
+        // and unlocks the first graduation equipment; the equipment and gizmos kept go on giving their bonuses.
         [Fact]
         public void GraduationGivesFragmentsAndResetsProgress()
         {
@@ -104,6 +105,7 @@ namespace TapHero.Tests
                 string output = start.Run(
                     "press PlayerModel AddFragment 1",
                     "press BuyAmuletItem ButtonPressed",
+                    "press PlayerModel GetStatBonus AllDamageGizmo",
                     "press PlayerModel AddGold 5000",
                     "press StageModel SetStageProgress 150 150 0 true",
                     "press ModalPanelModel CreateGraduationModalPanel", // what the graduation row's button does
@@ -115,10 +117,13 @@ namespace TapHero.Tests
                     "press StageModel get_CurrentStage",
                     "press GizmoModel get_OwnedGizmoCount",
                     "press EquipmentModel IsUnlocked Head 3",
-                    "show BankPanel");
+                    "show BankPanel",
+                    "press PlayerModel GetStatBonus TapDamagePassive", // the trail won at stage 20
+                    "press PlayerModel GetStatBonus AllDamageGizmo");
 
                 Assert.Contains("GraduationModalPanelPrefab(Clone)/TotalValue: 16", output);
-                Assert.Equal(new[] { "ok: 16", "ok: 0", "ok: 1", "ok: 1", "ok: True" }, TheStart.Answers(output).Skip(7).ToArray());
+                string[] answers = TheStart.Answers(output);
+                Assert.Equal(new[] { "ok: 16", "ok: 0", "ok: 1", "ok: 1", "ok: True", "ok: 10", answers[2] }, answers.Skip(8).ToArray());
                 Assert.Contains("BankPanel/Fragments: 16", output);
                 Assert.Contains("BankPanel/Gold: 0", output);
             }

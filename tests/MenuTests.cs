@@ -80,7 +80,7 @@ namespace TapHero.Tests
         }
 
         // Job 7, and its rule: a skill unlocked at its level raises the tap damage while it runs, can't be used again while
-        // it cools down, and ends after its duration.
+        // it cools down, and ends after its duration; Titans' Legacy's orbs attack on their own while it runs.
         [Fact]
         public void ActiveSkillRunsThenCoolsDown()
         {
@@ -90,12 +90,18 @@ namespace TapHero.Tests
                     "press MultiplicatorBarItem SelectFactor 10", "press PlayerListItem HandleLevelUpButton", "press PlayerListItem HandleLevelUpButton",
                     "press PlayerMainPanel OptionPressed 1", SETTLE,
                     "press ActiveSkillListItem#2 HandleLevelUpButton", "show ActiveSkillListItem", "press SkillButtonsPanel ActivateSkill 1", "show InfoPanel", SETTLE,
-                    "wait 33", "press SkillButtonsPanel ActivateSkill 1", "show InfoPanel");
+                    "wait 33", "press SkillButtonsPanel ActivateSkill 1", "show InfoPanel",
+                    "press PlayerModel AddGold 10000000", "press PlayerModel UpgradePlayer 29", "press ActiveSkillListItem#5 HandleLevelUpButton",
+                    "press SkillButtonsPanel ActivateSkill 4", SETTLE, "press StageModel get_KillsInWave", "show HitSkillTextPooling",
+                    "wait 31", "press StageModel get_KillsInWave", "wait 3", "press StageModel get_KillsInWave");
                 string[] steps = Steps(output);
                 Assert.Contains("skillName: Faith Blessing", steps[3]);
                 Assert.Contains("skillLevel: Level 1", steps[3]);
                 Assert.Contains("DamageValue: 93", steps[3]);
                 Assert.Contains("DamageValue: 58", steps[5]);
+                Assert.NotEqual("ok: 0", TheStart.Answers(steps[6]).Last());
+                Assert.Contains("HitSkillTextPooling/SpawnContainerHierarchy/Prefab(Clone)/text: 82.56K", steps[6]); // 400% of a 20.64K tap
+                Assert.Equal(TheStart.Answers(steps[7]).Last(), TheStart.Answers(steps[8]).Last());
             }
         }
 
@@ -189,12 +195,14 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 23: the back button closes the newest modal, then the one below it; with none open it does nothing.
+        // Job 23: the back button closes the newest modal, then the one below it; with none open it does nothing (for a
+        // player who accepted the agreement, which a new player is asked at the start).
         [Fact]
         public void BackButtonClosesModalsNewestFirst()
         {
             using (TheStart start = new TheStart())
             {
+                start.AcceptAgreement();
                 string output = start.Run(SETTLE, "press ModalPanelModel CreateStatsModalPanel", "press ModalPanelModel CreateRankingModalPanel", SETTLE, "show",
                     "back", SETTLE, "show", "back", SETTLE, "show", "back", SETTLE, "show");
                 string[] steps = Steps(output);

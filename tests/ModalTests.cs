@@ -67,6 +67,7 @@ namespace TapHero.Tests
         {
             using (TheStart start = new TheStart())
             {
+                start.AcceptAgreement();
                 string output = start.Run(
                     "press FlyingRewardController ForceSpawn RewardFingerOfGod",
                     "wait 1",
@@ -256,21 +257,24 @@ namespace TapHero.Tests
             }
         }
 
-        // The agreement accepted is kept, and a player without a name is asked for one.
+        // Job 21: a new player is asked to accept the agreement; accepted, it is kept and not asked again, and a player
+        // without a name is asked for one.
         [Fact]
         public void AgreementAcceptedAsksForAName()
         {
             using (TheStart start = new TheStart())
             {
                 string output = start.Run(
-                    "press ModalPanelModel CreateAgreementModalPanel",
+                    "show AgreementModalPanel",
                     "press AgreementModalPanel OKPressed",
                     "show ChangeNameModalPanel",
                     "press AgreementModalPanel get_isActiveAndEnabled");
 
+                Assert.Contains("AgreementModalPanelPrefab(Clone)/Title: Privacy policy", output);
                 Assert.Contains("ChangeNameModalPanelPrefab(Clone)/InstructionsText: Enter your new name", output);
                 Assert.Contains("error: 0 active AgreementModalPanel", output);
                 Assert.Equal("true", Pref(start, "PolicyPrivacy"));
+                Assert.Contains("error: 0 active AgreementModalPanel", start.Run("press AgreementModalPanel get_isActiveAndEnabled"));
             }
         }
     }

@@ -15,6 +15,7 @@ namespace TapHero.Tests
         private static TheStart WithoutCriticalHits()
         {
             TheStart start = new TheStart();
+            start.AcceptAgreement();
             start.SetGameVar(CRIT_CHANCE, 0);
             return start;
         }
@@ -43,6 +44,7 @@ namespace TapHero.Tests
         {
             using (TheStart start = new TheStart())
             {
+                start.AcceptAgreement();
                 start.SetGameVar(CRIT_CHANCE, critChance);
                 string output = start.Run("tap 1", "show " + shown, "show " + notShown);
                 Assert.Contains(shown + "/SpawnContainerHierarchy/Prefab(Clone)/text: ", output);
@@ -147,21 +149,32 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 26: the level's music plays in a loop on the music bus, at full volume once faded in.
+        // Job 26: the level's music plays in a loop on the music bus, at full volume once faded in; a boss fight plays the
+        // boss music instead, until a normal enemy follows the boss.
         [Fact]
         public void LevelMusicPlaysOnTheMusicBus()
         {
             using (TheStart start = new TheStart())
             {
                 const int sources = 20;
-                List<string> commands = new List<string> { "wait 2" };
+                List<string> probe = new List<string>();
                 for (int i = 1; i <= sources; i++)
-                    commands.AddRange(new[] { "press AudioSource#" + i + " get_clip", "press AudioSource#" + i + " get_isPlaying",
+                    probe.AddRange(new[] { "press AudioSource#" + i + " get_clip", "press AudioSource#" + i + " get_isPlaying",
                         "press AudioSource#" + i + " get_loop", "press AudioSource#" + i + " get_volume", "press AudioSource#" + i + " get_outputAudioMixerGroup" });
+                List<string> commands = new List<string> { "wait 2" };
+                commands.AddRange(probe);
+                commands.AddRange(new[] { "press StageModel SetStageProgress 1 1 10 true", "press ProgressPanel AttackPressed", "wait 2" });
+                commands.AddRange(probe);
+                commands.AddRange(new[] { "press EnemyController QA_InstaKillEnemy", "wait 3" });
+                commands.AddRange(probe);
                 string[] answers = TheStart.Answers(start.Run(commands.ToArray()));
                 int music = Array.IndexOf(answers, "ok: LevelMusic (AudioClip)");
                 Assert.True(music > 0, "no audio source holds the level music");
                 Assert.Equal(new[] { "ok: True", "ok: True", "ok: 1", "ok: MUSIC (AudioMixerGroup)" }, answers.Skip(music + 1).Take(4));
+                Func<int, string, string> playing = (from, clip) => answers[Array.IndexOf(answers, "ok: " + clip + " (AudioClip)", from) + 1];
+                int boss = probe.Count + 4, after = 2 * probe.Count + 6; // where the second and the third probes begin
+                Assert.Equal(new[] { "ok: True", "ok: False" }, new[] { playing(boss, "BossMusic"), playing(boss, "LevelMusic") });
+                Assert.Equal(new[] { "ok: False", "ok: True" }, new[] { playing(after, "BossMusic"), playing(after, "LevelMusic") });
             }
         }
 

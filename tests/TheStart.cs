@@ -54,6 +54,12 @@ namespace TapHero.Tests
             SetTitleData("GameVars", gameVars.ToString(Formatting.None));
         }
 
+        /// <summary>The player accepted the agreement at an earlier start: no agreement modal (a new player's) over the tap area.</summary>
+        public void AcceptAgreement()
+        {
+            File.WriteAllText(PrefsFile, "{\"Strings\":{\"PolicyPrivacy\":\"true\"}}");
+        }
+
         /// <summary>The start's answers to the commands (ok... / error...), in order, without the game's log lines.</summary>
         public static string[] Answers(string output)
         {

@@ -26,6 +26,7 @@ namespace Telvano.TapHero
 
         private int m_CurrentEnemyStage;
         private bool m_CoinsPreloaded;
+        private bool m_BossMusicOn;
         #endregion
 
         #region Unity API
@@ -72,6 +73,12 @@ namespace Telvano.TapHero
             CurrentEnemyGO.Spawn();
             m_CurrentEnemyStage = Singleton<StageModel>.Instance.CurrentStage;
             Singleton<StageController>.Instance.CurrentEnemyPosition = CurrentEnemyGO.DamageArea.transform.position;
+
+            if (enemyInfo.IsBoss != m_BossMusicOn)
+            {
+                m_BossMusicOn = enemyInfo.IsBoss;
+                SoundModel.Instance.Play(m_BossMusicOn ? SoundEnum.BossMusic : SoundEnum.LevelMusic);
+            }
         }
 
         private void EnemyDeadHandler(EnemyInfo enemyInfo)

@@ -19,6 +19,9 @@ namespace Telvano.TapHero
         public int ShownSuitID { get; private set; }
         public int ShownWeaponID { get; private set; }
         public bool IsWeaponShown { get; private set; }
+
+        // Titans' Legacy while it runs: its orbs attack on their own
+        private ActiveSkillInfo m_constantDamageSkill;
         #endregion
 
         #region Unity API
@@ -36,12 +39,20 @@ namespace Telvano.TapHero
             GameController.ActiveSkillActivatedDelegate -= ActiveSkillActivatedHandler;
             GameController.ActiveSkillDeactivatedDelegate -= ActiveSkillDeactivatedHandler;
         }
+
+        private void Update()
+        {
+            if (m_constantDamageSkill != null)
+            {
+                Singleton<ZappingOrbsController>.Instance.DoConstantDamage();
+            }
+        }
         #endregion
 
         #region Skills
         /// <summary>
         /// The skills and perks that act on the enemy rather than through a stat bonus: the Tap Damage strike, the
-        /// Insta-kill perk and the Finger of God hold.
+        /// Insta-kill perk, the Finger of God hold and the orbs of Titans' Legacy.
         /// </summary>
         private void ActiveSkillActivatedHandler(ActiveSkillInfo skill)
         {
@@ -56,6 +67,10 @@ namespace Telvano.TapHero
                 case BonusType.HoldButtonDamage:
                     EnableFingerOfGod(true);
                     break;
+                case BonusType.ConstantDamage:
+                    m_constantDamageSkill = skill;
+                    Singleton<ZappingOrbsController>.Instance.InitializeAttack();
+                    break;
             }
         }
 
@@ -64,6 +79,11 @@ namespace Telvano.TapHero
             if (skill.BonusType == BonusType.HoldButtonDamage)
             {
                 EnableFingerOfGod(false);
+            }
+            else if (skill.BonusType == BonusType.ConstantDamage)
+            {
+                m_constantDamageSkill = null;
+                Singleton<ZappingOrbsController>.Instance.FinishAttack();
             }
         }
 
@@ -81,6 +101,20 @@ namespace Telvano.TapHero
             SoundModel.Instance.Play(SoundEnum.SuperPunch);
             Singleton<EnemyController>.Instance.PlayAnimation(EnemyAnimations.Hit, true);
             Singleton<StageModel>.Instance.DamageCurrentEnemy(Singleton<PlayerModel>.Instance.GetTapDamage() * magnitude, 0, 1.15f, isByPlayer: true, isSkill: true);
+        }
+
+        /// <summary>
+        /// One orb hit of Titans' Legacy: the skill's magnitude times the tap damage
+        /// </summary>
+        public void DoConstantDamageHit()
+        {
+            EnemyInfo enemy = Singleton<StageModel>.Instance.CurrentEnemy;
+            if (enemy == null || enemy.IsDead)
+            {
+                return;
+            }
+
+            Singleton<StageModel>.Instance.DamageCurrentEnemy(Singleton<PlayerModel>.Instance.GetTapDamage() * m_constantDamageSkill.ActivatedMagnitude, isByPlayer: true, isSkill: true);
         }
 
         /// <summary>

@@ -149,6 +149,9 @@ namespace Telvano.TapHero
 
             HandleTimeAway();
 
+            if (PlayerPrefs.GetString("PolicyPrivacy", string.Empty) != "true")
+                ModalPanelModel.Instance.CreateAgreementModalPanel();
+
             m_nextSaveTime = Time.realtimeSinceStartup + AUTO_SAVE_SECONDS;
         }
 

@@ -80,6 +80,7 @@ namespace Telvano.TapHero
                 ResizeToTarget(Vector3.zero);
                 SoundModel.Instance.Play(SoundEnum.ZappingHit, false);
                 EnemyController.Instance.PlayAnimation(EnemyAnimations.Hit, false);
+                PlayerController.Instance.DoConstantDamageHit();
             }
             if (m_attackRightDeltaTime > 0.16f)
             {
@@ -89,6 +90,7 @@ namespace Telvano.TapHero
                 LeanTween.delayedCall(0.12f, RemoveRightLaser);
                 SoundModel.Instance.Play(SoundEnum.ZappingHit, false);
                 EnemyController.Instance.PlayAnimation(EnemyAnimations.Hit, false);
+                PlayerController.Instance.DoConstantDamageHit();
             }
         }
 

@@ -276,10 +276,17 @@ namespace Telvano.TapHero
             UpdatePlayerStats(callDelegate);
         }
 
+        /// <summary>
+        /// Removes the bonuses of what a graduation resets; the unlocked equipment goes on giving its bonus (the gizmos'
+        /// come back with GameController.SaveLoadedDelegate).
+        /// </summary>
         public void RemoveAllStatBonus()
         {
             m_statBonuses.Clear();
             m_activeSkillBonuses.Clear();
+            foreach (EquipmentGroupID group in Enum.GetValues(typeof(EquipmentGroupID)))
+                foreach (EquipmentInfo info in EquipmentModel.Instance.GetEquipmentInfoList(group).Where(i => i.IsUnlocked))
+                    AddStatBonus(EquipmentModel.Instance.GetBonusType(group), info.Percent, false);
             UpdatePlayerStats(true);
         }
 
