@@ -146,6 +146,7 @@ namespace TapHero.Tests
         {
             using (TheStart start = new TheStart())
             {
+                start.AcceptAgreement();
                 string output = start.Run(SETTLE, "press MenuController ShowShopPanel", SETTLE, "press ShopMainPanel OptionPressed 1", SETTLE,
                     "press PerkListItem#2 ButtonPressed", SETTLE, "press StageModel get_KillsInWave", "press PlayerModel get_Diamonds", "show PerksPanel",
                     "back", "press MenuController HideAnyMainPanel", SETTLE, "hold 3", "press ModalPanelModel CreateStatsModalPanel", "show StatsModalPanel");
