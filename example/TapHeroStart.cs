@@ -90,6 +90,7 @@ namespace Example
 
         private void BuildMain()
         {
+            m_built.Clear(); // a reload builds Main anew: the first build's objects are destroyed
             GameObject cameraObject = new GameObject("Main Camera");
             cameraObject.tag = "MainCamera";
             cameraObject.transform.position = new Vector3(0f, 0f, -10f);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -100,7 +101,8 @@ namespace TapHero.Tests
         }
 
         // Job 8: perks paid with diamonds: Insta-kill defeats the enemy, Finger of God starts its 30 s, refreshing skills
-        // ends the Tap Damage skill's recharge so its strike can be used again; without diamonds nothing is spent.
+        // ends the Tap Damage skill's recharge so its strike can be used again, Stork fund drops the gold its row promises;
+        // without diamonds nothing is spent.
         [Fact]
         public void PerksSpendDiamonds()
         {
@@ -113,7 +115,8 @@ namespace TapHero.Tests
                     "press StageModel get_KillsInWave", "press PerkListItem#2 ButtonPressed", SETTLE,
                     "press StageModel get_KillsInWave", "press PerkListItem#3 ButtonPressed", "show PerksPanel", "press PlayerModel get_Diamonds",
                     "press RefreshSkillListItem ButtonPressed", "press SkillButtonsPanel ActivateSkill 0", SETTLE,
-                    "press StageModel get_KillsInWave", "press PlayerModel get_Diamonds");
+                    "press StageModel get_KillsInWave", "press PlayerModel get_Diamonds",
+                    "wait 12", "show PerksPanel", "press PlayerModel get_Gold", "press PerkListItem#1 ButtonPressed", "wait 12", "press PlayerModel get_Gold", "press PlayerModel get_Diamonds");
                 string[] steps = Steps(output);
                 Assert.Contains("ok: 1\n", steps[6].Replace("\r", ""));
                 Assert.Contains("ok: 2\n", steps[7].Replace("\r", ""));
@@ -121,6 +124,11 @@ namespace TapHero.Tests
                 Assert.Contains("ok: 45\n", steps[7].Replace("\r", ""));
                 Assert.Contains("ok: 3\n", steps[8].Replace("\r", ""));
                 Assert.Contains("ok: 36", steps[8]);
+                string[] answers = TheStart.Answers(output);
+                double storkGold = double.Parse(answers[^2].Substring(4), CultureInfo.InvariantCulture) - double.Parse(answers[^5].Substring(4), CultureInfo.InvariantCulture);
+                Assert.Contains("Description: Drops " + Math.Floor(storkGold) + " gold", steps[^2]);
+                Assert.Equal("ok: 16", answers[^1]);
+                Assert.DoesNotContain("RewardLogic", start.Errors);
             }
         }
 
@@ -137,16 +145,17 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 18: the settings panel: the language switch changes the texts on screen, the music volume is kept in the save,
-        // and a key the strings file lacks is told apart.
+        // Job 18: the settings panel: the quality slider shows the quality, the language switch changes the texts on screen,
+        // the music volume is kept in the save, and a key the strings file lacks is told apart.
         [Fact]
         public void SettingsLanguageAndVolume()
         {
             using (TheStart start = new TheStart())
             {
-                string output = start.Run(SETTLE, "press ConfigPanel Show", SETTLE, "show ConfigPanel", "press ConfigPanel NextLanguage", "show ConfigPanel",
+                string output = start.Run(SETTLE, "press ConfigPanel Show", SETTLE, "press Slider#1 get_value", "show ConfigPanel", "press ConfigPanel NextLanguage", "show ConfigPanel",
                     "press ConfigPanel SetMusicVolume 0.25", "press LocalizationModel LocalizedStringExists SETTINGS",
                     "press LocalizationModel LocalizedStringExists NO_SUCH_KEY", "press GameController SaveGame", SETTLE);
+                Assert.Equal("ok: 2", TheStart.Answers(output)[3]); // the quality slider shows a new player's high quality
                 Assert.Contains("ConfigPanel/Title: Settings", output);
                 Assert.Contains("ConfigPanel/Title: Ajustes", output);
                 Assert.Contains("ConfigPanel/LanguageLabel: Spanish", output);
@@ -169,7 +178,7 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 23: the main panels open, switch tabs, give way to one another and close again.
+        // Job 23: the main panels open (showing their first tab's panel alone), switch tabs, give way to one another and close again.
         [Fact]
         public void MainPanelsOpenSwitchAndClose()
         {
@@ -181,9 +190,11 @@ namespace TapHero.Tests
                 string[] steps = Steps(output);
                 Assert.DoesNotContain("PlayerMainPanel/", steps[1]);
                 Assert.Contains("PlayerMainPanel/Background/PlayerPanel/", steps[2]);
+                Assert.DoesNotContain("PlayerMainPanel/Background/SkillsPanel/", steps[2]);
                 Assert.Contains("PlayerMainPanel/Background/SkillsPanel/", steps[3]);
                 Assert.DoesNotContain("PlayerMainPanel/Background/PlayerPanel/", steps[3]);
                 Assert.Contains("AlliesMainPanel/Background/AlliesPanel/", steps[5]);
+                Assert.DoesNotContain("AlliesMainPanel/Background/AllyWeaponsPanel/", steps[5]);
                 Assert.DoesNotContain("PlayerMainPanel/", steps[5]);
                 Assert.DoesNotContain("AlliesMainPanel/", steps[6]);
             }

@@ -150,23 +150,33 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 17: the profile's change of name reaches PlayFab and the player's stats.
+        // Job 17: the profile shows the taps, kills and gold of the stats modal; its change of name reaches PlayFab and the
+        // player's stats.
         [Fact]
         public void ChangeNameFromTheProfile()
         {
             using (TheStart start = new TheStart())
             {
                 string output = start.Run(
+                    "tap 30",
+                    "wait 10",
+                    "press Toggle set_isOn true",
+                    "wait 1",
                     "press PlayerStats ChangeNamePressed",
                     "press TMP_InputField#-1 set_text Alice",
                     "press ChangeNameModalPanel SendOKButtonPressed",
                     "show NotificationsPanel",
                     "show PlayerStats",
-                    "show ChangeNameModalPanel");
+                    "show ChangeNameModalPanel",
+                    "press ModalPanelModel CreateStatsModalPanel",
+                    "show StatsModalPanel");
 
                 Assert.Contains("NotificationText: Name changed", output);
                 Assert.Contains("PlayerStats/PlayerName: Alice", output);
                 Assert.Contains("(no text shown)", output);
+                Assert.NotEqual("0", StatValue(output, "Enemies defeated"));
+                foreach (string[] row in new[] { new[] { "TotalHitsValue", "Taps" }, new[] { "TotalEnemyKillsValue", "Enemies defeated" }, new[] { "TotalGoldValue", "Gold earned" } })
+                    Assert.Contains("PlayerStats/" + row[0] + ": " + StatValue(output, row[1]), output);
                 Assert.Equal("Alice", (string)PlayerAccount(JObject.Parse(File.ReadAllText(start.PlayfabFile)))["DisplayName"]);
             }
         }
@@ -192,23 +202,28 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 20: the connection drops: retry panel, then connection lost; back online, retrying reaches the server again.
+        // Job 20: the connection drops: retry panel, then connection lost; back online after the retry window, the game
+        // reloads from the cloud save and reaches the server again.
         [Fact]
         public void ConnectionLostAndRecovered()
         {
             using (TheStart start = new TheStart())
             {
                 string output = start.Run(
+                    "press PlayerModel set_Gold 5000",
+                    "press GameController SaveGame",
                     "press PlayFabHttp set_Offline true",
                     "press GameController SaveGame",
                     "wait 1",
                     "show ConnectionRetryModalPanel",
-                    "wait 7",
+                    "wait 27",
                     "show ConnectionLostModalPanel",
                     "press PlayFabHttp set_Offline false",
                     "press ConnectionLostModalPanel OkButtonPressed",
                     "wait 3",
                     "show ConnectionRetryModalPanel",
+                    "press GameController get_IsGameLoaded",
+                    "press PlayerModel get_Gold",
                     "press ModalPanelModel CreateRankingModalPanel",
                     "wait 2",
                     "show RankingModalPanel");
@@ -216,6 +231,8 @@ namespace TapHero.Tests
                 Assert.Contains("Description: Connecting to the server...", output);
                 Assert.Contains("ConnectionLostModalPanelPrefab(Clone)/Title: Connection lost", output);
                 Assert.Single(output.Split('\n'), l => l.Contains("Connecting to the server"));
+                Assert.Equal("True", Answer(output, 0));
+                Assert.Equal("5000", Answer(output, 1));
                 Assert.Contains("Name: Valkyra", output);
             }
         }

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -43,13 +44,13 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 24: the debug panel's buttons add what is typed in its fields; the info panel shows its labels.
+        // Job 24: the debug panel (the allies' Debug tab) adds what is typed in its fields; the info panel shows its labels.
         [Fact]
         public void DebugPanelAddsGoldDiamondsAndFragments()
         {
             using (TheStart start = new TheStart())
             {
-                string output = start.Run(s_typeSeven.Concat(new[]
+                string output = start.Run(new[] { "wait 1", "press MenuController ShowAlliesPanel", "wait 1", "press AlliesMainPanel OptionPressed 4", "wait 1" }.Concat(s_typeSeven).Concat(new[]
                 {
                     "press DebugPanel UpdateGold", "press DebugPanel UpdateDiamonds", "press DebugPanel UpdateFragments",
                     "press PlayerModel get_Gold", "press PlayerModel get_Diamonds", "press PlayerModel get_Fragments", "show InfoPanel",
@@ -59,7 +60,7 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 25: the balance simulation runs only when its tool is opened; it plays the stages in simulated time.
+        // Job 25: the balance simulation runs only when its tool is opened; it climbs the stages in simulated time.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -73,7 +74,7 @@ namespace TapHero.Tests
                 if (opened)
                 {
                     Assert.Contains("ProgressToolController/ElapsedTime: 00:10:", output);
-                    Assert.Contains("ProgressToolController/Stage: STAGE_", output);
+                    Assert.True(int.Parse(Regex.Match(output, @"ProgressToolController/Stage: STAGE_(\d+)").Groups[1].Value) >= 10, "the simulation stalled");
                 }
                 else
                 {

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -36,6 +38,11 @@ namespace Example
             foreach (string button in new[] { "MainPlayerButton", "MainAlliesButton", "MainShopButton" })
                 Child(menu, button, "Button", "ActivableButtons");
 
+            // The profile popup (PlayerStats) is hidden until the profile toggle on the menu bar opens it.
+            GameObject profile = SceneObject("PlayerStats").gameObject;
+            profile.SetActive(false);
+            ChildOf(menu.gameObject, "ProfileToggle", "Toggle").GetComponent<Toggle>().onValueChanged.AddListener(profile.SetActive);
+
             // The tabs of the three main panels.
             foreach (string[] panel in s_mainPanelTabs)
             {
@@ -58,6 +65,8 @@ namespace Example
             Component config = SceneObject("ConfigPanel");
             foreach (string[] title in s_configTitles)
                 Set(Child(config, title[0], "MeshText").GetComponent(GameType("MeshText")), "Localization", title[1]);
+            // The quality slider's three steps: low (0), medium (1) and high (2).
+            Child(config, "QualitySlider", "Slider").GetComponent<Slider>().maxValue = 2f;
 
             // Finger of God: the touch follower, the lightning (its sprite's height scales it to the enemy) and the hit.
             Component holding = SceneObject("HoldingController");
@@ -80,6 +89,10 @@ namespace Example
                 Prefab(panel, "EquipmentListItemPrefab", "EquipmentListItem");
             }
 
+            // Each main panel shows its first docked panel; the tabs switch to the others, which lie behind it. Those start
+            // with the scene (the game needs their Awake and Start before it loads: AchievementsPanel listens for the saved
+            // achievements, EquipmentPanel makes its list) and are hidden once started, as the screen has them.
+            List<GameObject> behind = new List<GameObject>();
             foreach (string[] dock in s_dockedPanels)
             {
                 Transform background = Child(SceneObject(dock[0]), "Background").transform;
@@ -88,11 +101,20 @@ namespace Example
                     // No longer a root object, so MenuInstances (the one that refers to it) is given it here.
                     Component panel = m_built.First(c => c.gameObject.name == dock[i]);
                     panel.transform.SetParent(background, false);
+                    if (i > 1)
+                        behind.Add(panel.gameObject);
                     foreach (FieldInfo f in instances.GetType().GetFields())
                         if (f.FieldType.IsInstanceOfType(panel) && f.GetValue(instances) == null)
                             f.SetValue(instances, panel);
                 }
             }
+            Action hideBehind = null;
+            hideBehind = () =>
+            {
+                PlayerLoop.FrameUpdate -= hideBehind;
+                behind.ForEach(go => go.SetActive(false));
+            };
+            PlayerLoop.FrameUpdate += hideBehind;
         }
     }
 }

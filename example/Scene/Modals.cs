@@ -116,13 +116,16 @@ namespace Example
         }
 
         // The reward that pops up on the stage (gold bonus): its logic, and the tap area the player touches to claim it.
+        // The tap area is made in the scene being built (its empty references are filled at the build's end) and set up
+        // before it joins the prefab, so it gets no blank collider or reward logic of its own.
         private void WireRewards()
         {
             GameObject reward = Prefab(SceneObject("RewardController"), "RewardPrefab", "RewardLogic");
-            GameObject tapArea = ChildOf(reward, "TapArea", "BoxCollider", "RewardTapArea");
+            GameObject tapArea = new GameObject("TapArea", typeof(BoxCollider), GameType("RewardTapArea"));
             Component area = tapArea.GetComponent(GameType("RewardTapArea"));
             Set(area, "TouchCollider", tapArea.GetComponent<BoxCollider>());
             Set(area, "rewardLogic", reward.GetComponent(GameType("RewardLogic")));
+            tapArea.transform.SetParent(reward.transform, false);
         }
 
         private static string ModalPrefabField(string modalType)

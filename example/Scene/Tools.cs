@@ -57,6 +57,8 @@ namespace Example
             {
                 foreach (string model in s_modelOnlyModels)
                     Set(SceneObject(model), "USE_ONLY_MODEL", true);
+                // The stage's view has no part in the simulation: its boss timer would fail every boss and stop the climb.
+                ((Behaviour)SceneObject("StageController")).enabled = false;
             }
             else
             {

@@ -1057,8 +1057,8 @@ namespace UnityEngine.SceneManagement
             }
             finally
             {
+                UnityEngine.PlayerLoop.EndDeferred(); // the deferred Awakes still make their objects in this scene
                 s_building = previous;
-                UnityEngine.PlayerLoop.EndDeferred();
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events (UnityEvent, UnityAction): a list of listeners called in order on Invoke.
+// Stand-in for UnityEngine.Events (UnityEvent, UnityAction, with one argument too): a list of listeners called in order on Invoke.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -20,6 +20,26 @@ namespace UnityEngine.Events
             foreach (UnityAction call in m_listeners.ToArray())
             {
                 call();
+            }
+        }
+    }
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent<T0>
+    {
+        private readonly List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            m_listeners.Add(call);
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in m_listeners.ToArray())
+            {
+                call(arg0);
             }
         }
     }
