@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -115,7 +116,7 @@ namespace TapHero.Tests
 
         // Job 8: perks paid with diamonds: Insta-kill defeats the enemy, Finger of God starts its 30 s and a finger held on
         // the tap area hits many times, refreshing skills ends the Tap Damage skill's recharge so its strike can be used
-        // again; without diamonds nothing is spent, and a held finger hits once.
+        // again, Stork fund drops the gold its row promises; without diamonds nothing is spent, and a held finger hits once.
         [Fact]
         public void PerksSpendDiamonds()
         {
@@ -129,6 +130,7 @@ namespace TapHero.Tests
                     "press StageModel get_KillsInWave", "press PerkListItem#3 ButtonPressed", "show PerksPanel", "press PlayerModel get_Diamonds",
                     "press RefreshSkillListItem ButtonPressed", "press SkillButtonsPanel ActivateSkill 0", SETTLE,
                     "press StageModel get_KillsInWave", "press PlayerModel get_Diamonds",
+                    "wait 12", "show PerksPanel", "press PlayerModel get_Gold", "press PerkListItem#1 ButtonPressed", "wait 12", "press PlayerModel get_Gold", "press PlayerModel get_Diamonds",
                     "press MenuController HideAnyMainPanel", SETTLE, "hold 3", "press ModalPanelModel CreateStatsModalPanel", "show StatsModalPanel");
                 string[] steps = Steps(output);
                 Assert.Contains("ok: 1\n", steps[6].Replace("\r", ""));
@@ -137,7 +139,12 @@ namespace TapHero.Tests
                 Assert.Contains("ok: 45\n", steps[7].Replace("\r", ""));
                 Assert.Contains("ok: 3\n", steps[8].Replace("\r", ""));
                 Assert.Contains("ok: 36", steps[8]);
-                Assert.True(Taps(steps[9]) > 2);
+                string[] before = TheStart.Answers(steps[9]), after = TheStart.Answers(steps[10]);
+                double storkGold = double.Parse(after[0].Substring(4), CultureInfo.InvariantCulture) - double.Parse(before[0].Substring(4), CultureInfo.InvariantCulture);
+                Assert.Contains("Description: Drops " + Math.Floor(storkGold) + " gold", steps[9]);
+                Assert.Equal("ok: 16", after[1]);
+                Assert.DoesNotContain("RewardLogic", start.Errors);
+                Assert.True(Taps(steps[11]) > 2);
             }
         }
 
@@ -157,16 +164,17 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 18: the settings panel: the language switch changes the texts on screen, the music volume is kept in the save,
-        // and a key the strings file lacks is told apart.
+        // Job 18: the settings panel: the quality slider shows the quality, the language switch changes the texts on screen,
+        // the music volume is kept in the save, and a key the strings file lacks is told apart.
         [Fact]
         public void SettingsLanguageAndVolume()
         {
             using (TheStart start = new TheStart())
             {
-                string output = start.Run(SETTLE, "press ConfigPanel Show", SETTLE, "show ConfigPanel", "press ConfigPanel NextLanguage", "show ConfigPanel",
+                string output = start.Run(SETTLE, "press ConfigPanel Show", SETTLE, "press Slider#1 get_value", "show ConfigPanel", "press ConfigPanel NextLanguage", "show ConfigPanel",
                     "press ConfigPanel SetMusicVolume 0.25", "press LocalizationModel LocalizedStringExists SETTINGS",
                     "press LocalizationModel LocalizedStringExists NO_SUCH_KEY", "press GameController SaveGame", SETTLE);
+                Assert.Equal("ok: 2", TheStart.Answers(output)[3]); // the quality slider shows a new player's high quality
                 Assert.Contains("ConfigPanel/Title: Settings", output);
                 Assert.Contains("ConfigPanel/Title: Ajustes", output);
                 Assert.Contains("ConfigPanel/LanguageLabel: Spanish", output);
@@ -196,7 +204,7 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 23: the main panels open, switch tabs, give way to one another and close again.
+        // Job 23: the main panels open (showing their first tab's panel alone), switch tabs, give way to one another and close again.
         [Fact]
         public void MainPanelsOpenSwitchAndClose()
         {
@@ -208,9 +216,11 @@ namespace TapHero.Tests
                 string[] steps = Steps(output);
                 Assert.DoesNotContain("PlayerMainPanel/", steps[1]);
                 Assert.Contains("PlayerMainPanel/Background/PlayerPanel/", steps[2]);
+                Assert.DoesNotContain("PlayerMainPanel/Background/SkillsPanel/", steps[2]);
                 Assert.Contains("PlayerMainPanel/Background/SkillsPanel/", steps[3]);
                 Assert.DoesNotContain("PlayerMainPanel/Background/PlayerPanel/", steps[3]);
                 Assert.Contains("AlliesMainPanel/Background/AlliesPanel/", steps[5]);
+                Assert.DoesNotContain("AlliesMainPanel/Background/AllyWeaponsPanel/", steps[5]);
                 Assert.DoesNotContain("PlayerMainPanel/", steps[5]);
                 Assert.DoesNotContain("AlliesMainPanel/", steps[6]);
             }

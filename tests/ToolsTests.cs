@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -43,14 +44,14 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 24: the debug panel's buttons add what is typed in its fields (player levels for free: the gold stays); the
-        // info panel shows its labels; the FPS counter opens as QualitySystem's button does.
+        // Job 24: the debug panel (the allies' Debug tab) adds what is typed in its fields (player levels for free: the
+        // gold stays); the info panel shows its labels; the FPS counter opens as QualitySystem's button does.
         [Fact]
         public void DebugPanelAddsGoldDiamondsAndFragments()
         {
             using (TheStart start = new TheStart())
             {
-                string output = start.Run(s_typeSeven.Concat(new[]
+                string output = start.Run(new[] { "wait 1", "press MenuController ShowAlliesPanel", "wait 1", "press AlliesMainPanel OptionPressed 4", "wait 1" }.Concat(s_typeSeven).Concat(new[]
                 {
                     "press DebugPanel UpdateGold", "press DebugPanel UpdateDiamonds", "press DebugPanel UpdateFragments",
                     "press PlayerModel get_Gold", "press PlayerModel get_Diamonds", "press PlayerModel get_Fragments", "show InfoPanel",
@@ -63,7 +64,7 @@ namespace TapHero.Tests
             }
         }
 
-        // Job 25: the balance simulation runs only when its tool is opened; it plays the stages in simulated time.
+        // Job 25: the balance simulation runs only when its tool is opened; it climbs the stages in simulated time.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -77,7 +78,7 @@ namespace TapHero.Tests
                 if (opened)
                 {
                     Assert.Contains("ProgressToolController/ElapsedTime: 00:10:", output);
-                    Assert.Contains("ProgressToolController/Stage: STAGE_", output);
+                    Assert.True(int.Parse(Regex.Match(output, @"ProgressToolController/Stage: STAGE_(\d+)").Groups[1].Value) >= 10, "the simulation stalled");
                 }
                 else
                 {
