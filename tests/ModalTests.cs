@@ -161,6 +161,7 @@ namespace TapHero.Tests
         {
             using (TheStart start = new TheStart())
             {
+                start.AcceptAgreement();
                 string output = start.Run(
                     "tap 30",
                     "wait 10",

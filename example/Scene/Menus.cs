@@ -38,9 +38,9 @@ namespace Example
             foreach (string button in new[] { "MainPlayerButton", "MainAlliesButton", "MainShopButton" })
                 Child(menu, button, "Button", "ActivableButtons");
 
-            // The profile popup (PlayerStats) is hidden until the profile toggle on the menu bar opens it.
+            // The profile popup (PlayerStats) starts with the scene, as the docked panels behind do (it listens for the game's
+            // load), and is hidden until the profile toggle on the menu bar opens it.
             GameObject profile = SceneObject("PlayerStats").gameObject;
-            profile.SetActive(false);
             ChildOf(menu.gameObject, "ProfileToggle", "Toggle").GetComponent<Toggle>().onValueChanged.AddListener(profile.SetActive);
 
             // The tabs of the three main panels.
@@ -92,7 +92,7 @@ namespace Example
             // Each main panel shows its first docked panel; the tabs switch to the others, which lie behind it. Those start
             // with the scene (the game needs their Awake and Start before it loads: AchievementsPanel listens for the saved
             // achievements, EquipmentPanel makes its list) and are hidden once started, as the screen has them.
-            List<GameObject> behind = new List<GameObject>();
+            List<GameObject> behind = new List<GameObject> { profile };
             foreach (string[] dock in s_dockedPanels)
             {
                 Transform background = Child(SceneObject(dock[0]), "Background").transform;

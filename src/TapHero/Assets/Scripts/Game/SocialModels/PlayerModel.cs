@@ -100,8 +100,13 @@ namespace Telvano.TapHero
         private void Awake()
         {
             m_instance = this;
-            PlayerInfoNormal = new PlayerInfo(HeroID.Player, (int)HeroID.Player, string.Empty, 0, 0, 0);
             GameController.UpdateAllDamageDelegate += UpdateAllDamage;
+        }
+
+        // The player's hero comes with the game, once the scene has started (the profile takes no player for no game yet)
+        private void Start()
+        {
+            PlayerInfoNormal = new PlayerInfo(HeroID.Player, (int)HeroID.Player, string.Empty, 0, 0, 0);
         }
 
         private void OnDestroy()
