@@ -21,7 +21,7 @@ namespace Telvano.TapHero {
 		string[] columns = input.Split(',');
 		
 		// temporary record of columns
-		string[] tempColumns = new string[30];
+		string[] tempColumns = new string[columns.Length];
 		// how many columns we've cache so far
 		int colCount = 0;
 		
@@ -115,7 +115,7 @@ namespace Telvano.TapHero {
             if (dictionary == null) Debug.LogError("missing dictionary");
             bool result = defaultValue;
             if (dictionary != null && dictionary.ContainsKey(key)) {
-                bool.TryParse((dictionary[key].ToString() + string.Empty), out result); 
+                if (dictionary[key] != null && !bool.TryParse((dictionary[key].ToString() + string.Empty), out result)) result = defaultValue; 
             } else {
                 Debug.LogWarning("missing key in dictionary "+key);
             }
@@ -127,7 +127,7 @@ namespace Telvano.TapHero {
             if (dictionary == null) Debug.LogError("missing dictionary");
             int result = defaultValue;
             if (dictionary != null && dictionary.ContainsKey(key)) {
-                if (dictionary[key] != null) int.TryParse((dictionary[key].ToString() + string.Empty), out result); 
+                if (dictionary[key] != null && !int.TryParse((dictionary[key].ToString() + string.Empty), out result)) result = defaultValue; 
             } else {
                 Debug.LogWarning("missing key in dictionary "+key);
             }
@@ -139,7 +139,7 @@ namespace Telvano.TapHero {
             if (dictionary == null) Debug.LogError("missing dictionary");
             double result = defaultValue;
             if (dictionary != null && dictionary.ContainsKey(key)) {
-                double.TryParse((dictionary[key].ToString() + string.Empty), out result); 
+                if (dictionary[key] != null && !double.TryParse((dictionary[key].ToString() + string.Empty), out result)) result = defaultValue; 
             } else {
                 Debug.LogWarning("missing key in dictionary "+key);
             }
@@ -163,7 +163,7 @@ namespace Telvano.TapHero {
             if (dictionary == null) Debug.LogError("missing dictionary");
             float result = 0;
             if (dictionary != null && dictionary.ContainsKey(key)) {
-                float.TryParse((dictionary[key].ToString() + string.Empty), out result); 
+                if (dictionary[key] != null) float.TryParse((dictionary[key].ToString() + string.Empty), out result); 
             } else {
                 Debug.LogWarning("missing key in dictionary "+key);
             }
@@ -175,7 +175,7 @@ namespace Telvano.TapHero {
             if (dictionary == null) Debug.LogError("missing dictionary");
             DateTime result = DateTime.MinValue;
             if (dictionary != null && dictionary.ContainsKey(key)) {
-                DateTime.TryParse((dictionary[key].ToString() + string.Empty), out result); 
+                if (dictionary[key] != null) DateTime.TryParse((dictionary[key].ToString() + string.Empty), out result); 
             } else {
                 Debug.LogWarning("missing key in dictionary "+key);
             }
@@ -228,6 +228,7 @@ namespace Telvano.TapHero {
         public static float DoubleToFloat(double doubleValue) {
             float result = 0;
             try {
+                if (Math.Abs(doubleValue) > float.MaxValue && !double.IsInfinity(doubleValue)) throw new OverflowException();
                 result = Convert.ToSingle(doubleValue);
             } catch (OverflowException) {
                 Debug.Log("OVERFLOW IN DOUBLE TO FLOAT CONVERSION!");
