@@ -196,18 +196,22 @@ namespace Telvano.Ads
             if( m_callSuccessCallback )
             {
                 m_callSuccessCallback = false;
+                m_cancelCallback = null;
                 m_successCallback();
             }
 
             if( m_callCancelCallback )
             {
                 m_callCancelCallback = false;
-                m_cancelCallback();
+                if( m_cancelCallback != null )
+                    m_cancelCallback();
+                m_cancelCallback = null;
             }
 
             if( m_callErrorCallback )
             {
                 m_callErrorCallback = false;
+                m_cancelCallback = null;
                 m_errorCallback();
             }
         }
@@ -436,7 +440,10 @@ namespace Telvano.Ads
             if (!pause)
             {
                 if (m_cancelCallback != null)
+                {
                     m_cancelCallback();
+                    m_cancelCallback = null;
+                }
             }
         }
     }
