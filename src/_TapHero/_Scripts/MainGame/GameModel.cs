@@ -276,6 +276,9 @@ public class GameModel : Singleton<GameModel>
 
 
 	int Allies = HeroesModel.Instance.getAllAlliesLevel();
+	int Level = (int)PlayerModel.Instance.PlayerInfo.PlayerLevel;
+	double Damage = PlayerModel.Instance.PlayerInfo.CurrentDamage;
+	double Dps = HeroesModel.Instance.CurrentAllHeroDPS;
         if (!IsForceReset)
         {
             PlayerModel.Instance.GoldLostToPrestige += PlayerModel.Instance.Gold;
@@ -301,8 +304,8 @@ public class GameModel : Singleton<GameModel>
         Singleton<MenuInstances>.Instance.PlayerPanel.ResetRebornButton();
         Singleton<MenuInstances>.Instance.PerksPanel.ResetPanel();
         PlayerMainPanel.Instance.ResetNewIconNotifications();
-        FirebaseEventGraduation(AchievementsModel.GetGraduations(), (int)PlayerModel.Instance.PlayerInfo.PlayerLevel,
-            Allies, PlayerModel.Instance.PlayerInfo.CurrentDamage, HeroesModel.Instance.CurrentAllHeroDPS);
+        FirebaseEventGraduation(AchievementsModel.GetGraduations(), Level,
+            Allies, Damage, Dps);
 
         if (GameController.SaveLoadedDelegate != null)
         {
