@@ -22,6 +22,14 @@ namespace Telvano.TapHero
             GameController.FragmentUpdateDelegate += FragmentsUpdated;
         }
 
+        void OnDestroy()
+        {
+            GameController.GoldUpdateDelegate -= GoldUpdated;
+            GameController.DiamondUpdateDelegate -= DiamondsUpdated;
+            GameController.FragmentUpdateDelegate -= FragmentsUpdated;
+            GameController.GameLoadedDelegate -= Initialize;
+        }
+
         public void Initialize()
         {
             GoldUpdated();
