@@ -24,6 +24,7 @@ namespace Telvano.TapHero
         void OnDestroy()
         {
             LocalizationModel.LanguageChangedDelegate -= UpdateLanguage;
+            GameController.GameLoadedDelegate -= UpdateLanguage;
         }
 
         private void Start()
