@@ -60,14 +60,19 @@ namespace Telvano.TapHero
             }
             else
             {
-                MaskBackground.position *= m_scaleRatio;
-                MaskBackground.localScale *= m_scaleRatio;
+                if (!m_backgroundScaled)
+                {
+                    MaskBackground.position *= m_scaleRatio;
+                    MaskBackground.localScale *= m_scaleRatio;
+                    m_backgroundScaled = true;
+                }
 
                 m_scaleRatio = 1;
             }        
         }
 
         private float m_scaleRatio;
+        private bool m_backgroundScaled;
         private Vector3 m_maskScaleOut = new Vector3(12f, 14f, 1f);
         private Vector3 m_maskInitialPosition = new Vector3(0f, 8f, 0f);
     }
