@@ -115,7 +115,7 @@ namespace Telvano.TapHero
             m_UpdateFragments = m_AccumulatedTrickyFragments >= m_MaxTrickyFragments;
 
             if (m_AccumulatedTrickyFragments > m_MaxTrickyFragments)
-                return;
+                Fragments.Text = Utils.ShowDoubleInShortString(PlayerModel.Instance.Fragments);
             else
                 Fragments.Text = Utils.ShowDoubleInShortString(PlayerModel.Instance.Fragments + m_AccumulatedTrickyFragments - m_MaxTrickyFragments);
         }

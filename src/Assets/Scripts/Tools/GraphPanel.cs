@@ -200,7 +200,7 @@ namespace Telvano.TapHero
             {
                 graph.Clear();
                 m_OldGraphs.Remove(graph);
-                Destroy(graph);
+                Destroy(graph.gameObject);
             }
             foreach (var graph in m_Graphs)
             {
@@ -225,6 +225,8 @@ namespace Telvano.TapHero
         private string LoadString(string filename)
         {
             string data = String.Empty;
+            if (!File.Exists(filename))
+                return data;
             var reader = new StreamReader( File.Open(filename, FileMode.Open, FileAccess.Read) );
             using (reader)
             {

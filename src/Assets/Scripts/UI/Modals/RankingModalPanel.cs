@@ -138,7 +138,7 @@ namespace Telvano.TapHero
 
                     topItemList[i].GetComponent<RankingItem>().SetValues(entry.Position + 1, playerName, entry.StatValue, entry.LeaderBoardExtraData.MaxHLvl - 1, isPlayer);
                     topItemList[i].GetComponent<RankingItem>().IsEmpty = false;
-                    nearItemList[i].GetComponent<RankingItem>().gameObject.SetActive(true);
+                    topItemList[i].GetComponent<RankingItem>().gameObject.SetActive(true);
                     i++;
                 }
 

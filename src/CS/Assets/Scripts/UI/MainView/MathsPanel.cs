@@ -59,7 +59,7 @@ namespace Telvano.TapHero
             if (ToggleMaths.isOn)
             {
                 TextMaths.text = "MATHS\n";
-                TextMaths.text = Singleton<PlayerModel>.Instance.GetAllBonusStats();
+                TextMaths.text += Singleton<PlayerModel>.Instance.GetAllBonusStats();
                 TextMaths.text += " \n-----------------------------------------------------------------";
                 TextMaths.text += Singleton<SkillModel>.Instance.GetAllSkillInfo();
             }
