@@ -180,6 +180,24 @@ namespace TapHero.Tests
             }
         }
 
+        // Job 26: with every source for important effects busy, a new important effect takes the place of the oldest one.
+        [Fact]
+        public void ImportantEffectReplacesTheOldest()
+        {
+            using (TheStart start = new TheStart())
+            {
+                List<string> commands = new List<string> { "wait 2" };
+                foreach (string effect in new[] { "CollectDiamond", "SuperPunch", "Instakill", "FingerOfGodStart" })
+                    commands.Add("press SoundModel Play " + effect);
+                for (int i = 1; i <= 20; i++)
+                    commands.Add("press AudioSource#" + i + " get_clip");
+                string[] answers = TheStart.Answers(start.Run(commands.ToArray()));
+                Assert.Contains("ok: Instakill (AudioClip)", answers);
+                Assert.Contains("ok: FingerOfGodStart (AudioClip)", answers);
+                Assert.DoesNotContain("ok: CollectDiamond (AudioClip)", answers);
+            }
+        }
+
         // Job 27: the number bench adds two numbers and shows the sum in short form and in full.
         [Fact]
         public void SumsShowInShortForm()

@@ -24,13 +24,13 @@ namespace Telvano.TelvanoCore.Audio
                 float fadeDelta = 0;
                 while (fadeDelta < 1)
                 {
-                    playingSource.volume = RMath.EasedLerp(0, InitVolume, fadeDelta, Easing);
+                    playingSource.volume = RMath.EasedLerp(0, InitVolume, fadeDelta, Easing) * VolumeScalar;
 
                     fadeDelta = (Time.unscaledTime - timeStartFade) / FadeDuration;
                     yield return 1;
                 }
 
-                float waitTime = playingSource.clip.length - FadeDuration;
+                float waitTime = playingSource.clip.length - 2 * FadeDuration;
                 yield return new WaitForSecondsRealtime(waitTime);
 
                 timeStartFade = Time.unscaledTime;

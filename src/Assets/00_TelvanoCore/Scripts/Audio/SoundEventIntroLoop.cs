@@ -13,11 +13,16 @@ namespace Telvano.TelvanoCore.Audio
         {
             IntroClip = introClip;
             LoopClip = loopClip;
+            VolumenLoop = volume2;
         }
 
         protected override IEnumerator PlayCoroutine()
         {
-            
+            if (Delay > 0)
+            {
+                yield return new WaitForSecondsRealtime(Delay);
+            }
+
             AudioSource playingSource = SoundSystem.Instance.GetAuxAudioSourceBus(Bus);
             if (playingSource != null)
             {

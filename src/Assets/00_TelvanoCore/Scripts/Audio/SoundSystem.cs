@@ -372,7 +372,8 @@ namespace Telvano.TelvanoCore.Audio
 
             for (int i = 0; i < sources.Count; i++)
             {
-                soundSystemHelper.FadeAudioSource(sources[i], fadeDuration, targetVolume, delay, easing);
+                if (sources[i].clip == clip)
+                    soundSystemHelper.FadeAudioSource(sources[i], fadeDuration, targetVolume, delay, easing);
             }
         }
 
@@ -429,7 +430,7 @@ namespace Telvano.TelvanoCore.Audio
                 audioSource.volume = volumen;
                 audioSource.loop = false;
                 audioSource.Play();
-                yield return new WaitForSecondsRealtime(audioSource.clip.length);
+                yield return new WaitForSecondsRealtime(audioSource.clip.length / audioSource.pitch);
                 audioSource.pitch = 1;
                 audioSource.Stop();
             }
@@ -453,7 +454,7 @@ namespace Telvano.TelvanoCore.Audio
                 audioSource.volume = volumen;
                 audioSource.loop = false;
                 audioSource.Play();
-                yield return new WaitForSecondsRealtime(audioSource.clip.length);
+                yield return new WaitForSecondsRealtime(audioSource.clip.length / audioSource.pitch);
                 audioSource.pitch = 1;
                 audioSource.Stop();
             }
@@ -502,7 +503,9 @@ namespace Telvano.TelvanoCore.Audio
         public void StopAudioSource(AudioSource audioSource)
         {
             audioSource.Stop();
-            m_PlayingSounds.Remove(audioSource.clip);
+            List<AudioSource> sources;
+            if (m_PlayingSounds.TryGetValue(audioSource.clip, out sources))
+                sources.Remove(audioSource);
         }
 
         public void RemoveClip(AudioClip clip)
@@ -579,14 +582,15 @@ namespace Telvano.TelvanoCore.Audio
 
             foreach (KeyValuePair<AudioSource, long> element in m_ImportantSources)
             {
-                if (element.Value > lastTime || source == null)
+                if (element.Value < lastTime || source == null)
                 {
                     source = element.Key;
                     lastTime = element.Value;
                 }
             }
 
-            StopAudioSource(source);
+            if (source != null)
+                StopAudioSource(source);
             return source;
         }
 
