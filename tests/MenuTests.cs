@@ -164,6 +164,20 @@ namespace TapHero.Tests
             }
         }
 
+        // Job 8: Finger of God's loop sounds while a finger is held, also when the perk ran out under a held finger and was
+        // used again.
+        [Fact]
+        public void FingerOfGodLoopSoundsAgainAfterRunningOutWhileHeld()
+        {
+            using (TheStart start = new TheStart())
+            {
+                start.AcceptAgreement();
+                string output = start.Run("press PlayerModel AddDiamond 100", "press PerkListItem#3 ButtonPressed", SETTLE, "hold 31",
+                    "press PerkListItem#3 ButtonPressed", SETTLE, "hold 1", "press AudioSource#8 get_clip", "press AudioSource#8 get_isPlaying");
+                Assert.Equal(new[] { "ok: FingerOfGodLoop (AudioClip)", "ok: True" }, TheStart.Answers(output).Skip(7));
+            }
+        }
+
         // Job 18: the settings panel: the quality slider shows the quality, the language switch changes the texts on screen,
         // the music volume is kept in the save, and a key the strings file lacks is told apart.
         [Fact]

@@ -68,18 +68,18 @@ namespace Telvano.TapHero
 				}
 				else if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary)
 				{
+					m_previousFrameDeltaPositions[touchId] = position - m_previousFrameTouchPositions[touchId];
 					m_previousFrameTouchPositions[touchId] = position;
-					m_previousFrameDeltaPositions[touchId] = position - m_previousFrameDeltaPositions[touchId];
 
 					if (s_touchMoveEvent != null)
 					{						
 						s_touchMoveEvent(touchId, position);
 					}
 				}
-				else if (touch.phase == TouchPhase.Ended)
+				else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 				{
+					m_previousFrameDeltaPositions[touchId] = position - m_previousFrameTouchPositions[touchId];
 					m_previousFrameTouchPositions[touchId] = position;
-					m_previousFrameDeltaPositions[touchId] = position - m_previousFrameDeltaPositions[touchId];
 
 					if (s_touchEndEvent != null)
 					{
@@ -88,7 +88,7 @@ namespace Telvano.TapHero
 				}
 			}
 
-			if (m_enableMouse)
+			if (m_enableMouse && touchCount == 0)
 			{	
 				if (Input.GetMouseButtonDown(0))
 				{
@@ -102,8 +102,8 @@ namespace Telvano.TapHero
 				}
 				else if (Input.GetMouseButton(0))
 				{
+					m_previousFrameDeltaPositions[0] = Input.mousePosition - m_previousFrameTouchPositions[0];
 					m_previousFrameTouchPositions[0] = Input.mousePosition;
-					m_previousFrameDeltaPositions[0] = Input.mousePosition - m_previousFrameDeltaPositions[0];
 
 					if (s_touchMoveEvent != null)
 					{						
@@ -112,8 +112,8 @@ namespace Telvano.TapHero
 				}
 				else if (Input.GetMouseButtonUp(0))
 				{					
+					m_previousFrameDeltaPositions[0] = Input.mousePosition - m_previousFrameTouchPositions[0];
 					m_previousFrameTouchPositions[0] = Input.mousePosition;
-					m_previousFrameDeltaPositions[0] = Input.mousePosition - m_previousFrameDeltaPositions[0];
 
 					if (s_touchEndEvent != null)
 					{

@@ -49,6 +49,8 @@ namespace Telvano.TapHero
 		void OnDestroy()
 		{
 			TouchModel.s_touchBeginEvent -= PlayerTouchHandler;
+			TouchModel.s_touchMoveEvent -= PlayerHoldTouchHandler;
+			TouchModel.s_touchEndEvent -= PlayerReleasedTouchHandler;
 			GameController.GameLoadedDelegate -= InitTouch; 
 			GameController.GameLoadedDelegate -= InitializeGameVars;
             HeroesController.AspectRatioUpdatedDelegate -= InitializeAfterAspectRatioUpdated;
@@ -171,7 +173,7 @@ namespace Telvano.TapHero
 		/// <param name="position">Position, in screen coordinates, of the touch</param>
 		private void PlayerHoldTouchHandler(int touchId, Vector3 position)
 		{
-			if (m_cooldownTimer > 0 /*cooldown*/)
+			if (m_cooldownTimer > 0 /*cooldown*/|| !m_IsActive)
 			{
 				return;
 			}

@@ -160,6 +160,7 @@ namespace Telvano.TapHero
                 SoundModel.Instance.Play(SoundEnum.FingerOfGodEnd, false);
                 if(m_IsPlayingSound)
                 {
+                    m_IsPlayingSound = false;
                     SoundModel.Instance.StopSound(SoundEnum.FingerOfGodLoop);
                 }
             }
