@@ -44,11 +44,11 @@ namespace TapHero.Tests
         }
 
         // Job 5's rule: x10, x100 and max price several levels at once (max here crosses the change of cost curve at level
-        // 16: every level priced); a price above the gold buys nothing.
+        // 16: every level priced, and buys all the levels the gold pays); a price above the gold buys nothing.
         [Theory]
         [InlineData("SelectFactor 10", "Level up X 10", "upgradeCost: 157", "Level 11", "ok: 843")]
         [InlineData("SelectFactor 100", "Level up X 100", "upgradeCost: 365.32K", "Level 1", "ok: 1000")]
-        [InlineData("SelectMax", "Level up X 20", "upgradeCost: 741", "Level 21", "ok: 259")]
+        [InlineData("SelectMax", "Level up X 22", "upgradeCost: 927", "Level 23", "ok: 73")]
         public void MultiplierPricesLevels(string factor, string label, string cost, string level, string gold)
         {
             using (TheStart start = new TheStart())
@@ -106,17 +106,18 @@ namespace TapHero.Tests
                 string[] steps = Steps(output);
                 Assert.Contains("skillName: Faith Blessing", steps[3]);
                 Assert.Contains("skillLevel: Level 1", steps[3]);
-                Assert.Contains("DamageValue: 93", steps[3]);
+                Assert.Contains("DamageValue: 99", steps[3]); // 170% of 58: the level 1 skill gives its base 70%
                 Assert.Contains("DamageValue: 58", steps[5]);
                 Assert.NotEqual("ok: 0", TheStart.Answers(steps[6]).Last());
-                Assert.Contains("HitSkillTextPooling/SpawnContainerHierarchy/Prefab(Clone)/text: 82.56K", steps[6]); // 400% of a 20.64K tap
+                Assert.Contains("HitSkillTextPooling/SpawnContainerHierarchy/Prefab(Clone)/text: 103.20K", steps[6]); // 500% of a 20.64K tap
                 Assert.Equal(TheStart.Answers(steps[7]).Last(), TheStart.Answers(steps[8]).Last());
             }
         }
 
         // Job 8: perks paid with diamonds: Insta-kill defeats the enemy, Finger of God starts its 30 s and a finger held on
         // the tap area hits many times, refreshing skills ends the Tap Damage skill's recharge so its strike can be used
-        // again, Stork fund drops the gold its row promises; without diamonds nothing is spent, and a held finger hits once.
+        // again (its new 600 s recharge then runs at the clock's pace), Stork fund drops the gold its row promises; without
+        // diamonds nothing is spent, and a held finger hits once.
         [Fact]
         public void PerksSpendDiamonds()
         {
@@ -131,7 +132,8 @@ namespace TapHero.Tests
                     "press RefreshSkillListItem ButtonPressed", "press SkillButtonsPanel ActivateSkill 0", SETTLE,
                     "press StageModel get_KillsInWave", "press PlayerModel get_Diamonds",
                     "wait 12", "show PerksPanel", "press PlayerModel get_Gold", "press PerkListItem#1 ButtonPressed", "wait 12", "press PlayerModel get_Gold", "press PlayerModel get_Diamonds",
-                    "press MenuController HideAnyMainPanel", SETTLE, "hold 3", "press ModalPanelModel CreateStatsModalPanel", "show StatsModalPanel");
+                    "press MenuController HideAnyMainPanel", SETTLE, "hold 3", "press ModalPanelModel CreateStatsModalPanel", "show StatsModalPanel",
+                    "press ModalPanelModel CreateActiveSkillModalPanel 1001", "show ActiveSkillModalPanel");
                 string[] steps = Steps(output);
                 Assert.Contains("ok: 1\n", steps[6].Replace("\r", ""));
                 Assert.Contains("ok: 2\n", steps[7].Replace("\r", ""));
@@ -145,6 +147,8 @@ namespace TapHero.Tests
                 Assert.Equal("ok: 16", after[1]);
                 Assert.DoesNotContain("RewardLogic", start.Errors);
                 Assert.True(Taps(steps[11]) > 2);
+                int recharge = int.Parse(Regex.Match(steps[11], @"Recharge: Recharge: (\d+)s").Groups[1].Value);
+                Assert.InRange(recharge, 600 - 31, 600); // about 30 s after the strike was used again
             }
         }
 

@@ -70,6 +70,22 @@ namespace TapHero.Tests
             }
         }
 
+        // Job 3's rule: graduating just after the coins flew into the bank (their effect still playing) counts their gold once.
+        [Fact]
+        public void CoinsJustCountedAreNotCountedAgainAtGraduation()
+        {
+            using (TheStart start = WithoutCriticalHits())
+            {
+                string output = start.Run(
+                    "tap 15", "wait 3.8", "press PlayerModel get_Gold",
+                    "press ModalPanelModel CreateGraduationModalPanel", "press GraduationModalPanel GraduateButtonPressed", "wait 2",
+                    "press PlayerModel get_GoldLostToPrestige");
+                string[] answers = TheStart.Answers(output);
+                Assert.NotEqual("ok: 0", answers[2]);
+                Assert.Equal(answers[2], answers[6]);
+            }
+        }
+
         // Job 4: the wave's last kill brings the boss and its banner; killing the boss unlocks and moves to the next stage.
         [Fact]
         public void WaveBringsTheBossAndItsDefeatTheNextStage()
@@ -113,6 +129,20 @@ namespace TapHero.Tests
                 Assert.Equal("ok: True", answers[12]);
                 Assert.Equal("ok: False", answers[14]);
                 Assert.Equal(1, output.Split('\n').Count(l => l.Contains("LossFightBossPanelPrefab(Clone)/Title")));
+            }
+        }
+
+        // Job 4's rule: below the unlocked stage a kill moves on to the next stage, where one enemy comes (a frame after
+        // 0.7 s), not a first one that a second replaces: a kill tried just before it comes finds nothing.
+        [Fact]
+        public void KillBelowTheUnlockedStageBringsOneEnemy()
+        {
+            using (TheStart start = WithoutCriticalHits())
+            {
+                string output = start.Run(
+                    "press StageModel SetStageProgress 1 3 0 true", "wait 1", "press EnemyController QA_InstaKillEnemy",
+                    "wait 0.666", "press EnemyController QA_InstaKillEnemy", "wait 2", "press StageModel get_CurrentStage");
+                Assert.Equal("ok: 2", TheStart.Answers(output).Last());
             }
         }
 

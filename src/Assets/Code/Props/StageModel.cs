@@ -381,6 +381,7 @@ namespace Telvano.TapHero
 			{
 				if (Singleton<GameModel>.Instance.OptionsAutoAdvance)
 				{
+					isLoop = false;
 					Singleton<StageModel>.Instance.MoveToNextStage();
 				}
 			}

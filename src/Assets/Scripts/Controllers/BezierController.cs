@@ -144,7 +144,7 @@ namespace Telvano.TapHero
 			Vector3[] points = new Vector3[4];
 			points[0] = startPosition;
 
-			float rY = Random.Range(m_MinFirstPositionFragment.y, m_MaxFirstPositionFragment.y);
+			float rY = Random.Range(m_MinFirstPositionFragment.x, m_MaxFirstPositionFragment.x);
 			float rX = Random.Range(m_MinSecondPositionFragment.x, m_MaxSecondPositionFragment.x);
 
 			points[1] = new Vector3(rX, m_ScreenTopMiddleSecondPositionFragment.y, SpawnZ);

@@ -142,6 +142,7 @@ namespace Telvano.TapHero
 
         protected override void FlownToItemCounter()
         {
+            activeCoins.Remove(this);
             Singleton<PlayerModel>.Instance.AddGold(coinValue);
             SoundModel.Instance.Play(SoundEnum.Coin);
             this.flownPS.Play();

@@ -46,7 +46,7 @@ namespace Telvano.TapHero
                 yield return new WaitForSeconds(0.25f);
                 skill.DecreaseFromActiveTimer(0.25);
             }
-            StartCoroutine(RunCooldownTimer(skill));
+            RunCoolDownTimer(skill);
         }
 
         private IEnumerator RunCooldownTimer(ActiveSkillInfo skill)

@@ -202,7 +202,7 @@ namespace Telvano.TapHero
             }
             else
             {
-                return (float)m_magnitude + UpgradeMagnitude * (level - 1);
+                return (float)m_magnitude + UpgradeMagnitude * level;
             }
         }
 

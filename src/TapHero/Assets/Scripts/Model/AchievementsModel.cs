@@ -385,10 +385,10 @@ namespace Telvano.TapHero
 
 		public void LoadSaveData(List<object> counts)
 		{
-			Counts = new double[14];
+			Counts = new double[System.Enum.GetValues(typeof(Metrics)).Length];
 
 			int index = 0;
-			for ( index = 0; index < Counts.Length; index++ )
+			for ( index = 0; index < 14; index++ ) // this list holds 14 counts, then the claims
 			{
 				Counts[index] = (double)counts[index];
 			}

@@ -132,8 +132,17 @@ namespace Telvano.TapHero
 
         public int GetNumLevelsToUnlockByGivenGoldAmount(int iStartLevel, double iGold)
         {
+            // Below the second cost curve each level is priced on its own, as GetUpgradeCostByMultiLevels does
+            int firstCurveLevels = 0;
+            for (; iStartLevel < LevelTo2ndCurveUpgradeCost(); iStartLevel++, firstCurveLevels++)
+            {
+                if (iGold < GetUpgradeCostByLevel(iStartLevel))
+                    return firstCurveLevels;
+                iGold -= GetUpgradeCostByLevel(iStartLevel);
+            }
+
             double bonus = 1.0 + Singleton<PlayerModel>.Instance.GetStatBonus(BonusType.AllUpgradeCost);
-            int numOfLevels = (int)(Math.Log(iGold * (GameVarsModel.PlayerUpgradeBase - 1) / (bonus * GameVarsModel.TapCostSlowDownLevel * Math.Pow(GameVarsModel.PlayerUpgradeBase, iStartLevel)) + 1) / Math.Log(GameVarsModel.PlayerUpgradeBase));
+            int numOfLevels = firstCurveLevels + (int)(Math.Log(iGold * (GameVarsModel.PlayerUpgradeBase - 1) / (bonus * GameVarsModel.TapCostSlowDownLevel * Math.Pow(GameVarsModel.PlayerUpgradeBase, iStartLevel)) + 1) / Math.Log(GameVarsModel.PlayerUpgradeBase));
             return numOfLevels;
         }
 
