@@ -173,7 +173,7 @@ namespace Telvano.TapHero
         {
             double itemMultiplier = 1 + Singleton<PlayerModel>.Instance.GetStatBonus(BonusType.AllUpgradeCost);
             return (int)(Math.Log(iGold * (GameVarsModel.HeroUpgradeBase - 1) /
-                            (itemMultiplier * GetHeroBaseCost() * Math.Pow(GameVarsModel.HeroUpgradeBase, iStartLevel)) + 1)
+                            (itemMultiplier * GetHeroBaseCost(iStartLevel) * Math.Pow(GameVarsModel.HeroUpgradeBase, iStartLevel)) + 1)
                         / Math.Log(GameVarsModel.HeroUpgradeBase));
         }
 
@@ -229,7 +229,7 @@ namespace Telvano.TapHero
                 return;
             }
 
-            if (Singleton<PlayerModel>.Instance.Gold <= NextToBeBoughtSkillCost) return;
+            if (Singleton<PlayerModel>.Instance.Gold < NextToBeBoughtSkillCost) return;
             Singleton<PlayerModel>.Instance.SpendGold(NextToBeBoughtSkillCost, "UnlockPassiveSkill");
             Singleton<SkillModel>.Instance.UnlockSkill((int)NextToBeBoughtSkill.SkillID);
             UpdateNextToBeBoughtSkill();

@@ -279,7 +279,7 @@ namespace Telvano.TapHero
                 }
 
                 if (aux > 0)
-                    activeSkill.DecreaseFromCoolDownTimer(elapsedTimeInSeconds);
+                    activeSkill.DecreaseFromCoolDownTimer(aux);
             }
         }
 

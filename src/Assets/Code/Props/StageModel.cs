@@ -429,7 +429,7 @@ namespace Telvano.TapHero
 		{
 			return
 				GetStageBaseHP(stage) *
-				(GameVarsModel.MonsterGoldMultiplier + (GameVarsModel.MonsterGoldSlope * Math.Min(CurrentStage, GameVarsModel.NoMoreMonsterGoldSlope))) *
+				(GameVarsModel.MonsterGoldMultiplier + (GameVarsModel.MonsterGoldSlope * Math.Min(stage, GameVarsModel.NoMoreMonsterGoldSlope))) *
 				(Math.Ceiling(1 + Singleton<PlayerModel>.Instance.GetStatBonus(BonusType.GoldAll)));
 		}
 
@@ -437,7 +437,7 @@ namespace Telvano.TapHero
 		{
 			return
 				GetStageBaseHP(stage) *
-				(GameVarsModel.MonsterGoldMultiplier + (GameVarsModel.MonsterGoldSlope * Math.Min(CurrentStage, GameVarsModel.NoMoreMonsterGoldSlope)));
+				(GameVarsModel.MonsterGoldMultiplier + (GameVarsModel.MonsterGoldSlope * Math.Min(stage, GameVarsModel.NoMoreMonsterGoldSlope)));
 		}
 
 		public double GetStageBaseMultiplier()

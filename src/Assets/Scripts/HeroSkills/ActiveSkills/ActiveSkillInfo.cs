@@ -216,7 +216,7 @@ namespace Telvano.TapHero
             {
                 var skill = (ActiveSkillInfo)Singleton<SkillModel>.Instance.AllSkillInfo[heroSkillID];
 
-                if(skill != null && skill != this && skill.BonusType == BonusType && skill.GetMagnitude() > m_magnitude)
+                if(skill != null && skill != this && skill.BonusType == BonusType && skill.GetMagnitude() > magnitude)
                 {
                     magnitude = skill.GetMagnitude();
                 }
