@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace TapHero.Tests
@@ -205,6 +207,56 @@ namespace TapHero.Tests
                 string[] answers = TheStart.Answers(output);
                 Assert.Equal("ok: False", answers[2]);
                 Assert.Equal("ok: True", answers[4]);
+            }
+        }
+
+        // An equipment panel refreshes its own group: after its UI is reset (as graduation does) its bonus title is still
+        // the group's bonus, and a set's icon is updated on the set's item of the group (a game with four trails here).
+        [Fact]
+        public void EquipmentPanelRefreshesItsOwnGroup()
+        {
+            using (TheStart start = new TheStart())
+            {
+                JArray equipment = JArray.Parse((string)JObject.Parse(File.ReadAllText(start.TitleDataFile))["Equipment"]);
+                foreach (JToken trail in equipment.Where(e => (string)e["CustomizationID"] == "Stars" || (string)e["CustomizationID"] == "Rainbow").ToList())
+                    trail.Remove();
+                start.SetTitleData("Equipment", equipment.ToString(Formatting.None));
+                string output = start.Run(
+                    "press PlayerModel AddGold 1000000",
+                    "press PlayerModel UpgradePlayer 9", // the Cap, the Student set's hat
+                    "wait 1",
+                    "press MenuController ShowShopPanel",
+                    "wait 1",
+                    "press EquipmentPanel get_BonusValue",
+                    "press EquipmentPanel ResetUI",
+                    "press EquipmentPanel get_BonusValue",
+                    "press MenuInstances EquipmentUpdateAllSetIcons Student");
+
+                string[] answers = TheStart.Answers(output);
+                Assert.NotEqual("ok: 0", answers[5]);
+                Assert.Equal(answers[5], answers[7]);
+                Assert.Equal("ok", answers[8]);
+            }
+        }
+
+        // A shop item of a class the shop doesn't lay out (neither diamonds nor a pack) is left out, and the packs after it are shown.
+        [Fact]
+        public void ShopLeavesOutItemsOfOtherClasses()
+        {
+            using (TheStart start = new TheStart())
+            {
+                string folder = Path.Combine(start.Folder, "store");
+                Directory.CreateDirectory(folder);
+                JArray catalog = JArray.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(start.TitleDataFile), "Catalog.json")));
+                catalog.Add(JObject.FromObject(new { ItemId = "no_ads", ItemClass = "Item", DisplayName = "No ads", Description = "", CustomData = "{\"ItemId\":\"no_ads\",\"Amount\":0}" }));
+                File.WriteAllText(Path.Combine(folder, "Catalog.json"), catalog.ToString());
+                File.Copy(start.TitleDataFile, Path.Combine(folder, "TitleData.json"));
+                start.Settings["TAPHERO_TITLEDATA"] = Path.Combine(folder, "TitleData.json");
+                string output = start.Run("wait 1", "press ShopPanel Show", "wait 1", "show ShopPanel");
+
+                Assert.Contains("ShopButtonPrefab(Clone)/Title: 150 diamonds", output);
+                Assert.Contains("ShopButtonPrefab(Clone)/Price: 5.99 USD", output);
+                Assert.DoesNotContain("No ads", output);
             }
         }
 

@@ -277,7 +277,7 @@ namespace Telvano.TapHero
         void ResetPanelUI()
         {
             MoveSelectorToCurrent();
-            UpdateBonusTitle((EquipmentGroupID)m_currentGroupID);
+            UpdateBonusTitle(EquipmentGroupID);
             ShopMainPanel.Instance.UpdateLanguage();
         }
         void ResetItemsUI()
@@ -309,7 +309,7 @@ namespace Telvano.TapHero
             int groupIndex = (int)EquipmentGroupID;
             if (costumeSet[groupIndex] != -1)
             {
-                AllItems[groupIndex].UpdateSetIcon();
+                AllItems[costumeSet[groupIndex]].UpdateSetIcon();
             }
         }
 

@@ -102,6 +102,8 @@ namespace Telvano.TapHero
 
                         btn = Instantiate(ShopButtonPrefab, ButtonsLine[PackLineIndex + Index].transform).GetComponent<ShopButton>();
                     }
+                    else
+                        continue;
 
                     btn.SetReferences();
                     btn.ShowOffer(false);
