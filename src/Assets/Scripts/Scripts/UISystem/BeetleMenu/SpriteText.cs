@@ -16,6 +16,7 @@ namespace Telvano.TapHero
         {
             UIText = GetComponent<Text>();
             m_text = string.Empty;
+            m_color = UIText.color;
         }
 
         public string Text
@@ -23,7 +24,7 @@ namespace Telvano.TapHero
             get { return m_text; }
             set
             {
-                if (!m_text.Equals(value))
+                if (!string.Equals(m_text, value))
                 {
                     m_text = value;
                     UIText.text = m_text;
@@ -39,6 +40,7 @@ namespace Telvano.TapHero
             set
             {
                 m_color = value;
+                UIText.color = m_color;
             }
         }
 
