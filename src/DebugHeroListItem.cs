@@ -219,7 +219,7 @@ namespace Telvano.TapHero
                     }
                     else
                     {
-                        ChangeButtonToLevelUp();
+                        ChangeButtonToInactive();
                     }
                 }
                 else
@@ -441,7 +441,7 @@ namespace Telvano.TapHero
 
         public bool IsNew()
         {
-            return NewIcon != null;
+            return HasNewIcon;
         }
 
         void ShowNewIcon(bool show)

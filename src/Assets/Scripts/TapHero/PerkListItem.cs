@@ -188,8 +188,8 @@ namespace Telvano.TapHero
 
                 Button.interactable = false;
                 m_animator.SetTrigger("Disabled");
-                StopCoroutine(DisplayButtonTimer());
-                StartCoroutine(DisplayButtonTimer());
+                StopCoroutine("DisplayButtonTimer");
+                StartCoroutine("DisplayButtonTimer");
 
             }
             else

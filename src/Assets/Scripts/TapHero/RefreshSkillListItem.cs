@@ -15,7 +15,7 @@ namespace Telvano.TapHero
         {
             LocalizationModel.LanguageChangedDelegate += UpdateLanguage;
             GameController.ActiveSkillDeactivatedDelegate += SkillDeactivated;
-            GameController.GameLoadedDelegate += () => { m_needToUpdateUI = true; };
+            GameController.GameLoadedDelegate += GameLoaded;
             UpdateLanguage();
             m_animator = Button.GetComponent<Animator>();
             BonusText.Text = string.Empty;
@@ -33,6 +33,7 @@ namespace Telvano.TapHero
         {
             LocalizationModel.LanguageChangedDelegate -= UpdateLanguage;
             GameController.ActiveSkillDeactivatedDelegate -= SkillDeactivated;
+            GameController.GameLoadedDelegate -= GameLoaded;
         }
 
         private void Update()
@@ -48,6 +49,11 @@ namespace Telvano.TapHero
         
         #region Handlers
         void SkillDeactivated(ActiveSkillInfo info)
+        {
+            m_needToUpdateUI = true;
+        }
+
+        void GameLoaded()
         {
             m_needToUpdateUI = true;
         }

@@ -208,7 +208,7 @@ namespace Telvano.TapHero
                 }
                 else
                 {
-                    numberString = numerator.ToString("#.##");
+                    numberString = numerator.ToString("0.##");
                 }
 
                 if (numerator > 0)

@@ -138,6 +138,7 @@ namespace Telvano.TapHero
                 GizmosButton.interactable = false;
                 ButtonContent.localPosition = new Vector3(ButtonContent.localPosition.x, -10, ButtonContent.localPosition.z);
                 UpgradeLabel.Localization = "UPGRADE_BUTTON_LEVEL_MAX";
+                LocalizationModel.Instance.LocalizeMeshText(UpgradeLabel);
                 levelUpCost = 0;
                 this.ButtonUpgradeAnimator.SetTrigger("Disabled");
             }
@@ -179,6 +180,7 @@ namespace Telvano.TapHero
                 if (this.m_GizmoInfo.BonusType == BonusType.Gold10xChance && this.m_GizmoInfo.TotalBonus * 100f > 100f)
                 {
                     this.NextBonusType1.Text = localizationModel.GetLocalizedString("MAX_LEVEL");
+                    this.NextBonusType2.Text = this.CalculateBonusDamageLevel();
                 }
                 else
                 {

@@ -14,6 +14,11 @@ namespace Telvano.TapHero
             LocalizationModel.LanguageChangedDelegate += UpdateLanguage;
         }
 
+        void OnDestroy()
+        {
+            LocalizationModel.LanguageChangedDelegate -= UpdateLanguage;
+        }
+
         public void InitializeIAP(IAPItem item, PerksPanel panel)
         {
             m_item = item;

@@ -83,7 +83,7 @@ namespace Telvano.TapHero
 
             if (setSuboption)
             {
-                SetSelectedSubOption(m_selectedSubOptions[(int)option], true, mute, defaultPosition);
+                SetSelectedSubOption(m_selectedSubOptions[(int)option], true, true, defaultPosition);
             }
 
             if (!mute)

@@ -135,7 +135,7 @@ namespace Telvano.TapHero
 
             if (setSuboption)
             {
-                SetSelectedSubOption(m_selectedSubOptions[(int)option], true, mute, defaultPosition);
+                SetSelectedSubOption(m_selectedSubOptions[(int)option], true, true, defaultPosition);
             }
 
             if (option == MainOptions.Equipment)

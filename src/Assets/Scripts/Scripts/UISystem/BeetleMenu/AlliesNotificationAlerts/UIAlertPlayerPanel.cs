@@ -104,14 +104,14 @@ public class UIAlertPlayerPanel : Singleton<UIAlertPlayerPanel>
 
     public void SetPlayerLvlAlert(GameObject g, bool value){
         UIAlertUtils.SetAlert(PlayerLvlAlert, g, value);
-        m_PlayerLevelAlert = value;
+        m_PlayerLevelAlert = UIAlertUtils.CheckAlerts(PlayerLvlAlert);
         UpdatePlayerTab();
 
     }
 
     public void SetPlayerGraduation(GameObject g, bool value){
         UIAlertUtils.SetAlert(GraduationAlert, g, value);
-        m_PlayerGraduationAlert = value;
+        m_PlayerGraduationAlert = UIAlertUtils.CheckAlerts(GraduationAlert);
         UpdatePlayerTab();
     }
 
@@ -144,6 +144,8 @@ public class UIAlertPlayerPanel : Singleton<UIAlertPlayerPanel>
 
     public void SetSkillAlert(GameObject g, bool value){
         UIAlertUtils.SetAlert(SkillAlerts, g, value);
+        m_SkillsAlert = UIAlertUtils.CheckAlerts(SkillAlerts);
+        UpdateSkillsTab();
     }
 
 
