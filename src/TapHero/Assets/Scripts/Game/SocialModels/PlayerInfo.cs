@@ -134,11 +134,13 @@ namespace Telvano.TapHero
         {
             // Below the second cost curve each level is priced on its own, as GetUpgradeCostByMultiLevels does
             int firstCurveLevels = 0;
-            for (; iStartLevel < LevelTo2ndCurveUpgradeCost(); iStartLevel++, firstCurveLevels++)
+            int secondCurveLevel = LevelTo2ndCurveUpgradeCost();
+            for (; iStartLevel < secondCurveLevel; iStartLevel++, firstCurveLevels++)
             {
-                if (iGold < GetUpgradeCostByLevel(iStartLevel))
+                double levelCost = GetUpgradeCostByLevel(iStartLevel);
+                if (iGold < levelCost)
                     return firstCurveLevels;
-                iGold -= GetUpgradeCostByLevel(iStartLevel);
+                iGold -= levelCost;
             }
 
             double bonus = 1.0 + Singleton<PlayerModel>.Instance.GetStatBonus(BonusType.AllUpgradeCost);
