@@ -9,11 +9,11 @@ namespace Telvano.TelvanoCore.Audio
         public AudioClip IntroClip;
         public AudioClip LoopClip;
         float VolumenLoop = 1;
-        public SoundEventIntroLoop(SoundBus bus, string eventId, AudioClip introClip, AudioClip loopClip, float duration, float volume, float volume2, float delay, EasingType easing) : base(bus, eventId, duration, volume, delay, easing)
+        public SoundEventIntroLoop(SoundBus bus, string eventId, AudioClip introClip, AudioClip loopClip, float duration, float volume, float loopVolume, float delay, EasingType easing) : base(bus, eventId, duration, volume, delay, easing)
         {
             IntroClip = introClip;
             LoopClip = loopClip;
-            VolumenLoop = volume2;
+            VolumenLoop = loopVolume;
         }
 
         protected override IEnumerator PlayCoroutine()
@@ -31,14 +31,14 @@ namespace Telvano.TelvanoCore.Audio
                 float waitTime = playingSource.clip.length;
                 yield return new WaitForSecondsRealtime(waitTime);
 
-                AudioSource Source = SoundSystem.Instance.GetAuxAudioSourceBus(Bus);
-                if (Source != null)
+                AudioSource loopSource = SoundSystem.Instance.GetAuxAudioSourceBus(Bus);
+                if (loopSource != null)
                 {
-                    PlayClip(Source, LoopClip, this.VolumenLoop, true);
+                    PlayClip(loopSource, LoopClip, this.VolumenLoop, true);
                     yield return new WaitForSecondsRealtime(0.33f);
                 }
 
-                if (playingSource != Source)
+                if (playingSource != loopSource)
                 {
                     RemoveAudioSource(playingSource);
                     SoundSystem.Instance.StopAudioSource(playingSource);

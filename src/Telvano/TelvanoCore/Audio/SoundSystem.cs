@@ -213,7 +213,7 @@ namespace Telvano.TelvanoCore.Audio
 
             soundSystemHelper.PlaySoundEventFadeIn_FadeOutAtEnd(bus, eventID, clip, fadeDuration, volume, delay, easing);
         }
-        public void SoundEvent_IntroLoop(SoundBus bus, string eventID, AudioClip introClip, AudioClip loopClip, float volume = 1, float volume2 = 1, float delay = 0, EasingType easing = EasingType.SinIn)
+        public void SoundEvent_IntroLoop(SoundBus bus, string eventID, AudioClip introClip, AudioClip loopClip, float volume = 1, float loopVolume = 1, float delay = 0, EasingType easing = EasingType.SinIn)
         {
             if (introClip == null || loopClip == null)
             {
@@ -221,7 +221,7 @@ namespace Telvano.TelvanoCore.Audio
                 return;
             }
 
-            soundSystemHelper.PlaySoundEventIntroLoop(bus, eventID, introClip, loopClip, 1,volume,volume2, delay, easing);
+            soundSystemHelper.PlaySoundEventIntroLoop(bus, eventID, introClip, loopClip, 1,volume,loopVolume, delay, easing);
         }
         public void StopEventFadeOut(string eventID, float duration = 1)
         {

@@ -49,9 +49,9 @@ namespace Telvano.TelvanoCore.Audio.Internal
             PlayEvent(new SoundEventFadeIn_FadeOutAtEnd(bus, eventID, clip, fadeDuration, volume, delay, easing));
         }
 
-        public void PlaySoundEventIntroLoop(SoundBus bus, string eventID, AudioClip introClip, AudioClip loopClip, float duration, float volume, float volume2, float delay, EasingType easing)
+        public void PlaySoundEventIntroLoop(SoundBus bus, string eventID, AudioClip introClip, AudioClip loopClip, float duration, float volume, float loopVolume, float delay, EasingType easing)
         {
-            PlayEvent(new SoundEventIntroLoop(bus, eventID, introClip, loopClip, duration, volume, volume2, delay, easing));
+            PlayEvent(new SoundEventIntroLoop(bus, eventID, introClip, loopClip, duration, volume, loopVolume, delay, easing));
         }
 
         /// <summary>
