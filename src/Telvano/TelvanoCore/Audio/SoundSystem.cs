@@ -230,7 +230,7 @@ namespace Telvano.TelvanoCore.Audio
 
         public bool SoundEventExists(string eventID)
         {
-            return (soundSystemHelper != null && soundSystemHelper.EventExits(eventID));
+            return (soundSystemHelper != null && soundSystemHelper.EventExists(eventID));
         }
 
         public bool SoundEventRunning(string eventID)

@@ -78,7 +78,7 @@ namespace Telvano.TelvanoCore.Audio.Internal
             }
         }
 
-        public bool EventExits(string eventID)
+        public bool EventExists(string eventID)
         {
             return m_Events.ContainsKey(eventID);
         }
