@@ -723,9 +723,7 @@ namespace Telvano.TelvanoCore.Audio
         /// <param name="dB">DB</param>
         public float DecibelToLinear(float dB)
         {
-            float linear = Mathf.Pow(10.0f, dB / 20.0f);
-
-            return linear;
+            return Mathf.Pow(10.0f, dB / 20.0f);
         }
 
         public void StopAll()
