@@ -116,9 +116,9 @@ namespace Telvano.TapHero
 				m_testAutoTapTimer -= Time.deltaTime;
 				if (m_testAutoTapTimer <= 0)
 				{
-					Vector3 rand = new Vector3(((UnityEngine.Random.value - 0.5f) * 2f), ((UnityEngine.Random.value - 0.5f) * 2f) + 1.62f);
-					Singleton<PlayerController>.Instance.DoTapAttack(rand, false);
-					Singleton<TapFXController>.Instance.ShowSimpleTap(rand);
+					Vector3 randomTapPoint = new Vector3(((UnityEngine.Random.value - 0.5f) * 2f), ((UnityEngine.Random.value - 0.5f) * 2f) + 1.62f);
+					Singleton<PlayerController>.Instance.DoTapAttack(randomTapPoint, false);
+					Singleton<TapFXController>.Instance.ShowSimpleTap(randomTapPoint);
 					m_testAutoTapTimer = 0.05f;
 				}
 			}
