@@ -83,8 +83,8 @@ namespace RenmeNex
         {
             GetTitleData(result =>
             {
-                TapHeroValues hero = new TapHeroValues();
-                hero.SetGameConfig(typeof(TapHeroValues), result);
+                TapHeroValues values = new TapHeroValues();
+                values.SetGameConfig(typeof(TapHeroValues), result);
                 bool correctVersion = true;
                 string latestVersion = string.Empty;
 
@@ -122,11 +122,11 @@ namespace RenmeNex
             LeanTween.cancelAll();
             LeanTween.reset();
 
-            GameObject gr = new GameObject();
-            var snr = gr.AddComponent<GameReloader>();
-            snr.StartReloading();
+            GameObject reloaderObject = new GameObject();
+            var reloader = reloaderObject.AddComponent<GameReloader>();
+            reloader.StartReloading();
 
-            DontDestroyOnLoad(gr);
+            DontDestroyOnLoad(reloaderObject);
         }
 
         protected override string GetPlayfabDevelopmentId()
@@ -158,7 +158,7 @@ namespace RenmeNex
                     {
                         LastTimeWithConnection = Time.realtimeSinceStartup;
                         RetryPanelShown = true;
-                        ConnectionRetryModalPanel connectionLostPrefab = ModalPanelModel.Instance.CreateConnectionRetryPanel();
+                        ModalPanelModel.Instance.CreateConnectionRetryPanel();
                     }
                     OnDisconnected?.Invoke();
                     break;
@@ -242,18 +242,18 @@ namespace RenmeNex
             });
         }
 
-        public void GetGlobalLeaderBoard(System.Action<List<TapHeroLeaderboardEntry>> onSuccess)
+        public void GetGlobalLeaderBoard(Action<List<TapHeroLeaderboardEntry>> onSuccess)
         {
             GetLeaderboard(0, 100, STAGE_LEADERBOARD, (List<LeaderboardEntryModel> leaderboardList) => onSuccess(leaderboardList.Select(item => new TapHeroLeaderboardEntry(item)).ToList()));
         }
 
 
-        public void GetLocalLeaderBoard(System.Action<List<TapHeroLeaderboardEntry>> onSuccess)
+        public void GetLocalLeaderBoard(Action<List<TapHeroLeaderboardEntry>> onSuccess)
         {
             GetLeaderboardAroundPlayer(100, STAGE_LEADERBOARD, (List<LeaderboardEntryModel> leaderboardList) => onSuccess(leaderboardList.Select(item => new TapHeroLeaderboardEntry(item)).ToList()));
         }
 
-        public void GetPlayerLeaderBoardEntry(System.Action<List<TapHeroLeaderboardEntry>> onSuccess)
+        public void GetPlayerLeaderBoardEntry(Action<List<TapHeroLeaderboardEntry>> onSuccess)
         {
             GetLeaderboardAroundPlayer(1, STAGE_LEADERBOARD, (List<LeaderboardEntryModel> leaderboardList) => onSuccess(leaderboardList.Select(item => new TapHeroLeaderboardEntry(item)).ToList()));
         }
