@@ -130,7 +130,7 @@ public class GameModel : Singleton<GameModel>
 
     public void LoadSaveDataFromPlayfab(TapHeroPlayfabDataModel.PlayfabGameModel gameModel)
     {
-		if (gameModel.Result != 403)
+		if (gameModel.Result != PlayfabManager.NoProfileData)
 		{
 			PlayerModel.Instance.SetModel(gameModel.PlayerModel);
 
@@ -245,7 +245,7 @@ public class GameModel : Singleton<GameModel>
 	    SettingsModel.Instance.SetSoundVolume(1.0f);
 	    SettingsModel.Instance.SetMusicVolume(1.0f);
 	    PlayerModel.Instance.PlayerInfoNormal.LoadPlayerFromSave(1);
-	    RenmeNex.PlayfabManager.Instance.SaveGameData(this.GetGameModel());
+	    PlayfabManager.Instance.SaveGameData(this.GetGameModel());
     }
     
     public void InitForNewGame()
@@ -360,11 +360,9 @@ public class GameModel : Singleton<GameModel>
                 allysOverall += (int)hero.HeroLevel;
             }
         }
-        double value = (double)Singleton<PlayerModel>.Instance.GetStatBonus(BonusType.GraduationFragment);
-        {
-            int num2 = 1000;
-            return System.Math.Round((double)allysOverall / (double)num2 * (1 + value));
-        }
+        double value = Singleton<PlayerModel>.Instance.GetStatBonus(BonusType.GraduationFragment);
+        int allyLevelsPerFragment = 1000;
+        return Math.Round((double)allysOverall / allyLevelsPerFragment * (1 + value));
     }
 
     public double GetUnlockedStageGraduationFragments()
@@ -497,13 +495,13 @@ public class GameModel : Singleton<GameModel>
     #region EVENTS
     void FirebaseEventGraduation(double graduation, int level, int allallylevels, double currentDmg, double currentDps)
     {
-        Firebase.Analytics.Parameter[] FirebaseEventParam = {
-            new Firebase.Analytics.Parameter("PlayfabID", PlayfabManager.Instance.PlayfabId),
-            new Firebase.Analytics.Parameter("Graduation",  graduation),
-            new Firebase.Analytics.Parameter(FirebaseAnalytics.ParameterLevel, level),
-            new Firebase.Analytics.Parameter("AllAllyLevels", allallylevels),
-            new Firebase.Analytics.Parameter("CurrentDMG", currentDmg),
-            new Firebase.Analytics.Parameter("CurrentDPS", currentDps)
+        Parameter[] FirebaseEventParam = {
+            new Parameter("PlayfabID", PlayfabManager.Instance.PlayfabId),
+            new Parameter("Graduation",  graduation),
+            new Parameter(FirebaseAnalytics.ParameterLevel, level),
+            new Parameter("AllAllyLevels", allallylevels),
+            new Parameter("CurrentDMG", currentDmg),
+            new Parameter("CurrentDPS", currentDps)
         };
         FirebaseAnalytics.LogEvent("Event_Graduation", FirebaseEventParam);
     }
