@@ -109,12 +109,12 @@ public class GameVarsModel : Singleton<GameVarsModel>
     {
         UIMultiplier = 1.0f;
         
-        fsData fd = fsJsonParser.Parse(TapHeroValues.GameVars);
-        fsSerializer sz = new fsSerializer();
-        Dictionary<string,double> val = null; 
-        sz.TryDeserialize(fd, ref val).AssertSuccessWithoutWarnings();
+        fsData data = fsJsonParser.Parse(TapHeroValues.GameVars);
+        fsSerializer serializer = new fsSerializer();
+        Dictionary<string,double> gameVars = null; 
+        serializer.TryDeserialize(data, ref gameVars).AssertSuccessWithoutWarnings();
         
-        foreach (var item in val)
+        foreach (var item in gameVars)
         {
             if (GetType().GetField(item.Key) != null)
             {
