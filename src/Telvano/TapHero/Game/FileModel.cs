@@ -8,12 +8,9 @@ namespace Telvano.TapHero
     {
         public static string LoadTextResource(string path)
         {
-            var data = string.Empty;
             var text = Resources.Load<TextAsset>(path);
 
-            data = text.text;
-
-            return data;
+            return text.text;
         }
     }
 }
