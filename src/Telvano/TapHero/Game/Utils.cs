@@ -339,11 +339,11 @@ namespace Telvano.TapHero {
             return result;
         }
 
-        private static string ConvertToAlphabet(int length) {
+        private static string ConvertToAlphabet(int group) {
             char firstLetter = 'a';
             int offset = 5;
             int letters = 26;
-            int position = length - offset;
+            int position = group - offset;
             int second = position % letters;
             int first = position / letters;
             char secondChar = (char)(firstLetter + second);
