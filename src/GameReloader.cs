@@ -11,12 +11,12 @@ public class GameReloader : MonoBehaviour
 
     private IEnumerator UnloadAndLoad()
     {
-        AsyncOperation asyncLoad = SceneManager.UnloadSceneAsync(SceneManager.GetSceneByName("Main").buildIndex);
+        AsyncOperation asyncLoad = SceneManager.UnloadSceneAsync(SceneManager.GetSceneByName(Loader.MAIN).buildIndex);
         while (!asyncLoad.isDone)
         {
             yield return null;
         }
-        asyncLoad = SceneManager.LoadSceneAsync("SplashLoader", LoadSceneMode.Single);
+        asyncLoad = SceneManager.LoadSceneAsync(Loader.SPLASH_LOADER, LoadSceneMode.Single);
         asyncLoad.allowSceneActivation = true;
 
         while (!asyncLoad.isDone)
@@ -24,7 +24,7 @@ public class GameReloader : MonoBehaviour
             yield return null;
         }
 
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName("SplashLoader"));
+        SceneManager.SetActiveScene(SceneManager.GetSceneByName(Loader.SPLASH_LOADER));
 
         Destroy(gameObject);
     }
