@@ -77,7 +77,7 @@ namespace Telvano.TapHero
             if (PlayerModel.Instance.CheckIfEnoughDiamond(m_GizmoInfo.RefundCost, "Convert." + m_GizmoInfo.GizmoID) == true)
             {
                 this.ButtonDismantleAnimator.SetTrigger("Pressed");
-                ModalPanelModel.Instance.CreateAlertModalPanel(delegate (ModalPanel param0)
+                ModalPanelModel.Instance.CreateAlertModalPanel(delegate (ModalPanel modalPanel)
                 {
                     var refundFragment = m_GizmoInfo.RefundAmount;
                     GizmoModel.Instance.Convert(m_GizmoInfo.GizmoID);
@@ -198,20 +198,20 @@ namespace Telvano.TapHero
             string result;
             if (this.m_GizmoInfo.BonusType == BonusType.MonstersRequiredToAdvance)
             {
-                float num = (float)this.m_GizmoInfo.BonusPerLevel;
-                result = num.ToString() + " ";
+                float bonusPerLevel = (float)this.m_GizmoInfo.BonusPerLevel;
+                result = bonusPerLevel.ToString() + " ";
             }
             else
             {
-                float num = (float)this.m_GizmoInfo.BonusPerLevel * 100f;
+                float percentPerLevel = (float)this.m_GizmoInfo.BonusPerLevel * 100f;
                 string text;
-                if (Mathf.Abs(num) < 1f)
+                if (Mathf.Abs(percentPerLevel) < 1f)
                 {
-                    text = num.ToString(".##");
+                    text = percentPerLevel.ToString(".##");
                 }
                 else
                 {
-                    text = Mathf.Round(num).ToString();
+                    text = Mathf.Round(percentPerLevel).ToString();
                 }
                 if (this.m_GizmoInfo.TotalBonus >= 0.0)
                 {
@@ -224,7 +224,7 @@ namespace Telvano.TapHero
 
         private string CalculateBonusDamageLevel()
         {
-            string text = Mathf.RoundToInt(this.m_GizmoInfo.NextDamageBonus * 100f).ToString() + string.Empty;
+            string text = Mathf.RoundToInt(this.m_GizmoInfo.NextDamageBonus * 100f).ToString();
             return "+" + text + "% " + LocalizationModel.Instance.GetLocalizedString("GIZMO_EFFECT_DAMAGE");
         }
     }
