@@ -366,14 +366,14 @@ namespace Telvano.TapHero
             for(int i = 0; i < 8000; i++)
             {
 
-                var heroLife = Singleton<StageModel>.Instance.GetStageBaseHP(Singleton<StageModel>.Instance.CurrentStage);
+                var minionLife = Singleton<StageModel>.Instance.GetStageBaseHP(Singleton<StageModel>.Instance.CurrentStage);
                 var bossLife = Singleton<StageModel>.Instance.GetBossHP(Singleton<StageModel>.Instance.CurrentStage);
 
-                var heroTime = Singleton<StageModel>.Instance.StringTimeToFinishCurrentStage();
-                var heroAvailableTime = Singleton<StageModel>.Instance.TimeToFinishCurrentStage(0, false);
+                var stageTimeText = Singleton<StageModel>.Instance.StringTimeToFinishCurrentStage();
+                var stageTime = Singleton<StageModel>.Instance.TimeToFinishCurrentStage(0, false);
                 Singleton<StageModel>.Instance.UnlockNextStage();
                 Singleton<StageModel>.Instance.MoveToNextStage();
-                Singleton<GraphPanel>.Instance.EnemyHPGraph.AddPoint(heroAvailableTime, (heroLife * 10 + bossLife), 0);
+                Singleton<GraphPanel>.Instance.EnemyHPGraph.AddPoint(stageTime, (minionLife * 10 + bossLife), 0);
 
             }
             Singleton<GraphPanel>.Instance.DrawGraphs();
@@ -458,11 +458,11 @@ namespace Telvano.TapHero
             bool found = false;
             
 
-            int IndexOf = Array.IndexOf(PassiveBonuses, skillInfo.BonusType);
-            if(IndexOf > -1)
+            int index = Array.IndexOf(PassiveBonuses, skillInfo.BonusType);
+            if(index > -1)
             {
                 found = true;
-                PassiveBonus[IndexOf].text = skillInfo.BonusType + " = " + skillInfo.GetMagnitude();
+                PassiveBonus[index].text = skillInfo.BonusType + " = " + skillInfo.GetMagnitude();
             }
 
             if (GizmoBonuses.Contains(skillInfo.BonusType))
