@@ -24,7 +24,7 @@ namespace Telvano.TapHero
                     GameObject go = GameObject.Find("MathsPanel");
                     if (go != null)
                     {
-                        s_instance = (MathsPanel)go.GetComponent<MathsPanel>();
+                        s_instance = go.GetComponent<MathsPanel>();
                     }
                 }
 

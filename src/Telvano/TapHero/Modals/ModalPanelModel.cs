@@ -76,7 +76,7 @@ namespace Telvano.TapHero
 		}
 		public GameObject CreatePanel(GameObject panelPrefab, Vector2 position)
 		{
-			GameObject panel = UnityEngine.Object.Instantiate (panelPrefab, new Vector3(position.x, position.y, 0), Quaternion.identity, UIModals) as GameObject;
+			GameObject panel = UnityEngine.Object.Instantiate (panelPrefab, new Vector3(position.x, position.y, 0), Quaternion.identity, UIModals);
 
 			panel.transform.localPosition = new Vector3 (position.x, position.y, 0);
 			panel.GetComponent<RectTransform>().sizeDelta = Vector2.zero;

@@ -105,7 +105,7 @@ namespace Telvano.TapHero
             HighestLevelValue.Text = Utils.ShowDoubleInShortString(AchievementsModel.GetHighestLevel());
             TotalRebornsValue.Text = Utils.ShowDoubleInShortString(AchievementsModel.GetGraduations());
 
-            double playTimeSeconds = (double)Singleton<PlayerModel>.Instance.PlayTime;
+            double playTimeSeconds = Singleton<PlayerModel>.Instance.PlayTime;
             TimePlayingValue.Text = Utils.ShowTimeSpan(TimeSpan.FromSeconds(playTimeSeconds), false);
         }
     }
