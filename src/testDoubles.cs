@@ -11,8 +11,8 @@ public class testDoubles : MonoBehaviour
 
     public void suma()
     {
-        a = System.Convert.ToDouble(ain.text);
-        b = System.Convert.ToDouble(bin.text);
+        a = Convert.ToDouble(ain.text);
+        b = Convert.ToDouble(bin.text);
         c = a + b;
         cout.text = Utils.ShowDoubleInShortString(c);
         dout.text = c.ToString();
@@ -20,8 +20,8 @@ public class testDoubles : MonoBehaviour
 
     public void sumadit()
     {
-        a = System.Convert.ToDouble(ain.text);
-        b = System.Convert.ToDouble(bin.text);
+        a = Convert.ToDouble(ain.text);
+        b = Convert.ToDouble(bin.text);
         c = a + b;
         cout.text = Utils.ShowDoubleInShortString(c);
         dout.text = c.ToString();

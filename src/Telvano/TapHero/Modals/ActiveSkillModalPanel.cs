@@ -69,7 +69,7 @@ namespace Telvano.TapHero
             lm.LocalizeMeshText(Locked);
             lm.LocalizeMeshText(InUse);
 
-			string duration = (System.Math.Floor(skillInfo.GetActiveTime())).ToString();
+			string duration = Math.Floor(skillInfo.GetActiveTime()).ToString();
 			Duration.Text = string.Format(Singleton<LocalizationModel>.Instance.GetLocalizedString("SKILL_DURATION"), duration);
 
 			UpdateRefreshTime();

@@ -12,9 +12,9 @@ namespace Telvano.TapHero
 		public delegate void NoButtonDelegate(ModalPanel modalPanel);
 		public delegate void CloseButtonDelegate(ModalPanel modalPanel);
 
-		public AlertModalPanel.YesButtonDelegate yesButtonDelegate = null;
-		public AlertModalPanel.NoButtonDelegate noButtonDelegate = null;
-		public AlertModalPanel.CloseButtonDelegate closeButtonDelegate = null;
+		public YesButtonDelegate yesButtonDelegate = null;
+		public NoButtonDelegate noButtonDelegate = null;
+		public CloseButtonDelegate closeButtonDelegate = null;
     
 		public MeshText Title = null;
 		public MeshText Description = null;

@@ -73,7 +73,7 @@ namespace Telvano.TapHero
 
             double alliesReward = alliesLevelGraduationFragment / (1 + PlayerModel.Instance.GetStatBonus(BonusType.GraduationFragment));
 
-            var ceilBonus = System.Math.Ceiling(alliesLevelGraduationFragment - alliesReward);
+            var ceilBonus = Math.Ceiling(alliesLevelGraduationFragment - alliesReward);
             alliesReward = alliesLevelGraduationFragment - ceilBonus;
 
             this.StagesValue.Text = Utils.ShowDoubleInShortString(unlockedStageGraduationFragment);

@@ -142,7 +142,7 @@ namespace Telvano.TapHero
 			return panel;
 		}
 
-		public PlayerModalPanel CreatePlayerModalPanel(System.Action closeButtonDelegate)
+		public PlayerModalPanel CreatePlayerModalPanel(Action closeButtonDelegate)
 		{
 
 			PlayerModalPanel panel = CreatePanel (PlayerModalPanelPrefab).GetComponent<PlayerModalPanel>();
@@ -151,7 +151,7 @@ namespace Telvano.TapHero
 			return panel;
 		}
 
-		public ChangeNameModalPanel CreateChangeNameModalPanel(System.Action closeButtonDelegate)
+		public ChangeNameModalPanel CreateChangeNameModalPanel(Action closeButtonDelegate)
 		{
 
 			ChangeNameModalPanel panel = CreatePanel (ChangeNameModalPanelPrefab).GetComponent<ChangeNameModalPanel>();
@@ -211,7 +211,7 @@ namespace Telvano.TapHero
 			return panel;
 		}
 			
-		public WatchVideoModalPanel CreateWatchVideoModalPanel(System.Action<ModalPanel> yesButtonDelegate, System.Action<ModalPanel> closeButtonDelegate, PowerUpInfo powerUpInfo)
+		public WatchVideoModalPanel CreateWatchVideoModalPanel(Action<ModalPanel> yesButtonDelegate, Action<ModalPanel> closeButtonDelegate, PowerUpInfo powerUpInfo)
 		{
 			WatchVideoModalPanel panel = CreatePanel (WatchVideoModalPanelPrefab).GetComponent<WatchVideoModalPanel>();
             panel.SetReward(powerUpInfo);

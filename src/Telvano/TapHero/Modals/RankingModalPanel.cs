@@ -114,8 +114,8 @@ namespace Telvano.TapHero
                 DisableItems();
                 Panel.sprite = _PanelImageGlobal;
                 
-                RenmeNex.PlayfabManager.Instance.GetGlobalLeaderBoard(OnGlobalTopLeaderBoardLoaded);
-                RenmeNex.PlayfabManager.Instance.GetLocalLeaderBoard(OnGlobalNearLeaderBoardLoaded);
+                PlayfabManager.Instance.GetGlobalLeaderBoard(OnGlobalTopLeaderBoardLoaded);
+                PlayfabManager.Instance.GetLocalLeaderBoard(OnGlobalNearLeaderBoardLoaded);
             }
             else
             {

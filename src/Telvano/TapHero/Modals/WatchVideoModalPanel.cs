@@ -11,8 +11,8 @@ namespace Telvano.TapHero
         public bool PressButtonDestroyPanel = true;
         public static bool PlayingVideo;
 
-        public System.Action<ModalPanel> yesButtonDelegate;
-        public System.Action<ModalPanel> closeButtonDelegate;
+        public Action<ModalPanel> yesButtonDelegate;
+        public Action<ModalPanel> closeButtonDelegate;
 
         public MeshText Title;
         public MeshText RewardName;
