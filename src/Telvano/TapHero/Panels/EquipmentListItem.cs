@@ -90,13 +90,13 @@ namespace Telvano.TapHero
             LockItem();
             var localization = LocalizationModel.Instance;
             LocalizeDescription();
-            var c = "00";
+            var idFormat = "00";
             if(GroupID == EquipmentGroupID.Head)
             {
-                c = "000";
+                idFormat = "000";
             }
-            var gameObjectName = GroupID.ToString() + "_" + string.Format("{0:" + c + "}", m_EquipInfo.EquipmentID);
-            Item.sprite = EquipmentModel.Instance.EquipmentAtlas.GetSprite(gameObjectName);
+            var spriteName = GroupID.ToString() + "_" + string.Format("{0:" + idFormat + "}", m_EquipInfo.EquipmentID);
+            Item.sprite = EquipmentModel.Instance.EquipmentAtlas.GetSprite(spriteName);
             LocalizeBonus();
             if (m_EquipInfo.Percent != 0)
             {
@@ -229,7 +229,7 @@ namespace Telvano.TapHero
 
             m_NewIconState = isNew;
             //Update the boolean in the model and the different uis.
-            var x = EquipmentModel.Instance.CheckNewItems(m_EquipInfo.GroupID);
+            EquipmentModel.Instance.CheckNewItems(m_EquipInfo.GroupID);
         }
 
         void ManageAlert(bool isNew)
@@ -270,7 +270,7 @@ namespace Telvano.TapHero
 
                 m_EquipInfo.SetToNew(isNew);
                 //Update the model.
-                var x = EquipmentModel.Instance.CheckNewItems(m_EquipInfo.GroupID);
+                EquipmentModel.Instance.CheckNewItems(m_EquipInfo.GroupID);
                 Debug.LogWarning("APARENTEMENTE NO SE ESTA INICIANDO BIEN EL NEWICON DE UN EQUIPMENT");
             }
         }

@@ -189,12 +189,12 @@ namespace Telvano.TapHero
 
             m_diamondEquipment = -1;
 
-            string bfact = "Diamonds";
-            if (info.UnlockType == EquipmentUnlockType.Graduation) { bfact = "Graduations"; }
-            if (info.UnlockType == EquipmentUnlockType.Level) { bfact = "Level"; }
-            if (info.UnlockType == EquipmentUnlockType.Stage) { bfact = "Stage"; }
+            string unlockType = "Diamonds";
+            if (info.UnlockType == EquipmentUnlockType.Graduation) { unlockType = "Graduations"; }
+            if (info.UnlockType == EquipmentUnlockType.Level) { unlockType = "Level"; }
+            if (info.UnlockType == EquipmentUnlockType.Stage) { unlockType = "Stage"; }
 
-            PlayerModel.Instance.FireBaseEventEquipmentEquipped(info.GroupID.ToString(), info.EquipmentID, info.UnlockCost, bfact);
+            PlayerModel.Instance.FireBaseEventEquipmentEquipped(info.GroupID.ToString(), info.EquipmentID, info.UnlockCost, unlockType);
         }
 
         public void TryToUnlock(int equipmentID)
@@ -349,8 +349,7 @@ namespace Telvano.TapHero
 
         public EquipmentListItem GetScrollItem(int equipmentID)
         {
-            var listItem = AllItems[equipmentID];
-            return listItem;
+            return AllItems[equipmentID];
         }
 
         public void MoveSelectorToCurrent()
