@@ -109,8 +109,7 @@ namespace Telvano.TapHero
             if (m_currentStar < 5)
             {
                 var currentAchieve = Achieves[m_currentStar];
-                float FillAmount = Convert.ToSingle(AchievementsModel.Counts[(int)currentAchieve.Metric] / currentAchieve.Cost);
-                Fill.fillAmount = FillAmount;
+                Fill.fillAmount = Convert.ToSingle(AchievementsModel.Counts[(int)currentAchieve.Metric] / currentAchieve.Cost);
             }
             else
             {

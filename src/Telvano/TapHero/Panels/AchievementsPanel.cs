@@ -96,24 +96,24 @@ namespace Telvano.TapHero
                         //Get specific achievements
                         AchieveInfo[] achievesOfSameMetric = new AchieveInfo[5];
 
-                        int aOSM = 0;
+                        int achieveCount = 0;
                         foreach (var achieveInfo in AchievementsModel.Achieves)
                         {
                             if(achieveInfo.Metric == metric)
                             {
-                                achievesOfSameMetric[aOSM] = achieveInfo;
-                                aOSM++;
+                                achievesOfSameMetric[achieveCount] = achieveInfo;
+                                achieveCount++;
 
                             }
                         }
 
-                        if(aOSM == 0)
+                        if(achieveCount == 0)
                         {
-                            aOSM = 0;
+                            achieveCount = 0;
                             //Create a empty achievement for the progress to show
-                            for (aOSM = 0; aOSM < 5; aOSM++)
+                            for (achieveCount = 0; achieveCount < 5; achieveCount++)
                             {
-                                achievesOfSameMetric[aOSM] = new AchieveInfo(metric, aOSM, string.Empty, string.Empty, 100000000, 0, false);
+                                achievesOfSameMetric[achieveCount] = new AchieveInfo(metric, achieveCount, string.Empty, string.Empty, 100000000, 0, false);
                             }
                         }
                         
