@@ -129,8 +129,7 @@ namespace Telvano.TapHero
         /// </summary>
         protected override void ButtonAction()
         {
-            bool isReady = PowerUpModel.Instance.TrySpendPowerUp(m_powerUpInfo.PowerUpID);
-            if (isReady)
+            if (PowerUpModel.Instance.TrySpendPowerUp(m_powerUpInfo.PowerUpID))
             {
                 if (m_powerUpInfo.SkillID > 0)
                 {
@@ -249,7 +248,7 @@ namespace Telvano.TapHero
 
             if (m_powerUpInfo.PowerUpID == PowerUpID.StorkFund)
             {
-                descr = string.Format(descr, Utils.ShowDoubleInShortString((double)PowerUpModel.Instance.GetPerkBonusCashAmount() * GameVarsModel.UIMultiplier));
+                descr = string.Format(descr, Utils.ShowDoubleInShortString(PowerUpModel.Instance.GetPerkBonusCashAmount() * GameVarsModel.UIMultiplier));
             }
             else if (m_powerUpInfo.PowerUpID == PowerUpID.FingerOfGod)
             {
