@@ -48,19 +48,19 @@ namespace Telvano.TapHero
             if (startCalled) return;
             startCalled = true;
 
-            LocalizationModel.LanguageChangedDelegate += new LocalizationModel.LanguageChangedDelegateDef(UpdateLanguage);
+            LocalizationModel.LanguageChangedDelegate += UpdateLanguage;
         }
 
         void OnDestroy()
         {
-            LocalizationModel.LanguageChangedDelegate -= new LocalizationModel.LanguageChangedDelegateDef(UpdateLanguage);
+            LocalizationModel.LanguageChangedDelegate -= UpdateLanguage;
         }
 
         void UpdateLanguage()
         {
-            LocalizationModel llm = LocalizationModel.Instance;
-            damageLabel.Text = llm.GetLocalizedString(damageLabel.Localization);
-            heroLevelLabel.Text = llm.GetLocalizedString(heroLevelLabel.Localization);
+            LocalizationModel localization = LocalizationModel.Instance;
+            damageLabel.Text = localization.GetLocalizedString(damageLabel.Localization);
+            heroLevelLabel.Text = localization.GetLocalizedString(heroLevelLabel.Localization);
             heroName.Text = GetHeroLocalizedName();
             if(m_nextSkillID < 7)
             {

@@ -12,13 +12,13 @@ namespace Telvano.TapHero
 
         void Start()
         {
-            LocalizationModel.LanguageChangedDelegate += new LocalizationModel.LanguageChangedDelegateDef(HandleLanguageChanged);
+            LocalizationModel.LanguageChangedDelegate += HandleLanguageChanged;
             HandleLanguageChanged();
         }
 
         void OnDestroy()
         {
-            LocalizationModel.LanguageChangedDelegate -= new LocalizationModel.LanguageChangedDelegateDef(HandleLanguageChanged);
+            LocalizationModel.LanguageChangedDelegate -= HandleLanguageChanged;
         }
 
         void HandleLanguageChanged()
