@@ -186,7 +186,7 @@ namespace Telvano.TapHero
 
             bool dontUseSymbol = false;
 
-            float numerator = CalculateBonus1Percentage();
+            float percentage = CalculateBonus1Percentage();
             string numberString = string.Empty;
 
             // Check to see if the bonus is to reduce container monster required, then don't use a sign
@@ -194,24 +194,24 @@ namespace Telvano.TapHero
             if (GizmoInfo.BonusType == BonusType.MonstersRequiredToAdvance)
             {
                 dontUseSymbol = true;
-                numberString = numerator.ToString();
+                numberString = percentage.ToString();
             }
             else
             {
-                if (Mathf.Abs(numerator) >= 100)
+                if (Mathf.Abs(percentage) >= 100)
                 {
-                    numberString = numerator.ToString();
+                    numberString = percentage.ToString();
                 }
-                else if (Mathf.Abs(numerator) >= 10)
+                else if (Mathf.Abs(percentage) >= 10)
                 {
-                    numberString = numerator.ToString("##.#");
+                    numberString = percentage.ToString("##.#");
                 }
                 else
                 {
-                    numberString = numerator.ToString("0.##");
+                    numberString = percentage.ToString("0.##");
                 }
 
-                if (numerator > 0)
+                if (percentage > 0)
                 {
                     numberString = "+" + numberString;
                 }
@@ -243,30 +243,30 @@ namespace Telvano.TapHero
 		/// <returns>The percentage.</returns>
         float CalculateBonus1Percentage()
         {
-            float returnfloat = 0;
+            float percentage = 0;
 
             if (GizmoInfo.BonusType == BonusType.MonstersRequiredToAdvance)
             {
-                returnfloat = GizmoInfo.TotalBonus;
+                percentage = GizmoInfo.TotalBonus;
             }
             else if (Mathf.Abs((float)GizmoInfo.BonusPerLevel * 100) < 1)
             {
-                returnfloat = GizmoInfo.TotalBonus * 100;
-                if (returnfloat >= 100)
+                percentage = GizmoInfo.TotalBonus * 100;
+                if (percentage >= 100)
                 {
-                    returnfloat = Mathf.Round(returnfloat);
+                    percentage = Mathf.Round(percentage);
                 }
             }
             else
             {
-                returnfloat = Mathf.Round(GizmoInfo.TotalBonus * 100);
-                if (GizmoInfo.BonusType == BonusType.Gold10xChance && returnfloat > 100)
+                percentage = Mathf.Round(GizmoInfo.TotalBonus * 100);
+                if (GizmoInfo.BonusType == BonusType.Gold10xChance && percentage > 100)
                 {
-                    returnfloat = 100;
+                    percentage = 100;
                 }
             }
 
-            return returnfloat;
+            return percentage;
         }
         #endregion
     }
