@@ -145,14 +145,14 @@ namespace Telvano.TapHero
 
         private void AddGraduationItem()
         {
-            GameObject rebirthListItemGo = Instantiate(RebirthListItemPrefab) as GameObject;
+            GameObject rebirthListItemGo = Instantiate(RebirthListItemPrefab);
             AddItem(rebirthListItemGo, true);
             m_rebirthListItem = rebirthListItemGo.GetComponent<RebirthListItem>();
         }
 
         private void AddStatsItem()
         {
-            GameObject statsItemGo = Instantiate(StatsListItemPrefab) as GameObject;
+            GameObject statsItemGo = Instantiate(StatsListItemPrefab);
             AddItem(statsItemGo, true);
             m_statsItem = statsItemGo.GetComponent<StatsItem>();
             m_statsItem.SetItems();
