@@ -156,10 +156,10 @@ namespace Telvano.TapHero
             m_selectedSubOptions[(int)m_selectedMainOption] = optionID;
 
             //activar y desactivar botones
-            GameObject[] m_subOptions = m_subButtons[m_selectedMainOption];
-            for (int i = 0; i < m_subOptions.Length; i++)
+            GameObject[] subButtons = m_subButtons[m_selectedMainOption];
+            for (int i = 0; i < subButtons.Length; i++)
             {
-                m_subOptions[i].GetComponent<ActivableButtons>().Activate(i == optionID);
+                subButtons[i].GetComponent<ActivableButtons>().Activate(i == optionID);
             }
 
             m_subSubPanelVisible = false;
@@ -262,7 +262,7 @@ namespace Telvano.TapHero
         {
             //Desbloquear SkillsPanel en primera graduacion o al alcanzar el nivel de la primera habilidad
             if (AchievementsModel.GetGraduations() > 0 ||
-                Singleton<PlayerModel>.Instance.PlayerInfo.PlayerLevel >= Singleton<SkillModel>.Instance.AllSkillInfo[1001].RequiredLevel)
+                Singleton<PlayerModel>.Instance.PlayerInfo.PlayerLevel >= Singleton<SkillModel>.Instance.AllSkillInfo[ActiveSkillID.Click].RequiredLevel)
             {
                 SkillsMainButton.GetComponent<ActivableButtons>().SetBlocked(false);
                 SkillsMainButton.GetComponent<Button>().interactable = true;

@@ -160,10 +160,10 @@ namespace Telvano.TapHero
             m_selectedSubOptions[(int)m_selectedMainOption] = optionID;
 
             //activar y desactivar botones
-            GameObject[] m_subOptions = m_subButtons[m_selectedMainOption];
-            for (int i = 0; i < m_subOptions.Length; i++)
+            GameObject[] subButtons = m_subButtons[m_selectedMainOption];
+            for (int i = 0; i < subButtons.Length; i++)
             {
-                m_subOptions[i].GetComponent<ActivableButtons>().Activate(i == optionID);
+                subButtons[i].GetComponent<ActivableButtons>().Activate(i == optionID);
             }
 
             m_subSubPanelVisible = false;
