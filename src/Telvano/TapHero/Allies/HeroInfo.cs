@@ -36,11 +36,11 @@ namespace Telvano.TapHero
 
         private ObscuredDouble m_currentPassiveThisHeroDamage;
 
-        public HeroInfo(HeroID heroID, int intID, SquadID squadID, string name, double costMultiplier, double attackDamage, double attackTime, double purchaseCost)
+        public HeroInfo(HeroID heroID, int spriteID, SquadID squadID, string name, double costMultiplier, double attackDamage, double attackTime, double purchaseCost)
         {
             HeroID = heroID;
             SquadID = squadID;
-            HeroSpriteID = intID;
+            HeroSpriteID = spriteID;
             Name = name;
             CostMultiplier = costMultiplier;
             AttackDamage = attackDamage;
@@ -252,8 +252,7 @@ namespace Telvano.TapHero
 
         public double NextLevelsDPSDiff(int levels)
         {
-            double diff = (GetDPSByLevel(HeroLevel + levels) - CurrentDPS);
-            return diff;
+            return GetDPSByLevel(HeroLevel + levels) - CurrentDPS;
         }
 
         public void UpdateNextToBeBoughtSkill()

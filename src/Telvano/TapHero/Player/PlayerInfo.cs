@@ -10,8 +10,8 @@ namespace Telvano.TapHero
         public int IntID { get; private set; }
         public string Name { get; private set; }
 
-        public new ObscuredDouble CostMultiplier { get; private set; }
-        public new ObscuredDouble PurchaseCost { get; private set; }
+        public ObscuredDouble CostMultiplier { get; private set; }
+        public ObscuredDouble PurchaseCost { get; private set; }
 
         public ObscuredDouble NextLevelDMGDiff { get; private set; }
         public ObscuredDouble Next10LevelDMGDiff { get; private set; }
@@ -81,8 +81,7 @@ namespace Telvano.TapHero
         {
             double levelPow = Math.Pow(GameVarsModel.PlayerUpgradeBase, level);
             double bonus = 1.0 + Singleton<PlayerModel>.Instance.GetStatBonus(BonusType.AllUpgradeCost);
-            double cost = Math.Ceiling(Math.Min(GameVarsModel.TapCostSlowDownLevel, GameVarsModel.InitialPlayerCostOffset + level) * levelPow * bonus);
-            return cost;
+            return Math.Ceiling(Math.Min(GameVarsModel.TapCostSlowDownLevel, GameVarsModel.InitialPlayerCostOffset + level) * levelPow * bonus);
         }
 
         public int LevelTo2ndCurveUpgradeCost()
@@ -93,14 +92,14 @@ namespace Telvano.TapHero
         public double GetUpgradeCostByMultiLevels(int iStartLevel, int iLevels)
         {
             double cost = 0.0;
-            int debug3rdCurveLevel = Singleton<PlayerModel>.Instance.PlayerInfo.LevelTo2ndCurveUpgradeCost();
+            int secondCurveLevel = Singleton<PlayerModel>.Instance.PlayerInfo.LevelTo2ndCurveUpgradeCost();
             int iCurLevel = iStartLevel;
-            if (iStartLevel < debug3rdCurveLevel)
+            if (iStartLevel < secondCurveLevel)
             {
                 bool iReachedLimit = false;
                 for (int i = iStartLevel; i < iLevels + iStartLevel && !iReachedLimit; i++)
                 {
-                    if(i < debug3rdCurveLevel)
+                    if(i < secondCurveLevel)
                     {
                         cost += GetUpgradeCostByLevel(i);
                         iCurLevel++;
@@ -202,8 +201,7 @@ namespace Telvano.TapHero
 
         public double NextLevelsDMGDiff(int levels)
         {
-            double diff = GetAttackDamageByLevel(PlayerLevel + levels) - CurrentDamage;
-            return diff;
+            return GetAttackDamageByLevel(PlayerLevel + levels) - CurrentDamage;
         }
 
 
