@@ -48,9 +48,9 @@ namespace Telvano.TapHero
 		public double CurrentGizmoCost {
 			get {
 				int currentOwnedGizmo = OwnedGizmoCount;
-				var gizmoCostBase1 = GameVarsModel.GizmoCostBase;
+				var gizmoCostBase = GameVarsModel.GizmoCostBase;
 
-				return Math.Floor(currentOwnedGizmo * Math.Pow(gizmoCostBase1, currentOwnedGizmo));
+				return Math.Floor(currentOwnedGizmo * Math.Pow(gizmoCostBase, currentOwnedGizmo));
 			}	
 		}
 
@@ -123,8 +123,7 @@ namespace Telvano.TapHero
 			if (m_modelInitialized) {
 				var currFragments = PlayerModel.Instance.Fragments;
 				foreach(ObscuredDouble fragments in m_gizmoFragmentsSpent.Values) {
-					double fragment = (double)fragments;
-					currFragments += fragment;
+					currFragments += fragments;
 				}
 			} else {
 				m_modelInitialized = true;
@@ -147,14 +146,14 @@ namespace Telvano.TapHero
 			// Needs to be formatted for obscured types
 			GizmoLevels = new Dictionary<GizmoID, ObscuredInt>(); //empty the current collection.
 			foreach (KeyValuePair<GizmoID, int> kvp in model.GizmoLevels){
-				GizmoLevels.Add(kvp.Key, (ObscuredInt)kvp.Value);
+				GizmoLevels.Add(kvp.Key, kvp.Value);
 			}
 
 			NextGizmoSeed = model.NextGizmoSeed;
 
 			GizmoFragmentsSpent = new Dictionary<GizmoID, ObscuredDouble>();
 			foreach (GizmoID key in model.GizmoFragmentsSpent.Keys) {
-				GizmoFragmentsSpent[key] = (ObscuredDouble)Utils.ShowShortStringInDouble(model.GizmoFragmentsSpent[key]);
+				GizmoFragmentsSpent[key] = Utils.ShowShortStringInDouble(model.GizmoFragmentsSpent[key]);
 			}
 
 
@@ -180,7 +179,7 @@ namespace Telvano.TapHero
 
 		public void ApplyAllGizmoBonuses() {
 			foreach(KeyValuePair<GizmoID, ObscuredInt> gizmo in m_gizmoLevels) {
-				if ((int)gizmo.Value != 0) {
+				if (gizmo.Value != 0) {
 					GizmoInfo gizmoInfo = GetGizmoInfo(gizmo.Key);
 					if (gizmoInfo != null) {
 						AddBonus(gizmoInfo);
@@ -191,7 +190,7 @@ namespace Telvano.TapHero
 
 		public void RemoveAllAmuletBonuses() {
 			foreach (KeyValuePair<GizmoID, ObscuredInt> gizmo in m_gizmoLevels) {
-				if ((int)gizmo.Value != 0) {
+				if (gizmo.Value != 0) {
 					GizmoInfo gizmoInfo = GetGizmoInfo(gizmo.Key);
 					if (gizmoInfo != null) {
 						RemoveBonus(gizmoInfo);
@@ -202,9 +201,9 @@ namespace Telvano.TapHero
 
 		public int GetGizmoLevel(GizmoID gizmoID) {
 			if (!m_gizmoLevels.ContainsKey(gizmoID)) {
-				m_gizmoLevels[gizmoID] = (ObscuredInt)0;
+				m_gizmoLevels[gizmoID] = 0;
 			}
-			return (int)m_gizmoLevels[gizmoID];
+			return m_gizmoLevels[gizmoID];
 		}
 
 		public GizmoInfo GetGizmoInfo(GizmoID gizmoID) {
@@ -221,14 +220,14 @@ namespace Telvano.TapHero
 
 		private void TrackGizmoFragmentsSpent(GizmoID gizmoID, double amount) {
 			if (!m_gizmoFragmentsSpent.ContainsKey(gizmoID)) {
-				m_gizmoFragmentsSpent[gizmoID] = (ObscuredDouble)0;
+				m_gizmoFragmentsSpent[gizmoID] = 0;
 			}
-			m_gizmoFragmentsSpent[gizmoID] = (ObscuredDouble)(m_gizmoFragmentsSpent[gizmoID] + amount);
+			m_gizmoFragmentsSpent[gizmoID] = m_gizmoFragmentsSpent[gizmoID] + amount;
 		}
 
 		public double GetGizmoFragmentsSpent(GizmoID gizmoID) {
 			if (!m_gizmoFragmentsSpent.ContainsKey(gizmoID)) {
-				m_gizmoFragmentsSpent[gizmoID] = (ObscuredDouble)0;
+				m_gizmoFragmentsSpent[gizmoID] = 0;
 			}
 			return m_gizmoFragmentsSpent[gizmoID];
 		}
@@ -283,7 +282,7 @@ namespace Telvano.TapHero
 			PlayerModel.Instance.AddFragment(-cost);
 			PlayerModel.Instance.FirebaseCurrencyEvents("Fragments", -cost, "BuyGizmo");
 
-			m_gizmoLevels[unownedGizmoInfo.GizmoID] = (ObscuredInt)1;
+			m_gizmoLevels[unownedGizmoInfo.GizmoID] = 1;
 			AddBonus(unownedGizmoInfo);
 
 			AchievementsModel.HigherAchieveMetric(Metrics.Gizmos, OwnedGizmos.Count());
@@ -320,7 +319,7 @@ namespace Telvano.TapHero
 			PlayerModel.Instance.AddFragment(-gizmoInfo.LevelUpCost);
 			PlayerModel.Instance.FirebaseCurrencyEvents("Fragments", -gizmoInfo.LevelUpCost, "LevelUpGizmo");
 			TrackGizmoFragmentsSpent(gizmoInfo.GizmoID, gizmoInfo.LevelUpCost);
-			m_gizmoLevels[gizmoID] = (ObscuredInt)(GetGizmoLevel(gizmoID) + 1);
+			m_gizmoLevels[gizmoID] = GetGizmoLevel(gizmoID) + 1;
 
 			AddBonus(gizmoInfo);
 
@@ -366,10 +365,10 @@ namespace Telvano.TapHero
 
 
 
-			GizmoFragmentsSpent[gizmoID] = (ObscuredDouble)0;
+			GizmoFragmentsSpent[gizmoID] = 0;
 
 			RemoveBonus(gizmoInfo);
-			m_gizmoLevels[gizmoID] = (ObscuredInt)0;
+			m_gizmoLevels[gizmoID] = 0;
 
 			SoundModel.Instance.Play(SoundEnum.CollectDiamond);
 
@@ -406,11 +405,11 @@ namespace Telvano.TapHero
 		public string AllGizmoBonusReadable(){
 			string allBonus = string.Empty;
 			GizmoID[] allGizmos = OwnedGizmos;
-			var l = new List<BonusType>();
+			var listedBonuses = new List<BonusType>();
 			for (int i=0;i<allGizmos.Length;i++){
 				BonusType bonus = GizmoInfos[allGizmos[i]].BonusType;
-				if (!l.Contains(bonus)){
-					l.Add(bonus);
+				if (!listedBonuses.Contains(bonus)){
+					listedBonuses.Add(bonus);
 					double val = PlayerModel.Instance.GetStatBonus(bonus);
 					allBonus += bonus.ToString()+"_"+Utils.DoubleToFloat(val).ToString()+"_";
 				}
@@ -478,17 +477,17 @@ namespace Telvano.TapHero
 
 			Parameter[] FirebaseEventParameters = {
 				new Parameter("PlayfabID", RenmeNex.PlayfabManager.Instance.PlayfabId),
-				new Parameter(Firebase.Analytics.FirebaseAnalytics.ParameterIndex, index),
-				new Parameter(Firebase.Analytics.FirebaseAnalytics.ParameterItemName, itemName),
-				new Parameter(Firebase.Analytics.FirebaseAnalytics.ParameterLevel, level),
+				new Parameter(FirebaseAnalytics.ParameterIndex, index),
+				new Parameter(FirebaseAnalytics.ParameterItemName, itemName),
+				new Parameter(FirebaseAnalytics.ParameterLevel, level),
 				new Parameter("Bonus", bonus),
-				new Parameter(Firebase.Analytics.FirebaseAnalytics.ParameterPrice, price),
-				new Parameter(Firebase.Analytics.FirebaseAnalytics.ParameterValue, value),
+				new Parameter(FirebaseAnalytics.ParameterPrice, price),
+				new Parameter(FirebaseAnalytics.ParameterValue, value),
 				new Parameter("Gizmos",gizmos),
 				new Parameter("Action",action)
 			};
 
-			Firebase.Analytics.FirebaseAnalytics.LogEvent("Event_Gizmos_Changed",FirebaseEventParameters);
+			FirebaseAnalytics.LogEvent("Event_Gizmos_Changed",FirebaseEventParameters);
 
 		}
 
