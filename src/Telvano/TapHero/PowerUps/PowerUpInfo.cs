@@ -19,7 +19,7 @@ namespace Telvano.TapHero
 		public ObscuredDouble ActiveTimer { get; protected set; }
 
 		public bool IsPowerUpActivated() {
-			return (double)ActiveTimer > 0;
+			return ActiveTimer > 0;
 		}
 
 		public bool ActivatePowerUp() {
@@ -33,7 +33,7 @@ namespace Telvano.TapHero
 		}
 
 		public void DecreaseFromActiveTimer(double amount) {
-			ActiveTimer = (ObscuredDouble)(ActiveTimer - amount);
+			ActiveTimer = ActiveTimer - amount;
 		}
 		// ---------------------------------------------------------------------------------------------------------------------------------
 
@@ -45,13 +45,13 @@ namespace Telvano.TapHero
 		public PowerUpInfo(PowerUpID powerUpID, int skillID, float magnitude, int purchaseCost, double activeTime, bool flyingReward, bool video, float chance) {
 			this.PowerUpID = powerUpID;
 			SkillID = skillID;
-			Magnitude = (ObscuredFloat)magnitude;
-			PurchaseCost = (ObscuredInt)purchaseCost;
-			ActiveTime = (ObscuredDouble)activeTime;
-			FlyingReward = (ObscuredBool)flyingReward;
-			Video = (ObscuredBool)video;
-			Chance = (ObscuredDouble)chance;
-			ActiveTimer = (ObscuredDouble)0;
+			Magnitude = magnitude;
+			PurchaseCost = purchaseCost;
+			ActiveTime = activeTime;
+			FlyingReward = flyingReward;
+			Video = video;
+			Chance = chance;
+			ActiveTimer = 0;
 		}
 		// ---------------------------------------------------------------------------------------------------------------------------
 	}
