@@ -6,9 +6,9 @@ namespace Telvano.TapHero
     //Las cosas que el jugador puede mejorar
     public class GizmoInfo
     {
-        public GizmoInfo(GizmoID artifactID, int maxLevel, BonusType bonusType, float bonusPerLevel, float damageBonusBase, float costCoef, float costExpo)
+        public GizmoInfo(GizmoID gizmoID, int maxLevel, BonusType bonusType, float bonusPerLevel, float damageBonusBase, float costCoef, float costExpo)
         {
-            GizmoID = artifactID;
+            GizmoID = gizmoID;
             MaxLevel = maxLevel;
             BonusType = bonusType;
             BonusPerLevel = bonusPerLevel;
@@ -85,8 +85,8 @@ namespace Telvano.TapHero
         {
             get
             {
-                var tmpresult = RefundAmount * GameVarsModel.GizmoRefundCostBaseScale;
-                return System.Convert.ToInt32(System.Math.Pow(GameVarsModel.GizmoRefundPowerBase, System.Math.Log(tmpresult, GameVarsModel.GizmoRefundLogBase)) + GameVarsModel.MinimumRefundCost);
+                var scaledRefund = RefundAmount * GameVarsModel.GizmoRefundCostBaseScale;
+                return System.Convert.ToInt32(System.Math.Pow(GameVarsModel.GizmoRefundPowerBase, System.Math.Log(scaledRefund, GameVarsModel.GizmoRefundLogBase)) + GameVarsModel.MinimumRefundCost);
             }
         }
 
