@@ -13,30 +13,30 @@ namespace Telvano.TapHero
 
         public void RunActiveSkillTimer (ActiveSkillInfo skill)
         {
-            int skillType = (int)skill.SkillID;
-            if(m_allActiveTimers.ContainsKey(skillType) && m_allActiveTimers[skillType] != null)
+            int skillID = (int)skill.SkillID;
+            if(m_allActiveTimers.ContainsKey(skillID) && m_allActiveTimers[skillID] != null)
             {
-                StopCoroutine(m_allActiveTimers[skillType]);
+                StopCoroutine(m_allActiveTimers[skillID]);
             }
 
-            if (m_allCooldownTimers.ContainsKey(skillType) && m_allCooldownTimers[skillType] != null)
+            if (m_allCooldownTimers.ContainsKey(skillID) && m_allCooldownTimers[skillID] != null)
             {
-                StopCoroutine(m_allCooldownTimers[skillType]);
+                StopCoroutine(m_allCooldownTimers[skillID]);
             }
 
-            m_allActiveTimers[skillType] = StartCoroutine(RunActiveTimer(skill));
+            m_allActiveTimers[skillID] = StartCoroutine(RunActiveTimer(skill));
         }
 
         public void RunCoolDownTimer(ActiveSkillInfo skill)
         {
-            int skillType = (int)skill.SkillID;
+            int skillID = (int)skill.SkillID;
 
-            if (m_allCooldownTimers.ContainsKey(skillType) && m_allCooldownTimers[skillType] != null)
+            if (m_allCooldownTimers.ContainsKey(skillID) && m_allCooldownTimers[skillID] != null)
             {
-                StopCoroutine(m_allCooldownTimers[skillType]);
+                StopCoroutine(m_allCooldownTimers[skillID]);
             }
 
-            m_allCooldownTimers[skillType] = StartCoroutine(RunCooldownTimer(skill));
+            m_allCooldownTimers[skillID] = StartCoroutine(RunCooldownTimer(skill));
         }
 
         private IEnumerator RunActiveTimer(ActiveSkillInfo skill)
