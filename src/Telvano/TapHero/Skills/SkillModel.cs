@@ -262,24 +262,24 @@ namespace Telvano.TapHero
                 if (activeSkill == null)
                     continue;
                 
-                double aux = elapsedTimeInSeconds;
+                double cooldownElapsed = elapsedTimeInSeconds;
                 
                 if (activeSkill.ActiveTimer > 0.0)
                 {
-                    aux = elapsedTimeInSeconds - activeSkill.ActiveTimer;
+                    cooldownElapsed = elapsedTimeInSeconds - activeSkill.ActiveTimer;
 
-                    if (aux > 0)
+                    if (cooldownElapsed > 0)
                         activeSkill.SetActiveTimer(0);
                     else
                     {
                         activeSkill.DecreaseFromActiveTimer(elapsedTimeInSeconds);
-                        aux = 0;
+                        cooldownElapsed = 0;
                         // WE SHOULD NEVER HAVE TO MODIFY SkillModel.m_allActiveTimers HERE
                     }
                 }
 
-                if (aux > 0)
-                    activeSkill.DecreaseFromCoolDownTimer(aux);
+                if (cooldownElapsed > 0)
+                    activeSkill.DecreaseFromCoolDownTimer(cooldownElapsed);
             }
         }
 
@@ -343,9 +343,7 @@ namespace Telvano.TapHero
                 int id = int.Parse(item.Key);
                 if (AllSkillInfoBoy.ContainsKey(id))
                 {
-                    double activeTime = 0.0;
-
-                    activeTime = Utils.ShowShortStringInDouble(item.Value);
+                    double activeTime = Utils.ShowShortStringInDouble(item.Value);
 
                     if (activeTime > 0.0)
                     {
@@ -361,9 +359,7 @@ namespace Telvano.TapHero
                 int id = int.Parse(item.Key);
                 if (AllSkillInfoBoy.ContainsKey(id))
                 {
-                    double cooldown = 0.0;
-
-                    cooldown = Utils.ShowShortStringInDouble(item.Value);
+                    double cooldown = Utils.ShowShortStringInDouble(item.Value);
 
                     if (cooldown > 0.0)
                     {
