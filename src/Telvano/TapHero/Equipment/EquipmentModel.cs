@@ -598,9 +598,9 @@ namespace Telvano.TapHero
         {
             while (iSavedString.Length > 0)
             {
-                var tmp = iSavedString.Contains("/") ? iSavedString.Substring(0, iSavedString.IndexOf("/")) :
+                var entry = iSavedString.Contains("/") ? iSavedString.Substring(0, iSavedString.IndexOf("/")) :
                          iSavedString;
-                var tagValues = tmp.Split('_');
+                var tagValues = entry.Split('_');
                 var category = (EquipmentGroupID) Convert.ToInt32(tagValues[0]);
                 var customization = Convert.ToInt32(tagValues[1]);
                 var isNew = tagValues.Length == 3 ? tagValues[2] : "0";
@@ -702,22 +702,22 @@ namespace Telvano.TapHero
 
                 switch (index)
                 {
-                    case 0:
+                    case (int)EquipmentGroupID.Head:
                         CurrentHeadID = customization;
                         break;
-                    case 1:
+                    case (int)EquipmentGroupID.Cape:
                         CurrentCapeID = customization;
                         break;
-                    case 2:
+                    case (int)EquipmentGroupID.Suit:
                         CurrentSuitID = customization;
                         break;
-                    case 3:
+                    case (int)EquipmentGroupID.Weapon:
                         CurrentWeaponID = customization;
                         break;
-                    case 4:
+                    case (int)EquipmentGroupID.Trail:
                         CurrentTrailID = customization;
                         break;
-                    case 5:
+                    case (int)EquipmentGroupID.Aura:
                         CurrentAuraID = customization;
                         break;
                 }
@@ -920,7 +920,7 @@ namespace Telvano.TapHero
             foreach (EquipmentCloudInfo info in equipments)
             {
                 EquipmentGroupID cat = (EquipmentGroupID)Utils.GetEnum(typeof(EquipmentGroupID), info.CategoryID);
-                int tmpID = 0;
+                int equipmentID = 0;
                 object infoStruct = Utils.GetEnum(GetTypeByGroupID(cat), info.CustomizationID);
 
                 if (infoStruct == null)
@@ -929,26 +929,26 @@ namespace Telvano.TapHero
                     continue;
                 }
 
-                tmpID = (int)infoStruct;
+                equipmentID = (int)infoStruct;
                 EquipmentCostumeID set = (EquipmentCostumeID)Utils.GetEnum(typeof(EquipmentCostumeID), info.Set);
                 EquipmentUnlockType unlockType = (EquipmentUnlockType)Utils.GetEnum(typeof(EquipmentUnlockType), info.UnlockType);
                 float bonus = info.Bonus;
 
-                EquipmentInfo eInfo = new EquipmentInfo(cat, tmpID, set, unlockType, info.UnlockCost, unlockType == EquipmentUnlockType.None, bonus);
+                EquipmentInfo eInfo = new EquipmentInfo(cat, equipmentID, set, unlockType, info.UnlockCost, unlockType == EquipmentUnlockType.None, bonus);
             
                 switch (cat)
                 {
                     case EquipmentGroupID.Head:
-                        HeadInfo.Add(tmpID, eInfo);
+                        HeadInfo.Add(equipmentID, eInfo);
                         break;
                     case EquipmentGroupID.Suit:
-                        SuitInfo.Add(tmpID, eInfo);
+                        SuitInfo.Add(equipmentID, eInfo);
                         break;
                     case EquipmentGroupID.Weapon:
-                        WeaponInfo.Add(tmpID, eInfo);
+                        WeaponInfo.Add(equipmentID, eInfo);
                         break;
                     case EquipmentGroupID.Trail:
-                        TrailInfo.Add(tmpID, eInfo);
+                        TrailInfo.Add(equipmentID, eInfo);
                         break;
                 }
 
@@ -956,12 +956,12 @@ namespace Telvano.TapHero
                 {
                     if (SetInfo.ContainsKey(set))
                     {
-                        SetInfo[set][(int)cat] = tmpID;
+                        SetInfo[set][(int)cat] = equipmentID;
                     }
                     else
                     {
                         SetInfo.Add(set, new int[] { -1, -1, -1, -1, -1, -1 });
-                        SetInfo[set][(int)cat] = tmpID;
+                        SetInfo[set][(int)cat] = equipmentID;
                     }
                 }
             }
