@@ -32,7 +32,7 @@ namespace Telvano.TapHero
         public float BossCollisionDistance = 1.5f;
         private Vector3 velocity = Vector3.zero;
         private float drag = .5f;
-        private Vector3 m_StarPos;
+        private Vector3 m_StartPos;
         private Quaternion m_StartRot;
         private float m_StartGravity;
         private float m_StartDragForce;
@@ -55,7 +55,7 @@ namespace Telvano.TapHero
         public void Init(Vector3 startPosition)
         {
             m_Init = true;
-            m_StarPos = startPosition;
+            m_StartPos = startPosition;
             m_StartGravity = StartGravityForce;
             m_StartDragForce = StartDragForce;
             m_StartRot = transform.rotation;
@@ -79,7 +79,7 @@ namespace Telvano.TapHero
             gameObject.SetActive(true);
             ImpactParticles.gameObject.SetActive(true);
             ProjectileSprite.enabled = true;
-            transform.position = m_StarPos;
+            transform.position = m_StartPos;
             transform.rotation = m_StartRot;
             StartGravityForce = m_StartGravity;
             drag = m_StartDragForce;
@@ -141,8 +141,8 @@ namespace Telvano.TapHero
 
         private void RotateTowardsTarget(Vector3 target, float t)
         {
-            var dt = target - transform.position;
-            float angle = Mathf.Atan2(dt.y, dt.x) * Mathf.Rad2Deg;
+            var toTarget = target - transform.position;
+            float angle = Mathf.Atan2(toTarget.y, toTarget.x) * Mathf.Rad2Deg;
             transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(TruncateAxisAngle(angle)), t / TimeToLookAt);
         }
 
