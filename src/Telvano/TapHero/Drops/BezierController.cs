@@ -144,11 +144,11 @@ namespace Telvano.TapHero
 			Vector3[] points = new Vector3[4];
 			points[0] = startPosition;
 
-			float rY = Random.Range(m_MinFirstPositionFragment.x, m_MaxFirstPositionFragment.x);
-			float rX = Random.Range(m_MinSecondPositionFragment.x, m_MaxSecondPositionFragment.x);
+			float firstX = Random.Range(m_MinFirstPositionFragment.x, m_MaxFirstPositionFragment.x);
+			float secondX = Random.Range(m_MinSecondPositionFragment.x, m_MaxSecondPositionFragment.x);
 
-			points[1] = new Vector3(rX, m_ScreenTopMiddleSecondPositionFragment.y, SpawnZ);
-			points[2] = new Vector3(rY, m_ScreenTopMiddleFirstPositionFragment.y, SpawnZ);
+			points[1] = new Vector3(secondX, m_ScreenTopMiddleSecondPositionFragment.y, SpawnZ);
+			points[2] = new Vector3(firstX, m_ScreenTopMiddleFirstPositionFragment.y, SpawnZ);
 			points[3] = endPosition;
 
 			return points;
