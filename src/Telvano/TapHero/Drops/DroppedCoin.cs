@@ -28,7 +28,7 @@ namespace Telvano.TapHero
             {
                 if (m_CoinHUD == Vector3.zero)
                 {
-                    m_CoinHUD = GameObject.Find("GoldArea").gameObject.transform.position; ;
+                    m_CoinHUD = GameObject.Find("GoldArea").transform.position;
                 }
                 return m_CoinHUD;
             }

@@ -19,7 +19,7 @@ namespace Telvano.TapHero
             {
                 if (m_DiamondHUD == Vector3.zero)
                 {
-                    m_DiamondHUD = GameObject.Find("DiamondText").gameObject.transform.position;
+                    m_DiamondHUD = GameObject.Find("DiamondText").transform.position;
                 }
                 return m_DiamondHUD;
             }
@@ -80,8 +80,7 @@ namespace Telvano.TapHero
 			flyTimer += Time.deltaTime;
 			var percentComplete = flyTimer / GameConsts.DroppedItemFlyTime;
 
-            var newPosition = Singleton<BezierController>.Instance.CalculateNextMove(percentComplete, m_FlyingControlPoints);
-            thisTransform.position = newPosition;
+            thisTransform.position = Singleton<BezierController>.Instance.CalculateNextMove(percentComplete, m_FlyingControlPoints);
 		}
 
 		IEnumerator DestroyLater()

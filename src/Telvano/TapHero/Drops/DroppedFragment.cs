@@ -19,7 +19,7 @@ namespace Telvano.TapHero
             {
                 if (m_FragmentsHUD == Vector3.zero)
                 {
-                    m_FragmentsHUD = GameObject.Find("FragmentText").gameObject.transform.position;
+                    m_FragmentsHUD = GameObject.Find("FragmentText").transform.position;
                 }
                 return m_FragmentsHUD;
             }
@@ -92,8 +92,7 @@ namespace Telvano.TapHero
             flyTimer += Time.deltaTime;
             var percentComplete = flyTimer / GameConsts.DroppedItemFlyTime;
 
-            var newPosition = Singleton<BezierController>.Instance.CalculateNextMove(percentComplete, m_FlyingControlPoints);
-            thisTransform.position = newPosition;
+            thisTransform.position = Singleton<BezierController>.Instance.CalculateNextMove(percentComplete, m_FlyingControlPoints);
         }
 
         IEnumerator DestroyLater()

@@ -48,8 +48,7 @@ namespace Telvano.TapHero
         public float ShowDiamond(int amount, Vector3 spawnPosition, SortingLayer dropLayer = SortingLayer.UIDrops, int limit = 40)
         {
             StartCoroutine(SpawnDistributedDiamonds(amount, spawnPosition, limit, dropLayer));
-            float animTime = amount <= limit ? amount * 0.05f : limit * 0.05f;
-            return animTime;
+            return amount <= limit ? amount * 0.05f : limit * 0.05f;
         }
 
         public void ShowFragmentTrick(double amount, Vector3 spawnPosition, bool skipFirstSteps,  int limit = 40, SortingLayer dropLayer = SortingLayer.UIDrops)
