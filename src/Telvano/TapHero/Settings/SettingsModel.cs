@@ -37,9 +37,9 @@ namespace Telvano.TapHero
             SetQuality(0);
         }
 
-        public void SetQuality(int amount)
+        public void SetQuality(int quality)
         {
-            Info.Quality = amount;
+            Info.Quality = quality;
             ApplyQualitySettings();
         }
 
