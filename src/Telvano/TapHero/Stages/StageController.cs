@@ -471,13 +471,13 @@ namespace Telvano.TapHero
 
     private int FindGoodStageForDPS(double dps, float minTime, float maxTime)
     {
-      int counter = 3500;
+      int maxTries = 3500;
       int index = 0;
       bool doneTesting = false;
       int currentStage = (int)Singleton<StageModel>.Instance.currentStage;
       int tentativeStage = currentStage;
       int evaluation;
-      while (!doneTesting && index < counter)
+      while (!doneTesting && index < maxTries)
       {
         index++;
         evaluation = CheckIsGoodDPSForStage(dps, Singleton<StageModel>.Instance.GetStageBaseHP(tentativeStage), minTime, maxTime);
