@@ -26,7 +26,7 @@ namespace Telvano.TapHero
         #region Unity API
         private void Update()
         {
-            if (HeroInfo == null || !HeroInfo.IsUnlocked() || (bool)HeroInfo.IsDead)
+            if (HeroInfo == null || !HeroInfo.IsUnlocked() || HeroInfo.IsDead)
             {
                 return;
             }
@@ -58,7 +58,7 @@ namespace Telvano.TapHero
         {
             // Allies' hits show no hit text: StageController only shows it for position 0 (the player's)
             int damagePosition = IsLeftSide ? -1 : 1;
-            Singleton<StageModel>.Instance.DamageCurrentEnemy((double)HeroInfo.CurrentDamage, damagePosition: damagePosition, isByFriend: true, friendIsLeft: IsLeftSide);
+            Singleton<StageModel>.Instance.DamageCurrentEnemy(HeroInfo.CurrentDamage, damagePosition: damagePosition, isByFriend: true, friendIsLeft: IsLeftSide);
         }
 
         /// <summary>
