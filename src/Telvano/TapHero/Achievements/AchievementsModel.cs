@@ -270,15 +270,15 @@ namespace Telvano.TapHero
 
 			int j = 0;
 			
-			foreach (var  saveProperty in Achieves)
+			foreach (var  achieve in Achieves)
 			{
 				if (model.Claims.Count > j)
 				{
-					saveProperty.Claimed = model.Claims[j];
+					achieve.Claimed = model.Claims[j];
 				}
 				else
 				{
-					saveProperty.Claimed = false;
+					achieve.Claimed = false;
 				}
 				j++;
 			}
@@ -375,9 +375,9 @@ namespace Telvano.TapHero
 				model.Counts[i] = Utils.ShowDoubleInShortString(Counts[i]);
 			}
 
-			foreach (var saveProperty in Achieves)
+			foreach (var achieve in Achieves)
 			{
-				model.Claims.Add(saveProperty.Claimed);
+				model.Claims.Add(achieve.Claimed);
 			}
 
 			return model;
@@ -393,9 +393,9 @@ namespace Telvano.TapHero
 				Counts[index] = (double)counts[index];
 			}
 
-			foreach (var saveProperty in Achieves)
+			foreach (var achieve in Achieves)
 			{
-				saveProperty.Claimed = (bool)counts[index];
+				achieve.Claimed = (bool)counts[index];
 				index++;
 			}
 
