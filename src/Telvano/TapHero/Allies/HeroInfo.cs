@@ -55,7 +55,7 @@ namespace Telvano.TapHero
 
         public void AssignHeroSkill(SkillInfo skill)
         {
-            HeroSkills.Add((int)skill.SkillID);
+            HeroSkills.Add(skill.SkillID);
         }
 
         public void LoadHeroFromSave(int iLevel)
@@ -157,7 +157,7 @@ namespace Telvano.TapHero
 
         private double GetHeroBaseCost(int level = -1)
         {
-            double cost = (double)m_purchaseCost;
+            double cost = m_purchaseCost;
             if (level == -1) level = HeroLevel;
             if (level >= GameVarsModel.AllyEvolveLevel - 1)
                 cost *= GameVarsModel.EvolveCostMultiplier;
@@ -231,7 +231,7 @@ namespace Telvano.TapHero
 
             if (Singleton<PlayerModel>.Instance.Gold < NextToBeBoughtSkillCost) return;
             Singleton<PlayerModel>.Instance.SpendGold(NextToBeBoughtSkillCost, "UnlockPassiveSkill");
-            Singleton<SkillModel>.Instance.UnlockSkill((int)NextToBeBoughtSkill.SkillID);
+            Singleton<SkillModel>.Instance.UnlockSkill(NextToBeBoughtSkill.SkillID);
             UpdateNextToBeBoughtSkill();
             if (HeroesController.Instance != null)
                 HeroesController.Instance.HandleHeroUpgrade(HeroID);
@@ -263,7 +263,7 @@ namespace Telvano.TapHero
             foreach (int skillID in HeroSkills)
             {
                 SkillInfo skill = Singleton<SkillModel>.Instance.AllSkillInfo[skillID];
-                if ((bool)skill.IsUnlocked == false && (int)skill.RequiredLevel + addRequiredLevel <= HeroLevel)
+                if (skill.IsUnlocked == false && skill.RequiredLevel + addRequiredLevel <= HeroLevel)
                 {
                     NextToBeBoughtSkill = skill;
                     break;
@@ -274,7 +274,7 @@ namespace Telvano.TapHero
             {
                 int level = NextToBeBoughtSkill.RequiredLevel;
                 if (IsEvolved()) level += GameVarsModel.AllyEvolveLevel - 1;
-                NextToBeBoughtSkillCost = (double)m_purchaseCost * Math.Pow(GameVarsModel.HeroUpgradeBase, level) * GameVarsModel.PassiveSkillCostMultiplier;
+                NextToBeBoughtSkillCost = m_purchaseCost * Math.Pow(GameVarsModel.HeroUpgradeBase, level) * GameVarsModel.PassiveSkillCostMultiplier;
             }
             else
                 NextToBeBoughtSkillCost = 0;
@@ -286,7 +286,7 @@ namespace Telvano.TapHero
             for (int i = 0; i < HeroSkills.Count; i++)
             {
                 SkillInfo skill = Singleton<SkillModel>.Instance.AllSkillInfo[HeroSkills[i]];
-                if ((bool)skill.IsUnlocked && skill.BonusType == BonusType.ThisHeroDamage)
+                if (skill.IsUnlocked && skill.BonusType == BonusType.ThisHeroDamage)
                     tmpThisHeroDamage += skill.GetMagnitude();
             }
 

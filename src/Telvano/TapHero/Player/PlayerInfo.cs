@@ -51,7 +51,7 @@ namespace Telvano.TapHero
 
         public void AssignPlayerSkill(SkillInfo skill)
         {
-            HeroSkills.Add((int)skill.SkillID);
+            HeroSkills.Add(skill.SkillID);
         }
 
         public void LoadPlayerFromSave(int iLevel)
@@ -126,7 +126,7 @@ namespace Telvano.TapHero
 
         public double GetUpgradeCostByMultiLevels(int iLevels)
         {
-            return GetUpgradeCostByMultiLevels((int)PlayerLevel, iLevels);
+            return GetUpgradeCostByMultiLevels(PlayerLevel, iLevels);
         }
 
         public int GetNumLevelsToUnlockByGivenGoldAmount(int iStartLevel, double iGold)
@@ -149,7 +149,7 @@ namespace Telvano.TapHero
 
         public int GetNumLevelsToUnlockByGivenGoldAmount(double iGold)
         {
-            return GetNumLevelsToUnlockByGivenGoldAmount((int)PlayerLevel, iGold);
+            return GetNumLevelsToUnlockByGivenGoldAmount(PlayerLevel, iGold);
         }
         #endregion
 

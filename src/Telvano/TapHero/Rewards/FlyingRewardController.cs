@@ -137,7 +137,7 @@ namespace Telvano.TapHero
             double totalChance = 0;
             foreach (PowerUpInfo powerUp in Singleton<PowerUpModel>.Instance.RewardPowerUpInfo.Values)
             {
-                if ((bool)powerUp.FlyingReward)
+                if (powerUp.FlyingReward)
                 {
                     flyingRewards.Add(powerUp);
                     totalChance += powerUp.Chance;
@@ -224,7 +224,7 @@ namespace Telvano.TapHero
             Vector3 position = m_FlyingReward.transform.position;
             HideFlyingReward();
 
-            if (!(bool)powerUp.Video)
+            if (!powerUp.Video)
             {
                 PayReward(powerUp, position);
                 return;

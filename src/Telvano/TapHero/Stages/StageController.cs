@@ -415,15 +415,15 @@ namespace Telvano.TapHero
       Singleton<HeroesModel>.Instance.QA_ForceResetHeroes();
       Singleton<MenuInstances>.Instance.AlliesPanel.HandleGraduation();
       Singleton<HeroesModel>.Instance.UpdateAllDPS();
-      UnlockHeroesToFixStage(Singleton<StageModel>.Instance.GetStageBaseHP((int)Singleton<StageModel>.Instance.currentStage), MIN_BOSS_KILL_TIME, MAX_BOSS_KILL_TIME);
+      UnlockHeroesToFixStage(Singleton<StageModel>.Instance.GetStageBaseHP(Singleton<StageModel>.Instance.currentStage), MIN_BOSS_KILL_TIME, MAX_BOSS_KILL_TIME);
 
     }
     public void FixDPSToStage()
     {
-      int dpsEvaluated = CheckIsGoodDPSForStage((double)Singleton<HeroesModel>.Instance.CurrentAllHeroDPS, Singleton<StageModel>.Instance.GetStageBaseHP((int)Singleton<StageModel>.Instance.currentStage), MIN_BOSS_KILL_TIME, MAX_BOSS_KILL_TIME);
+      int dpsEvaluated = CheckIsGoodDPSForStage(Singleton<HeroesModel>.Instance.CurrentAllHeroDPS, Singleton<StageModel>.Instance.GetStageBaseHP(Singleton<StageModel>.Instance.currentStage), MIN_BOSS_KILL_TIME, MAX_BOSS_KILL_TIME);
       if (dpsEvaluated > 0)
       {
-        UnlockHeroesToFixStage(Singleton<StageModel>.Instance.GetStageBaseHP((int)Singleton<StageModel>.Instance.currentStage), MIN_BOSS_KILL_TIME, MAX_BOSS_KILL_TIME);
+        UnlockHeroesToFixStage(Singleton<StageModel>.Instance.GetStageBaseHP(Singleton<StageModel>.Instance.currentStage), MIN_BOSS_KILL_TIME, MAX_BOSS_KILL_TIME);
       }
       else if (dpsEvaluated < 0)
       {
@@ -434,7 +434,7 @@ namespace Telvano.TapHero
 
     private void UnlockHeroesToFixStage(double stageHP, float minTime, float maxTime)
     {
-      int evaluatedDPS = CheckIsGoodDPSForStage((double)Singleton<HeroesModel>.Instance.CurrentAllHeroDPS, stageHP, minTime, maxTime);
+      int evaluatedDPS = CheckIsGoodDPSForStage(Singleton<HeroesModel>.Instance.CurrentAllHeroDPS, stageHP, minTime, maxTime);
 
       if (evaluatedDPS != 0)
       {
@@ -443,7 +443,7 @@ namespace Telvano.TapHero
           if (!Singleton<HeroesModel>.Instance.AllHeroInfo[key].IsUnlocked())
           {
             Singleton<HeroesModel>.Instance.QA_ForceUnlockHero(key);
-            if (CheckIsGoodDPSForStage((double)Singleton<HeroesModel>.Instance.CurrentAllHeroDPS, stageHP, minTime, maxTime) <= 0)
+            if (CheckIsGoodDPSForStage(Singleton<HeroesModel>.Instance.CurrentAllHeroDPS, stageHP, minTime, maxTime) <= 0)
             {
               break;
             }
@@ -455,7 +455,7 @@ namespace Telvano.TapHero
 
     public void FixStageToDPS()
     {
-      double currentDPS = (double)Singleton<HeroesModel>.Instance.CurrentAllHeroDPS;
+      double currentDPS = Singleton<HeroesModel>.Instance.CurrentAllHeroDPS;
       int stageToGo = FindGoodStageForDPS(currentDPS, MIN_BOSS_KILL_TIME, MAX_BOSS_KILL_TIME);
       ForceStageChange(stageToGo);
     }
@@ -474,7 +474,7 @@ namespace Telvano.TapHero
       int maxTries = 3500;
       int index = 0;
       bool doneTesting = false;
-      int currentStage = (int)Singleton<StageModel>.Instance.currentStage;
+      int currentStage = Singleton<StageModel>.Instance.currentStage;
       int tentativeStage = currentStage;
       int evaluation;
       while (!doneTesting && index < maxTries)
