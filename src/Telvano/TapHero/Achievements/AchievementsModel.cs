@@ -464,17 +464,17 @@ namespace Telvano.TapHero
 		{
 			fsData data = fsJsonParser.Parse(TapHeroValues.Achievements);
 
-			List<AchievementsCloudInfo> _achievements = null;
+			List<AchievementsCloudInfo> achievements = null;
 
 			fsSerializer serializer = new fsSerializer();
 
-			serializer.TryDeserialize(data, ref _achievements).AssertSuccessWithoutWarnings();
+			serializer.TryDeserialize(data, ref achievements).AssertSuccessWithoutWarnings();
 
 
 			Achieves = new List<AchieveInfo>();
 			GetSetEmptyAchievements();
 
-			foreach (AchievementsCloudInfo info in _achievements)
+			foreach (AchievementsCloudInfo info in achievements)
 			{
 				//If the metric doesn't exist in the code, ignore it.
 				if (!System.Enum.IsDefined(typeof(Metrics), info.Metric)) continue;

@@ -432,16 +432,16 @@ namespace Telvano.TapHero
 
 			fsData fsJson = fsJsonParser.Parse(TapHeroValues.Gizmos);
             List<GizmosCloudInfo> gizmosCloudInfo = null;
-            fsSerializer _serializer = new fsSerializer();
-            _serializer.TryDeserialize(fsJson, ref gizmosCloudInfo).AssertSuccessWithoutWarnings();
+            fsSerializer serializer = new fsSerializer();
+            serializer.TryDeserialize(fsJson, ref gizmosCloudInfo).AssertSuccessWithoutWarnings();
 
 
 			//for each gizmo in cloud, create its info and add it to m_gizmoInfos
-			foreach (GizmosCloudInfo a_gizmo in gizmosCloudInfo) {
-				GizmoID gizmoID = (GizmoID)Utils.GetEnum(typeof(GizmoID), a_gizmo.Gizmo);
-				BonusType bonusType = (BonusType)Utils.GetEnum(typeof(BonusType), a_gizmo.BonusType);
+			foreach (GizmosCloudInfo cloudGizmo in gizmosCloudInfo) {
+				GizmoID gizmoID = (GizmoID)Utils.GetEnum(typeof(GizmoID), cloudGizmo.Gizmo);
+				BonusType bonusType = (BonusType)Utils.GetEnum(typeof(BonusType), cloudGizmo.BonusType);
 				
-				var gizmoInfo = new GizmoInfo(gizmoID, a_gizmo.MaxLevel, bonusType, a_gizmo.Effect, a_gizmo.DamageBonus, a_gizmo.CostMultiplier, a_gizmo.CostExpo);
+				var gizmoInfo = new GizmoInfo(gizmoID, cloudGizmo.MaxLevel, bonusType, cloudGizmo.Effect, cloudGizmo.DamageBonus, cloudGizmo.CostMultiplier, cloudGizmo.CostExpo);
 
 				this.m_gizmoInfos.Add(gizmoID,gizmoInfo);
 			}
