@@ -270,15 +270,15 @@ namespace Telvano.TapHero
 
 			int j = 0;
 			
-			foreach (var  saveProperty in Achieves)
+			foreach (var  achieve in Achieves)
 			{
 				if (model.Claims.Count > j)
 				{
-					saveProperty.Claimed = model.Claims[j];
+					achieve.Claimed = model.Claims[j];
 				}
 				else
 				{
-					saveProperty.Claimed = false;
+					achieve.Claimed = false;
 				}
 				j++;
 			}
@@ -375,9 +375,9 @@ namespace Telvano.TapHero
 				model.Counts[i] = Utils.ShowDoubleInShortString(Counts[i]);
 			}
 
-			foreach (var saveProperty in Achieves)
+			foreach (var achieve in Achieves)
 			{
-				model.Claims.Add(saveProperty.Claimed);
+				model.Claims.Add(achieve.Claimed);
 			}
 
 			return model;
@@ -393,9 +393,9 @@ namespace Telvano.TapHero
 				Counts[index] = (double)counts[index];
 			}
 
-			foreach (var saveProperty in Achieves)
+			foreach (var achieve in Achieves)
 			{
-				saveProperty.Claimed = (bool)counts[index];
+				achieve.Claimed = (bool)counts[index];
 				index++;
 			}
 
@@ -464,17 +464,17 @@ namespace Telvano.TapHero
 		{
 			fsData data = fsJsonParser.Parse(TapHeroValues.Achievements);
 
-			List<AchievementsCloudInfo> _achievements = null;
+			List<AchievementsCloudInfo> achievements = null;
 
 			fsSerializer serializer = new fsSerializer();
 
-			serializer.TryDeserialize(data, ref _achievements).AssertSuccessWithoutWarnings();
+			serializer.TryDeserialize(data, ref achievements).AssertSuccessWithoutWarnings();
 
 
 			Achieves = new List<AchieveInfo>();
 			GetSetEmptyAchievements();
 
-			foreach (AchievementsCloudInfo info in _achievements)
+			foreach (AchievementsCloudInfo info in achievements)
 			{
 				//If the metric doesn't exist in the code, ignore it.
 				if (!System.Enum.IsDefined(typeof(Metrics), info.Metric)) continue;
